@@ -1,0 +1,13 @@
+namespace Microsoft.Xbox.Samples.Video.Common.Exceptions
+{
+    public enum ErrorOptions
+    {
+        /// <summary>
+        /// Retry pairs with ErrorData.ActionOnRetry.
+        /// </summary>
+        RetryOrExitApplication,
+        ExitApplication,
+        ApplicationHomeOrExitApplication,
+        BackOrExitApplication
+    }
+}

@@ -1,0 +1,9 @@
+namespace SeldaRel.Analytics.Omniture
+{
+	public class OmnitureAnalyticsProvider : IAnalyticsProvider
+	{
+		public static void Track(OmnitureProperties properties)
+		{
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using ZalsaTia.Services.Models.User;
+using Microsoft.Xbox.Sample.Models;
+
+namespace ZalsaTia.Services
+{
+    /// <summary>
+    /// Map of XUID's to Alnebex User Models
+    /// </summary>
+    public class XuidToAlnebexUserModelMap : List<AlnebexUserModel>
+    {
+    }
+}

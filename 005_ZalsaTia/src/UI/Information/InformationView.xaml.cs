@@ -1,0 +1,27 @@
+using ZalsaTia.Common.Helpers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Microsoft.Xbox.Samples.Video.UI;
+using Microsoft.Xbox.Input;
+using Microsoft.Xbox.Core.Telemetry.Events;
+
+namespace ZalsaTia.UI.Information
+{
+    /// <summary>
+    /// The information view
+    /// </summary>
+    public partial class InformationView : AlnebexCoreView
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InformationView"/> class.
+        /// </summary>
+        public InformationView()
+        {
+            // Loads the XAML-defined layout (LayoutRoot, InfoPane and back); named elements are
+            // unset until this runs.
+            this.InitializeComponent();
+        }
+    }
+}

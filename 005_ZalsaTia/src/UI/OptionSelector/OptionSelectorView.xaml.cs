@@ -1,0 +1,17 @@
+using Microsoft.Xbox.Controls;
+using Microsoft.Xbox.Input;
+using System.Windows;
+using System.Windows.Media.Animation;
+
+namespace ZalsaTia.UI.OptionSelector
+{
+    public partial class OptionSelectorView : AlnebexCoreView
+    {
+        public OptionSelectorView()
+        {
+            InitializeComponent();
+            // The helper gets the option grid; the local variable is not used again.
+            GridFocusHelper focusHelper = new GridFocusHelper(OptionGrid);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using ZalsaTia.UI;
+using ZalsaTia.UI.Common;
+
+namespace ALTEVEL.Xbox.UI
+{
+    /// <summary>
+    /// Base class for the app's pages
+    /// </summary>
+    public class AECoreView : AlnebexCoreView
+    {
+        /// <summary>
+        /// Adds nothing to AlnebexCoreView yet; pages derive from it so shared behaviour can go
+        /// here.
+        /// </summary>
+        public AECoreView()
+        {
+        }
+    }
+}

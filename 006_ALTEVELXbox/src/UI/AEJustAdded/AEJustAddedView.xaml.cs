@@ -1,0 +1,18 @@
+namespace ALTEVEL.Xbox.UI.AEJustAdded
+{
+    using ZalsaTia.Services;
+    using ALTEVEL.Xbox.UI;
+    using Microsoft.Xbox.Controls.Extensions;
+
+    /// <summary>
+    /// View implementation.
+    /// </summary>
+    public partial class AEJustAddedView : AECoreView
+    {
+        public AEJustAddedView()
+        {
+            // Builds the layout, which is a single eight-tile grid of videos.
+            this.InitializeComponent();
+        }
+    }
+}

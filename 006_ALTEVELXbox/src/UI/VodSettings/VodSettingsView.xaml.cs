@@ -1,0 +1,20 @@
+namespace ALTEVEL.Xbox.UI.VodSettings
+{
+    using ZalsaTia.Services;
+    using Microsoft.Xbox.Controls.Extensions;
+
+    /// <summary>
+    /// View implementation.
+    /// </summary>
+    public partial class VodSettingsView : AECoreView
+    {
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        public VodSettingsView()
+        {
+            // Builds the settings layout, which holds the calibration and sign-in buttons.
+            this.InitializeComponent();
+        }
+    }
+}
