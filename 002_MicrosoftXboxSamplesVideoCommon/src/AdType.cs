@@ -10,6 +10,11 @@ namespace Microsoft.Xbox.Samples.Video.Common
         /// </summary>
         Off,
         Progressive,
-        Smooth
+        Smooth,
+        /// <summary>
+        /// The names callers use for the types above.
+        /// </summary>
+        NoAds = Off,
+        VPAIDWithSmooth = Smooth
     }
 }

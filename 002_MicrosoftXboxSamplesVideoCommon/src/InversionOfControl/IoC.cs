@@ -1,9 +1,7 @@
 using System.ComponentModel;
-using System.Linq;
 using System.Threading;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using System;
-using System.Collections.Generic;
 
 namespace Microsoft.Xbox.Samples.Video.Common.InversionOfControl
 {

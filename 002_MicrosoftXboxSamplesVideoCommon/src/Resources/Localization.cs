@@ -1,12 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using System.Reflection;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Microsoft.Xbox;
 using Microsoft.Xbox.Controls;
 
 namespace Microsoft.Xbox.Samples.Video.Common.Resources

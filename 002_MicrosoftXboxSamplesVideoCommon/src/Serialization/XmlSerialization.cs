@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.IsolatedStorage;
 using System.Xml.Serialization;
 
 namespace Microsoft.Xbox.Samples.Video.Common.Serialization

@@ -1,6 +1,4 @@
-using System;
 using System.Xml;
-using SeldaRel.Services;
 
 namespace SeldaRel.Helpers
 {

@@ -16,7 +16,7 @@ namespace SeldaRel.Helpers
         /// readAttributeDelegate, and deeper elements go to readElementDelegate one subtree at a
         /// time.
         /// </summary>
-        public static void ReadFromXml(XmlReader response, ReadElementDelegate readElementDelegate, ReadAttributeDelegate readAttributeDelegate)
+        public static void ReadFromXml(XmlReader response, ReadElementDelegate readElementDelegate, ReadAttributeDelegate readAttributeDelegate = null)
         {
             int rootDepth = response.Depth;
 

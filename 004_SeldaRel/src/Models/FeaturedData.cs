@@ -1,6 +1,3 @@
-using SeldaRel.Helpers;
-using SeldaRel.Models;
-using SeldaRel.Services;
 using Newtonsoft.Json.Linq;
 
 namespace SeldaRel.Models

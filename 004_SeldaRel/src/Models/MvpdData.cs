@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SeldaRel.Helpers;
 using Newtonsoft.Json.Linq;
 
 namespace SeldaRel.Models

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using SeldaRel.Helpers;
-using Microsoft.Xbox;
 using Newtonsoft.Json.Linq;
 
 namespace SeldaRel.Models

@@ -1,6 +1,4 @@
 using Newtonsoft.Json.Linq;
-using SeldaRel.Helpers;
-using SeldaRel.Services;
 
 namespace SeldaRel.Models
 {

@@ -92,10 +92,12 @@ namespace SeldaRel.Services
             string url = Settings.ServiceConfiguration.ConfigFileUrl;
 
             // see if the media feed item was already added to the cache
-            if (TryGetCachedResponseData(url, out configData) == true)
+            AlnebexConfigData cachedConfigData;
+            if (TryGetCachedResponseData(url, out cachedConfigData) == true)
             {
                 // A cache hit answers the caller at once and starts no request, so
                 // configurationCallbacks is not touched on this path.
+                configData = cachedConfigData;
                 CallAction(onResultResponse, configData);
                 return;
             }
@@ -104,8 +106,9 @@ namespace SeldaRel.Services
             {
                 // configData is replaced only after a successful download, so the feed methods
                 // keep using the previous configuration until then.
-                configData = new AlnebexConfigData();
-                configData.ReadFromStream(stream);
+                var newConfigData = new AlnebexConfigData();
+                newConfigData.ReadFromStream(stream);
+                configData = newConfigData;
                 CacheResponseData(url, configData);
                 configurationCallbacks.invokeCallbacks(url, configData);
             };
@@ -556,7 +559,7 @@ namespace SeldaRel.Services
 
             // Both values are formatted with the current culture's integer ToString.
             parameters.Add(new KeyValuePair<string, string>("page", pagination.Page.ToString()));
-            parameters.Add(new KeyValuePair<string, string>("pageSize", pagination.Page.ToString()));
+            parameters.Add(new KeyValuePair<string, string>("pageSize", pagination.PageSize.ToString()));
 
             return new ServiceParameters(parameters);
         }

@@ -46,6 +46,8 @@ namespace SeldaRel.Services
             // Create Web Request with appropriate method and headers
             var webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Method = method.ToString();
+            // Silverlight buffered every response; the readers rewind the stream.
+            webRequest.AllowReadStreamBuffering = true;
 
             // Put in header parameters if we're using headers
             if (null != headerParameters && headerParameters.Parameters.Count > 0)
@@ -73,9 +75,9 @@ namespace SeldaRel.Services
                 webRequest.BeginGetRequestStream(GetRequestStreamCallback, requestState);
             }
 
-            // Gives the request 120 seconds. OnTimer aborts only if no response has arrived by
+            // Gives the request RequestTimeout. OnTimer aborts only if no response has arrived by
             // then.
-            requestState.SetTimeout(TimeSpan.FromSeconds(120));
+            requestState.SetTimeout(RequestTimeout);
         }
 
         protected void InvokeRequest(string url, RequestMethod method, string requestContent, string contentType, NetworkCredential credentials, Action<Stream> onResponse, Action<Exception> onError, bool debugRequest = false)
@@ -106,6 +108,8 @@ namespace SeldaRel.Services
             // Created only after the URL may have gained the query string.
             var webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Method = method.ToString();
+            // Silverlight buffered every response; the readers rewind the stream.
+            webRequest.AllowReadStreamBuffering = true;
 
             // check to see if we have credentials to send to the service
             if (null != credentials)
@@ -136,7 +140,7 @@ namespace SeldaRel.Services
             }
 
             // Tell state to cancel the request if it times out
-            requestState.SetTimeout(TimeSpan.FromSeconds(120));
+            requestState.SetTimeout(RequestTimeout);
         }
 
         // Begins the asynchronous stream to write parameters to the post request being sent to the service 
@@ -186,6 +190,12 @@ namespace SeldaRel.Services
             }
             catch (Exception e)
             {
+                // A timed-out request was aborted by OnTimer, which has already reported it.
+                if (state.TimedOut)
+                {
+                    return;
+                }
+
                 // Catch exceptions which occur if the service is not available
                 if (null != state.HandleServiceErrorDelegate)
                 {
@@ -204,6 +214,11 @@ namespace SeldaRel.Services
 
         }
 
+        /// <summary>
+        /// How long a request may wait for its response: 120 seconds.
+        /// </summary>
+        protected TimeSpan RequestTimeout = TimeSpan.FromSeconds(120);
+
         // private data members
         private int requestCount;
     }
@@ -219,6 +234,7 @@ namespace SeldaRel.Services
         public HttpWebRequest Request;
         public byte[] Content;
         public bool DebugRequest;
+        public bool TimedOut;
 
         public Action<Stream> HandleServiceSuccessDelegate;
         public Action<Exception> HandleServiceErrorDelegate;
@@ -256,6 +272,7 @@ namespace SeldaRel.Services
             // Abort makes the pending EndGetResponse throw a WebException.
             if (!Request.HaveResponse)
             {
+                TimedOut = true;
                 Request.Abort();
                 if (null != HandleServiceErrorDelegate)
                 {

@@ -8,7 +8,7 @@ namespace SeldaRel.Services
     public abstract class ServiceResponse
     {
         public abstract void ReadFromStream(Stream stream);
-        public abstract void ReadFromDataObject(Object data);
+        public virtual void ReadFromDataObject(Object data) { }
 
         public static Uri ParseUri(string value)
         {

@@ -1,3 +1,5 @@
+using Microsoft.Xbox.Samples.Video.Services;
+
 namespace SeldaRel.Analytics.Omniture
 {
 	public class OmnitureAnalyticsProvider : IAnalyticsProvider

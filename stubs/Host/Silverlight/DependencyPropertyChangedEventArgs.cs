@@ -1,0 +1,22 @@
+// Stand-in for Silverlight's System.Windows.DependencyPropertyChangedEventArgs: what a change callback is told.
+namespace System.Windows
+{
+    /// <summary>
+    /// The property that changed with its value before and after the change.
+    /// </summary>
+    public sealed class DependencyPropertyChangedEventArgs
+    {
+        internal DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue)
+        {
+            this.Property = property;
+            this.OldValue = oldValue;
+            this.NewValue = newValue;
+        }
+
+        public DependencyProperty Property { get; private set; }
+
+        public object OldValue { get; private set; }
+
+        public object NewValue { get; private set; }
+    }
+}
