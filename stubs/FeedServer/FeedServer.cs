@@ -1,5 +1,5 @@
-// Stand-in for the network's feed servers (config, catalog, search, texts): answers computed from data/ over HTTP on 127.0.0.1.
-// Shapes follow /work/shared/analysis/data-layer.md §4. Every URL in an answer is built from this server's own base URL.
+// Stand-in for the network's feed servers (config, catalog, search, texts) and the console's cloud title storage:
+// answers computed from data/ over HTTP on 127.0.0.1. Every URL in an answer is built from this server's own base URL.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -103,7 +103,14 @@ namespace FeedServer
                 int qm = raw.IndexOf('?');
                 string path = qm < 0 ? raw : raw.Substring(0, qm);
                 var query = ParseQuery(qm < 0 ? "" : raw.Substring(qm + 1));
-                reply = ctx.Request.HttpMethod == "GET" ? Route(path, query) : NotFound();
+                if (path.StartsWith(TitleStoragePrefix, StringComparison.Ordinal))
+                {
+                    reply = TitleStorage(ctx.Request.HttpMethod, path, ctx.Request);
+                }
+                else
+                {
+                    reply = ctx.Request.HttpMethod == "GET" ? Route(path, query) : NotFound();
+                }
             }
             catch (Exception e)
             {
@@ -121,6 +128,32 @@ namespace FeedServer
             }
             catch (Exception) { /* client went away */ }
             Log?.Invoke(ctx.Request.HttpMethod + " " + raw + " -> " + reply.Status);
+        }
+
+        // ---------------------------------------------------------------- console title storage
+
+        /// <summary>
+        /// The console's cloud title storage: a profile's stored objects under
+        /// /services/users/xuid(N)/storage/titlestorage/..., kept in memory while the server runs.
+        /// </summary>
+        private const string TitleStoragePrefix = "/services/users/";
+        private readonly Dictionary<string, string> titleStorage = new Dictionary<string, string>();
+
+        private Reply TitleStorage(string method, string path, HttpListenerRequest request)
+        {
+            lock (titleStorage)
+            {
+                string stored;
+                if (method == "PUT")
+                {
+                    using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                        titleStorage[path] = reader.ReadToEnd();
+                    return new Reply { Status = 201 };
+                }
+                if (method == "GET" && titleStorage.TryGetValue(path, out stored))
+                    return new Reply { Body = stored };
+            }
+            return NotFound();
         }
 
         private Reply Route(string path, Dictionary<string, string> q)
