@@ -9,6 +9,11 @@ namespace System.Windows
     /// </summary>
     public sealed class DependencyProperty
     {
+        /// <summary>
+        /// Stands for "no value": what ReadLocalValue returns for a property not set locally.
+        /// </summary>
+        public static readonly object UnsetValue = new object();
+
         private DependencyProperty(string name, Type propertyType, Type ownerType, PropertyMetadata metadata, bool isAttached)
         {
             if (name == null)
@@ -44,6 +49,11 @@ namespace System.Windows
 
         internal string Name { get; private set; }
 
+        public override string ToString()
+        {
+            return this.OwnerType.Name + "." + this.Name;
+        }
+
         internal Type PropertyType { get; private set; }
 
         internal Type OwnerType { get; private set; }
@@ -63,7 +73,8 @@ namespace System.Windows
         }
 
         /// <summary>
-        /// Registers an attached property, which can be set on any DependencyObject.
+        /// Registers an attached property, which can be set on any DependencyObject. The same name may
+        /// be registered again: each call makes a new, separate property.
         /// </summary>
         public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
         {

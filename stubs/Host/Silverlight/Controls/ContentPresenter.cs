@@ -1,13 +1,17 @@
-// Stand-in for Silverlight's System.Windows.Controls.ContentPresenter: shows a content inside a control's template.
+// Stand-in for Silverlight's System.Windows.Controls.ContentPresenter: shows a content (an element, or data through a ContentTemplate).
 namespace System.Windows.Controls
 {
     /// <summary>
-    /// Shows one piece of content. Content that is an element gets this presenter as its parent.
+    /// Shows one piece of content, as ContentControl does; items controls use it as the container
+    /// of data items.
     /// </summary>
     public class ContentPresenter : FrameworkElement
     {
         public static readonly DependencyProperty ContentProperty = DependencyProperty.Register(
-            "Content", typeof(object), typeof(ContentPresenter), new PropertyMetadata(OnContentChanged));
+            "Content", typeof(object), typeof(ContentPresenter), new PropertyMetadata(OnChanged));
+
+        public static readonly DependencyProperty ContentTemplateProperty = DependencyProperty.Register(
+            "ContentTemplate", typeof(DataTemplate), typeof(ContentPresenter), new PropertyMetadata(OnChanged));
 
         public ContentPresenter()
         {
@@ -19,9 +23,16 @@ namespace System.Windows.Controls
             set { this.SetValue(ContentProperty, value); }
         }
 
-        private static void OnContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        public DataTemplate ContentTemplate
         {
-            ((ContentPresenter)d).ReplaceChild(e.OldValue, e.NewValue);
+            get { return (DataTemplate)this.GetValue(ContentTemplateProperty); }
+            set { this.SetValue(ContentTemplateProperty, value); }
+        }
+
+        private static void OnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var presenter = (ContentPresenter)d;
+            presenter.ShowContent(presenter.Content, presenter.ContentTemplate);
         }
     }
 }

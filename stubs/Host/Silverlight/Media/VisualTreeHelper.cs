@@ -1,8 +1,9 @@
-// Stand-in for Silverlight's System.Windows.Media.VisualTreeHelper: walks the tree of elements.
+// Stand-in for Silverlight's System.Windows.Media.VisualTreeHelper: walks the tree of elements (logical and visual trees are the same here).
 namespace System.Windows.Media
 {
     /// <summary>
-    /// Reads the tree the elements form.
+    /// Reads the tree the elements form: an element's children are its content, panel children,
+    /// item containers and what its templates made.
     /// </summary>
     public static class VisualTreeHelper
     {
@@ -18,6 +19,23 @@ namespace System.Windows.Media
 
             FrameworkElement element = reference as FrameworkElement;
             return element == null ? null : element.Parent;
+        }
+
+        public static int GetChildrenCount(DependencyObject reference)
+        {
+            FrameworkElement element = reference as FrameworkElement;
+            return element == null ? 0 : element.Children.Count;
+        }
+
+        public static DependencyObject GetChild(DependencyObject reference, int childIndex)
+        {
+            FrameworkElement element = reference as FrameworkElement;
+            if (element == null || childIndex < 0 || childIndex >= element.Children.Count)
+            {
+                throw new ArgumentOutOfRangeException("childIndex");
+            }
+
+            return element.Children[childIndex];
         }
     }
 }
