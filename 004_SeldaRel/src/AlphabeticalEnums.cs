@@ -22,7 +22,12 @@ namespace SeldaRel
     {
         FastFollow,
         Archive,
-        Shortform
+        Shortform,
+        /// <summary>
+        /// The names the app's models and analytics use for the members above.
+        /// </summary>
+        Live = FastFollow,
+        No = Shortform
     }
 
     /// <summary>
@@ -41,6 +46,21 @@ namespace SeldaRel
         Hero,
         Film,
         FilmClip,
-        Undefined
+        Undefined,
+        /// <summary>
+        /// Kinds the feeds never produce; the app's switches name them.
+        /// </summary>
+        EpisodicShort,
+        DigitalShort,
+        LinearEpisode,
+        LinearClip,
+        LinearPromo,
+        /// <summary>
+        /// The names the app's data provider and bookmarks use for the members above.
+        /// </summary>
+        FullEpisode = Episode,
+        Topic = TopicVideo,
+        Portable = TopicVideo,
+        None = Undefined
     }
 }

@@ -1,10 +1,4 @@
 using System;
-using ZalsaTia.Services.Interfaces;
-using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
-using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Services.System;
-using System.Windows;
 using System.Windows.Controls;
 
 namespace ZalsaTia.Helpers

@@ -1,13 +1,5 @@
 using System;
-using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
-using Microsoft.Xbox.Samples.Video.Services.Logging;
-using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xbox.Samples.Video.Common;
-using Microsoft.Xbox.Samples.Video.Common.Helpers;
-using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Digests;
 using Org.BouncyCastle.Crypto.Macs;
 using System.Text;

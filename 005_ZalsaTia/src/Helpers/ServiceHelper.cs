@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Microsoft.Xbox.Services.System;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 using Microsoft.Xbox.Samples.Video.Common.Resources;

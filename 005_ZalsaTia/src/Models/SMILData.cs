@@ -128,6 +128,7 @@ namespace ZalsaTia.Models
             {
                 case "switch":
                     {
+                        SeldaRel.Helpers.XmlHelper.ReadFromXml(response, this.ReadSwitchElement);
                         break;
                     }
                 case "textstream":

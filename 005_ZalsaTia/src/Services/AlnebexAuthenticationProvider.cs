@@ -6,19 +6,15 @@ namespace ZalsaTia.Services
     using System.Collections.Generic;
     using System.Threading;
     using AdobePassClientless;
-    using AdobePassClientless.Models;
     using AdobePassClientless.Exceptions;
     using SeldaRel.Services;
     using GalaSoft.MvvmLight.Messaging;
     using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
-    using Microsoft.Xbox.Samples.Video.Common.Helpers;
     using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-    using Microsoft.Xbox.Samples.Video.Common.Logging;
     using Microsoft.Xbox.Samples.Video.Models;
     using Microsoft.Xbox.Samples.Video.Services;
     using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
     using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
-    using Microsoft.Xbox.Samples.Video.UI.Common.Messages;
     using SeldaRel.Models;
     using SeldaRel.Helpers;
     using Messages;
@@ -414,7 +410,7 @@ namespace ZalsaTia.Services
 
         private void GetMvpdList(Action<IList<MvpdData>> onSuccess, Action<Exception> onError)
         {
-            AlnebexService.Instance.GetMvpdList(mvpdList => { }, onError);
+            AlnebexService.Instance.GetMvpdList(onSuccess, onError);
         }
 
         /// <summary>
@@ -457,15 +453,24 @@ namespace ZalsaTia.Services
                var serverSettings = IoC.Get<IServerSettings>();
 
                var accessEnabler = AccessEnabler.Instance;
-               accessEnabler.Initialize(
-                   serverSettings.AdobePassRequestorId,
-                   serverSettings.AdobePassEndPoint,
-                   "YOUR_ADOBEPASS_PUBLIC_KEY",
-                   "YOUR_ADOBEPASS_PRIVATE_KEY",
-                   "Xbox 360");
+               try
+               {
+                   accessEnabler.Initialize(
+                       serverSettings.AdobePassRequestorId,
+                       serverSettings.AdobePassEndPoint,
+                       "YOUR_ADOBEPASS_PUBLIC_KEY",
+                       "YOUR_ADOBEPASS_PRIVATE_KEY",
+                       "Xbox 360");
+               }
+               catch
+               {
+                   // A failed initialization is reported through onError, not thrown to the caller.
+                   onError();
+                   return;
+               }
 
-                // Set only after Initialize returns, so a throwing Initialize is retried on the
-                // next call.
+                // Set only after Initialize returns, so a failed Initialize is retried on the next
+                // call.
                 initialized = true;
             }
 

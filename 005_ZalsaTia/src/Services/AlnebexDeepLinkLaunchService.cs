@@ -1,11 +1,8 @@
 using System;
 
-using Microsoft.Xbox.Samples.Video.Services.DataProvider;
 using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
-using Microsoft.Xbox.Samples.Video.Services.Navigation;
-using Microsoft.Xbox.Samples.Video.Services.Utility;
 
 namespace ZalsaTia.Services
 {

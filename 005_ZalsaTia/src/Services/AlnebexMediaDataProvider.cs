@@ -7,7 +7,6 @@ using ZalsaTia.Models;
 using ZalsaTia.Models.Topic;
 using ZalsaTia.Models.Video;
 using ZalsaTia.Services.Interfaces;
-using Microsoft.Xbox.Samples.Models;
 using Microsoft.Xbox.Samples.Video.Models;
 using System.Linq;
 

@@ -1,12 +1,6 @@
 using System;
 using com.omniture;
-using Microsoft.Xbox.Services.System;
-using Microsoft.Xbox.Services;
-using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Services.Authentication;
-using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services.Analytics;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Services;
 using ZalsaTia.Helpers;

@@ -1,21 +1,8 @@
 namespace ZalsaTia.Services
 {
 	using Microsoft.Xbox.Services;
-    using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
-	using Microsoft.Xbox.Samples.Video.Services.ContentDownloader;
-	using Microsoft.Xbox.Samples.Video.Services.Network;
-	using System.Windows;
 	using Microsoft.Xbox.Samples.Video.Models;
-	using Microsoft.Xbox.Samples.Video.Services.Messages;
-	using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
-	using Microsoft.Xbox.Samples.Video.Common.Helpers;
-	using Microsoft.Xbox.Samples.Video.Common.Resources;
-	using Microsoft.Xbox.Samples.Video.Services.AppSettings;
-	using Microsoft.Xbox.Samples.Video.Services.Controls;
-	using System.Diagnostics.CodeAnalysis;
 	using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
-	using Microsoft.Xna.Framework.GamerServices;
-	using Microsoft.Xbox.Samples.Video.Services.Analytics;
 	/// <summary>
 	/// Maps an item's rating onto the parental-control check for the signed-in gamer.
 	/// </summary>

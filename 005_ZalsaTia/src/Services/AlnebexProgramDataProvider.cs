@@ -1,15 +1,11 @@
 using System;
-using SeldaRel.Helpers;
-using SeldaRel.Models;
 using ZalsaTia.Models;
 using ZalsaTia.Models.Show;
 using ZalsaTia.Models.Video;
 using ZalsaTia.Services.Interfaces;
-using Microsoft.Xbox.Samples.Video.Common;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Services.PlayerHistory;
 
 namespace ZalsaTia.Services
 {

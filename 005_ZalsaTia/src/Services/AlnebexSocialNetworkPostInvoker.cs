@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using SeldaRel.Helpers;
-using ZalsaTia.Controls.MasterPage;
 using ZalsaTia.Services.Interfaces;
+using Microsoft.Xbox.Input;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.Resources;

@@ -12,7 +12,6 @@ using ZalsaTia.Services.Models.User;
 using ZalsaTia.Services.Interfaces;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Media;
-using Microsoft.Xbox.Samples.Video.Common;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
@@ -20,8 +19,7 @@ using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
-using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
-using Action = System.Action;
+using Settings = Microsoft.Xbox.Samples.Video.Settings;
 
 namespace ZalsaTia.Services
 {
@@ -50,7 +48,7 @@ namespace ZalsaTia.Services
             if (SignedInGamersProvider == null)
             {
                 // The provider may already be injected. It is resolved here only when it was not.
-                SignedInGamersProvider = IoC.Get<SignedInGamersProvider>();
+                SignedInGamersProvider = IoC.Get<ISignedInGamersProvider>();
             }
 
             var signedInGamers = SignedInGamersProvider.SignedInGamers;
@@ -96,7 +94,7 @@ namespace ZalsaTia.Services
                 }
 
                 var appOwner = this.SignedInGamersProvider.ApplicationOwnerUser;
-                if (appOwner.Gamertag == gamerTag && appOwner.Xuid == 0)
+                if (appOwner != null && appOwner.Gamertag == gamerTag && appOwner.Xuid == 0)
                 {
                     // Same for the app owner entry when it is known only by gamertag.
                     appOwner.Xuid = xuid;
@@ -508,6 +506,14 @@ namespace ZalsaTia.Services
                 // The bookmark lookup is rebuilt on every owner change. When the owner is set to
                 // null, it becomes empty rather than keeping the previous owner's bookmarks.
                 InitBookmarkDictionary();
+
+                // A search history request that waited for a user is answered now.
+                var waitingRequest = searchHistoryRequestWaitingForLoggedInUser;
+                if (applicationOwnerUserModel != null && waitingRequest != null)
+                {
+                    searchHistoryRequestWaitingForLoggedInUser = null;
+                    GetSearchHistory(waitingRequest);
+                }
             }
         }
 
@@ -879,7 +885,8 @@ namespace ZalsaTia.Services
             }
             else
             {
-                // Only one waiting callback is held. A later request replaces an earlier one.
+                // Only one waiting callback is held. A later request replaces an earlier one. It is
+                // answered when an application owner is set.
                 searchHistoryRequestWaitingForLoggedInUser = searchHistory;
             }
         }

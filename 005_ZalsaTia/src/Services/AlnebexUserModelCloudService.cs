@@ -1,4 +1,3 @@
-using Microsoft.Xbox;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using System;
 using System.Net;

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Storage;
 using System;
 using System.IO;
-using Microsoft.Xbox.Samples.Video.Services.Logging;
 using ZalsaTia.Services.Models.User;
 
 namespace ZalsaTia.Services
@@ -107,7 +106,12 @@ namespace ZalsaTia.Services
 			{
 				state.StorageDevice.BeginOpenContainer(this.ApplicationName, this.ContainerName, new AsyncCallback(OnStorageDeviceOpenContainer), state);
 			}
-			catch { state.ServiceDoneCallback(state); }
+			catch
+			{
+				// A request that cannot start still leaves the line, so the next one runs.
+				state.ServiceDoneCallback(state);
+				this.ExecuteNextService(state);
+			}
 		}
 
         private void OnStorageDeviceOpenContainer(IAsyncResult result)
@@ -125,6 +129,14 @@ namespace ZalsaTia.Services
             }
             catch { }
 
+            this.ExecuteNextService(state);
+        }
+
+        /// <summary>
+        /// Removes the finished state and starts the next one in line.
+        /// </summary>
+        private void ExecuteNextService(ServiceState state)
+        {
             // execute the next one in line
             ServiceState next = null;
             lock (this)

@@ -1,10 +1,6 @@
 using System;
-using System.Windows;
-using System.Xml.Serialization;
-using Microsoft.Xbox.Storage;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 using ZalsaTia.Services.Models.User;
-using ZalsaTia.UI;
 
 namespace ZalsaTia.Services
 {

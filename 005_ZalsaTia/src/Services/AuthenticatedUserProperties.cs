@@ -1,9 +1,6 @@
+// Built into the VideoFramework stand-in (stubs/VideoFramework), not into ZalsaTia: it is the user the framework's authenticated-user repository holds, and the framework cannot reference this part (which references it).
 using System;
 using System.Collections.Generic;
-using Microsoft.Xbox.Services.System;
-using Microsoft.Xbox.Samples.Video.Services.Authentication;
-using SeldaRel.Models;
-using Microsoft.Xbox.Samples.Video.Common.Resources;
 
 namespace ZalsaTia.Services
 {

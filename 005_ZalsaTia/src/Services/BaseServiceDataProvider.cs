@@ -1,14 +1,10 @@
 using SeldaRel;
 using SeldaRel.Models;
 using ZalsaTia.Models.Featured;
-using ZalsaTia.Models.ReleaseSchedule;
-using ZalsaTia.Models.Schedule;
 using ZalsaTia.Models.Show;
 using ZalsaTia.Models.Topic;
 using ZalsaTia.Models.Video;
 using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services;
-using System;
 using System.Collections.Generic;
 
 namespace ZalsaTia.Services

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZalsaTia.Services.Models.User;
-using Microsoft.Xbox.Sample.Models;
 
 namespace ZalsaTia.Services
 {

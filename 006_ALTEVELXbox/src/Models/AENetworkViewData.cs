@@ -1,9 +1,5 @@
 namespace ALTEVEL.Xbox.Models
 {
-    using Microsoft.Xbox.Samples.Video.Common;
-    using Microsoft.Xbox.Samples.Video.Common.Debugger;
-    using Microsoft.Xbox.Samples.Video.Common.Resources;
-
     /// <summary>
     /// Network for VOD ViewData, extension of NetworkViewData class.
     /// </summary>

@@ -3,7 +3,6 @@ namespace ALTEVEL.Xbox.Services
     using ZalsaTia.Models;
     using ZalsaTia.Models.Video;
     using ZalsaTia.Services;
-    using ZalsaTia.Services.Interfaces;
     using ZalsaTia.Services.Messages;
     using GalaSoft.MvvmLight.Messaging;
     using Microsoft.Xbox.Samples.Video.Services;

@@ -2,6 +2,7 @@ using ZalsaTia.Services;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services;
 using System;
+using System.Net;
 
 namespace ALTEVEL.Xbox.Services
 {

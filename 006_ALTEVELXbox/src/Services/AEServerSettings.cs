@@ -6,7 +6,6 @@ using SeldaRel.Models;
 using SeldaRel.Services;
 using Microsoft.Xbox.Security.XAuth;
 using Microsoft.Xbox.Net;
-using AE.Common.Services;
 using SeldaRel;
 
 namespace ALTEVEL.Xbox.Services

@@ -3,7 +3,6 @@ namespace ALTEVEL.Xbox.Services
     using ZalsaTia.Services;
     using ZalsaTia.Services.Models.User;
     using ALTEVEL.Xbox.Models.User;
-    using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 
     public class AEUserModelService : AlnebexUserModelCloudService
     {

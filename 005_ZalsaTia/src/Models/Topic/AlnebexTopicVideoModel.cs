@@ -14,13 +14,13 @@ namespace ZalsaTia.Models.Topic
 	/// </summary>
 	public class AlnebexTopicVideoModel : AlnebexEpisodeModel
 	{
-        private Common.Models.TopicVideoData _video;
+        private SeldaRel.Models.TopicVideoData _video;
 
         /// <summary>
         /// video must not be null. Calling SetParentalRating here reads its Rating at once, and
         /// every getter reads _video.
         /// </summary>
-        public AlnebexTopicVideoModel(Common.Models.TopicVideoData video)
+        public AlnebexTopicVideoModel(SeldaRel.Models.TopicVideoData video)
         {
             _video = video;
             this.SetParentalRating(this._video);

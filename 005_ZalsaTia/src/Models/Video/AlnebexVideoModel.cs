@@ -6,7 +6,6 @@ using ZalsaTia.Helpers;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 
 namespace ZalsaTia.Models.Video
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SeldaRel.Models;
 using ZalsaTia.Models;
 using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services;
 
 namespace ZalsaTia.Services.Interfaces
 {

@@ -1,5 +1,3 @@
-using SeldaRel;
-using SeldaRel.Services.Interfaces;
 
 namespace ZalsaTia.Services.Interfaces
 {

@@ -1,4 +1,3 @@
-using ZalsaTia.Models.Topic;
 using ZalsaTia.Models.Video;
 using GalaSoft.MvvmLight.Messaging;
 

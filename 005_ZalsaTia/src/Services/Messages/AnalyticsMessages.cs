@@ -1,4 +1,3 @@
-using SeldaRel;
 using ZalsaTia.Models.Video;
 using GalaSoft.MvvmLight.Messaging;
 

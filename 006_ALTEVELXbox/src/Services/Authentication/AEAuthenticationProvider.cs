@@ -2,9 +2,6 @@ namespace ALTEVEL.Xbox.Services.Authentication
 {
     using ZalsaTia.Services;
     using Microsoft.Xbox.Samples.Video.Services;
-    using Microsoft.Xbox.Samples.Video.Services.Authentication;
-    using Microsoft.Xbox.Samples.Video.Services.Messages;
-    using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 
     /// <summary>
     /// Class that provides services for authentication and authorization.

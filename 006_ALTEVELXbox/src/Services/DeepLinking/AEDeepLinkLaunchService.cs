@@ -1,9 +1,4 @@
-using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
-using Microsoft.Xbox.Samples.Video.Services.Logging;
-using Microsoft.Xbox.Samples.Video.Services.Messages;
-using GalaSoft.MvvmLight.Messaging;
 using ZalsaTia.Services;
-using ZalsaTia.Services.DeepLinking;
 
 namespace ALTEVEL.Xbox.Services.DeepLinking
 {

@@ -1,4 +1,3 @@
-using Microsoft.Xbox.Samples.Framework;
 using System;
 
 namespace ALTEVEL.Xbox.Services.Messages

@@ -15,8 +15,6 @@ namespace ZalsaTia.Services.Models.User
     /// </summary>
     public class AlnebexUserModel : CoreModel
     {
-        private List<AlnebexBookmarkModel> bookmarksList = new List<AlnebexBookmarkModel>();
-
         private List<AlnebexBookmarkModel> programBookmarks = new List<AlnebexBookmarkModel>();
 
         private List<AlnebexBookmarkModel> historyBookmarks = new List<AlnebexBookmarkModel>();
@@ -49,8 +47,8 @@ namespace ZalsaTia.Services.Models.User
         public int PlayerIndex { get; set; }
 
         /// <summary>
-        /// The getter returns a fresh copy of the program bookmarks only; values set here are
-        /// stored in a separate list and never read back.
+        /// The getter returns a fresh copy of the program bookmarks; values set here replace the
+        /// program bookmarks.
         /// </summary>
         [JsonIgnore]
         public List<AlnebexBookmarkModel> Bookmarks
@@ -64,7 +62,7 @@ namespace ZalsaTia.Services.Models.User
 
             set
             {
-                this.bookmarksList = value;
+                this.programBookmarks = value;
             }
         }
 

@@ -1,0 +1,19 @@
+// Stand-in for the video framework's IParentalControlService (Microsoft.Xbox.Samples.Video.Services.ParentalControl): checks items against the console's family settings.
+using System.Collections.Generic;
+using Microsoft.Xbox.Samples.Video.Models;
+
+namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
+{
+    /// <summary>
+    /// The parental controls of the application owner.
+    /// </summary>
+    public interface IParentalControlService
+    {
+        ContentRatingFilterType CheckContentAccessibility(MediaContentModel model);
+
+        /// <summary>
+        /// The items without those the parental controls block.
+        /// </summary>
+        IEnumerable<MediaContentModel> FilterRestricted(IEnumerable<MediaContentModel> models);
+    }
+}

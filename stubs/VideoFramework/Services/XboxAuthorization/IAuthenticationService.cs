@@ -1,0 +1,19 @@
+// Stand-in for the video framework's IAuthenticationService (Microsoft.Xbox.Samples.Video.Services.XboxAuthorization): the authorization the player asks for before it plays content behind the wall.
+using System;
+using Microsoft.Xbox.Samples.Video.Models;
+
+namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
+{
+    /// <summary>
+    /// Authorizes the signed-in TV-provider account for content.
+    /// </summary>
+    public interface IAuthenticationService
+    {
+        /// <summary>
+        /// Asks for the short media token of a network's content of that rating. callback gets the
+        /// token (null when refused) and the results; onError runs when the provider cannot be
+        /// reached.
+        /// </summary>
+        void GetShortMediaToken(string network, string rating, ContentRatingType ratingType, bool forceRefresh, Action<string, AuthorizationResults> callback, Action onError);
+    }
+}
