@@ -6,17 +6,35 @@ using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Services;
+using Microsoft.Xbox.Samples.Video.Services.Authentication;
+using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
+using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
+using Microsoft.Xbox.Samples.Video.Services.Presence;
+using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
+using Microsoft.Xbox.Samples.Video.Services.SocialNetwork;
+using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
+using ZalsaTia.Services;
+using ZalsaTia.Services.Interfaces;
+using ZalsaTia.Services.PagedListData;
 using ALTEVEL.Xbox.Services;
+using ALTEVEL.Xbox.Services.Authentication;
+using ALTEVEL.Xbox.Services.DeepLinking;
 
 namespace ALTEVEL.Xbox
 {
     /// <summary>
     /// The application the console loads. It sets up the configuration and the services, and on
-    /// startup loads the server configuration and then opens the landing page.
+    /// startup loads the server configuration, authenticates the signed-in user with the app and then
+    /// opens the landing page, or the page of the deep link it was launched with.
     /// </summary>
     public partial class App : Application
     {
+        /// <summary>
+        /// The startup parameter that carries the deep link the app was launched with.
+        /// </summary>
+        public const string DeepLinkParameter = "DeepLink";
+
         public App()
         {
             this.Startup += this.Application_Startup;
@@ -24,6 +42,7 @@ namespace ALTEVEL.Xbox
             IoC.DeclareInit();
             Settings.CurrentConfiguration = new Configuration();
             RegisterServices();
+            StartEarlyServices();
             IoC.DeclareReady();
         }
 
@@ -33,16 +52,79 @@ namespace ALTEVEL.Xbox
         private static void RegisterServices()
         {
             IoC.Register<IServerSettings, AEServerSettings>();
+            IoC.Register<ISignedInGamersProvider, SignedInGamersProvider>();
+            IoC.Register<IAuthenticatedUserRepository, AuthenticatedUserRepository>();
+            IoC.Register<IAuthenticationService, AuthenticationService>();
+            IoC.Register<IPresenceService, PresenceService>();
+            IoC.Register<IAlnebexMediaDataProvider, AEMediaDataProvider>();
+            IoC.Register<IProgramDataProvider, AEProgramDataProvider>();
+            IoC.Register<IParentalControlService, AlnebexParentalControlService>();
+            IoC.Register<IAlnebexParentalControlService, AlnebexParentalControlService>();
+            IoC.Register<IAlnebexPivotFocusManager, AlnebexPivotFocusManager>();
+            IoC.Register<ISocialNetworkPostInvoker, AlnebexSocialNetworkPostInvoker>();
+            IoC.Register<IAlnebexSocialNetworkPostInvoker, AlnebexSocialNetworkPostInvoker>();
+            IoC.Register<IDeepLinkLaunchService, AEDeepLinkLaunchService>();
+            IoC.RegisterAsSingleton<IPagedListDataService, PagedListDataService>();
+            IoC.RegisterAsSingleton<IAuthenticationProvider, AEAuthenticationProvider>();
+            IoC.RegisterAsSingleton<IAnalyticsProvider, AEAnalyticsProvider>();
+
+            // One repository holds the users' data behind all of its interfaces.
+            IoC.RegisterAsSingleton<IAlnebexBookmarkDataRepository, AEUserDataRepositoryService>();
+            IoC.RegisterAsSingleton<IAlnebexPlaybackProgressRepository, AEUserDataRepositoryService>();
+            IoC.RegisterAsSingleton<IPlaybackProgressDataRepository, AEUserDataRepositoryService>();
+            IoC.RegisterAsSingleton<IAlnebexSearchHistoryDataRepository, AEUserDataRepositoryService>();
+            IoC.RegisterAsSingleton<IUserSettingsDataRepository, AEUserDataRepositoryService>();
+            IoC.RegisterAsSingleton<IUserModelDataRepository, AEUserDataRepositoryService>();
+        }
+
+        /// <summary>
+        /// Fills and starts the services that must run before the first page.
+        /// </summary>
+        private static void StartEarlyServices()
+        {
+            var services = new IAppServiceEarlyStart[]
+            {
+                (IAppServiceEarlyStart)IoC.Get<IAnalyticsProvider>(),
+                (IAppServiceEarlyStart)IoC.Get<IAuthenticatedUserRepository>(),
+                (IAppServiceEarlyStart)IoC.Get<IAuthenticationProvider>(),
+                (IAppServiceEarlyStart)IoC.Get<IAlnebexBookmarkDataRepository>(),
+                IoC.Get<IAlnebexSocialNetworkPostInvoker>()
+            };
+
+            foreach (var service in services)
+            {
+                IoC.Buildup(service);
+                service.StartService();
+            }
         }
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
+            string deepLink;
+            if (e.InitParams.TryGetValue(DeepLinkParameter, out deepLink))
+            {
+                IoC.Get<IDeepLinkLaunchService>().SetDeepLinkTargetParameters(deepLink);
+            }
+
             IoC.Get<IServerSettings>().InitConfigData(OnConfigDataLoaded, OnConfigDataError);
         }
 
         private void OnConfigDataLoaded()
         {
-            Messenger.Default.Send<NavigateToMessage>(new NavigateToMessage(Settings.CurrentConfiguration.LandingPage));
+            IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, result => OpenFirstPage());
+        }
+
+        private void OpenFirstPage()
+        {
+            var deepLinkLaunchService = IoC.Get<IDeepLinkLaunchService>();
+            if (deepLinkLaunchService.IsApplicationLaunchedDeepLinked)
+            {
+                deepLinkLaunchService.NavigateToDeepLinkTarget();
+            }
+            else
+            {
+                Messenger.Default.Send<NavigateToMessage>(new NavigateToMessage(Settings.CurrentConfiguration.LandingPage));
+            }
         }
 
         /// <summary>

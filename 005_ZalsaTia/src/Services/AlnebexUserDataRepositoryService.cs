@@ -119,14 +119,12 @@ namespace ZalsaTia.Services
                                CreateNewAlnebexUserModel(),
                                userModel =>
             {
-                // The loaded model is added without checking for an existing entry with the same
-                // xuid.
+                // The loaded model replaces the blank one StartService made for the same xuid.
+                this.UserModels.RemoveAll(model => model.Xuid == userModel.Xuid);
                 this.UserModels.Add(userModel);
 
-                // Only fills an empty owner slot. An owner already chosen is kept even if another
-                // user authenticates.
-                if (this.ApplicationOwnerUserModel == null &&
-                    this.SignedInGamersProvider.ApplicationOwnerUser.Xuid == userModel.Xuid)
+                // An owner already chosen is kept when another user authenticates.
+                if (this.SignedInGamersProvider.ApplicationOwnerUser.Xuid == userModel.Xuid)
                 {
                     this.ApplicationOwnerUserModel = userModel;
                 }                

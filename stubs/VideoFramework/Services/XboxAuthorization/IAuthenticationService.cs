@@ -15,5 +15,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
         /// reached.
         /// </summary>
         void GetShortMediaToken(string network, string rating, ContentRatingType ratingType, bool forceRefresh, Action<string, AuthorizationResults> callback, Action onError);
+
+        /// <summary>
+        /// Authenticates the console's application owner with the app: asks the TV-provider sign-in
+        /// for the app token of the network and rating (empty for every network) and, when the
+        /// owner's token changes, sends UserAuthenticatedMessage with it (empty when refused).
+        /// </summary>
+        void AssociateActiveUser(string network, string rating, Action<AuthorizationResults> callback);
     }
 }
