@@ -23,6 +23,8 @@ namespace Tests
             Server = new FeedServer.FeedServer(0, Path.Combine(AppContext.BaseDirectory, "data"));
             Server.Start();
             Environment.SetEnvironmentVariable("AE_CONFIG_URL", Server.BaseUrl + "config.json");
+            Environment.SetEnvironmentVariable("XBOX_SERVICE_ENDPOINT", Server.BaseUrl + "activeservices");
+            Environment.SetEnvironmentVariable("XBOX_PARENTAL_MAX_RATING", "TV-PG");
 
             var navigated = new TaskCompletionSource<NavigateToMessage>();
             Messenger.Default.Register<NavigateToMessage>(this, m => navigated.TrySetResult(m));

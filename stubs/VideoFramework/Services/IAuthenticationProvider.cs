@@ -17,6 +17,10 @@ namespace Microsoft.Xbox.Samples.Video.Services
         /// </summary>
         void GetAppToken(byte[] samlToken, string network, string rating, ContentRatingType ratingType, Action<bool, bool, AuthorizationResults> callback);
 
+        /// <summary>
+        /// Gets a registration code with which the user signs the TV-provider account in.
+        /// </summary>
+        void GetRegistration(byte[] samlToken, Action<RegistrationModel> onSuccessCallback, Action<Exception> onErrorResponse = null);
         void SignOut(Action action, Action<Exception> onException);
     }
 }

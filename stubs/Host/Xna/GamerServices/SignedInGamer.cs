@@ -1,4 +1,4 @@
-// Stand-in for XNA's Microsoft.Xna.Framework.GamerServices.SignedInGamer: the profile signed in on the console, read from XBOX_GAMERTAG, XBOX_XUID, XBOX_SIGNED_IN_LIVE and XBOX_PARENTAL_MAX_RATING.
+// Stand-in for XNA's Microsoft.Xna.Framework.GamerServices.SignedInGamer: the profile signed in on the console, read from XBOX_GAMERTAG, XBOX_XUID, XBOX_SIGNED_IN_LIVE, XBOX_PARENTAL_MAX_RATING and XBOX_PARENTAL_PASSCODE.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xbox.Services;
@@ -66,6 +66,19 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// Whether the profile's membership includes premium video; false unless a test sets it.
         /// </summary>
         public bool HasPremiumVideoAccess { get; set; }
+
+        /// <summary>
+        /// Whether the family settings let the parent's pass code unlock content above the limit:
+        /// XBOX_PARENTAL_PASSCODE (default true), read on each call.
+        /// </summary>
+        public static bool PasscodeUnlocksContent
+        {
+            get
+            {
+                bool unlocks;
+                return bool.TryParse(ReadSetting("XBOX_PARENTAL_PASSCODE"), out unlocks) ? unlocks : true;
+            }
+        }
 
         /// <summary>
         /// The highest rating of that type (a RatingType as an int) the profile's family settings

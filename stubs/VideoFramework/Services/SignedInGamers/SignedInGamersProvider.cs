@@ -29,11 +29,11 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
         }
 
         /// <summary>
-        /// The console's family settings always let the parent's pass code unlock content.
+        /// Whether the console's family settings let the parent's pass code unlock content.
         /// </summary>
         public bool AllowUnsafeProgramming()
         {
-            return true;
+            return SignedInGamer.PasscodeUnlocksContent;
         }
 
         public bool SignedInGamersHaveXboxLiveAccess()

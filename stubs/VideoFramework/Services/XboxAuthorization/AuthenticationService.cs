@@ -57,5 +57,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
                 callback(results);
             });
         }
+
+        public void AssociateUserRegistration(Action<RegistrationModel> callback)
+        {
+            AuthenticationProvider.GetRegistration(null, callback);
+        }
     }
 }

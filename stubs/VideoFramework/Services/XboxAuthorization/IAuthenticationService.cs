@@ -22,5 +22,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
         /// owner's token changes, sends UserAuthenticatedMessage with it (empty when refused).
         /// </summary>
         void AssociateActiveUser(string network, string rating, Action<AuthorizationResults> callback);
+
+        /// <summary>
+        /// Gets the registration code the user enters at the provider's activation site.
+        /// </summary>
+        void AssociateUserRegistration(Action<RegistrationModel> callback);
     }
 }
