@@ -1,4 +1,5 @@
-// Stand-in for the network's feed servers (config, catalog, search, texts) and the console's cloud title storage:
+// Stand-in for the network's feed servers (config, catalog, search, texts), the video platform's media links (SMIL, HLS
+// stream playlists, captions), the ad server and the console's cloud title storage:
 // answers computed from data/ over HTTP on 127.0.0.1. Every URL in an answer is built from this server's own base URL.
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -171,7 +173,10 @@ namespace FeedServer
                 case "/title/episode/ae": return TitleFeed("episode", q);
                 case "/title/clip/ae": return TitleFeed("clip", q);
                 case "/cs/search": return Search(q);
+                case "/ads/": return Ad();
             }
+            if (path.StartsWith("/media/", StringComparison.Ordinal)) return Media(path, q);
+            if (path.StartsWith("/cc/", StringComparison.Ordinal)) return Captions(path);
             foreach (var name in TextFiles)
             {
                 if (path == "/" + name + ".txt")
@@ -340,7 +345,7 @@ namespace FeedServer
                 ["siteUrl"] = Url("site/" + pid),
                 ["thumbnailImageURL"] = Url("img/" + pid + ".jpg"),
                 ["playURL_HLS"] = Url("media/" + pid + ".m3u8"),
-                ["totalVideoDuration"] = Num(v, "duration"),
+                ["totalVideoDuration"] = DurationMs(v),
             };
         }
 
@@ -428,6 +433,150 @@ namespace FeedServer
             }
             return Json(VideoList(list, total));
         }
+
+        // ---------------------------------------------------------------- media links (§4.14): SMIL, HLS, captions, ads
+
+        /// <summary>
+        /// /media/&lt;platformId&gt;.m3u8 (a video's playURL_HLS). With format=SMIL: the video's SMIL; without: the
+        /// stream's HLS playlist, whose segment lengths add up to the video's length. The player appends its
+        /// parameters with '&amp;' even when the URL has no '?' yet ("…m3u8&amp;sig=…&amp;auth=…"), so what follows the
+        /// first '&amp;' of the path is query too. A video behind the wall needs a non-empty auth= (the media token):
+        /// without one the SMIL is the error form and the stream is refused (403). Unknown ids: 404.
+        /// </summary>
+        private Reply Media(string path, Dictionary<string, string> q)
+        {
+            string name = path.Substring("/media/".Length);
+            int amp = name.IndexOf('&');
+            if (amp >= 0)
+            {
+                foreach (var pair in ParseQuery(name.Substring(amp + 1)))
+                    if (!q.ContainsKey(pair.Key)) q[pair.Key] = pair.Value;
+                name = name.Substring(0, amp);
+            }
+            if (!name.EndsWith(".m3u8", StringComparison.Ordinal)) return NotFound();
+            var v = FindByPlatformId(name.Substring(0, name.Length - ".m3u8".Length));
+            if (v == null) return NotFound();
+
+            string format, auth;
+            bool smil = q.TryGetValue("format", out format) && string.Equals(format, "SMIL", StringComparison.OrdinalIgnoreCase);
+            bool allowed = Bool(v, "isBehindWall") != "true" || (q.TryGetValue("auth", out auth) && auth.Trim().Length > 0);
+            if (smil) return Xml(allowed ? Smil(v) : SmilError("This video needs a sign-in with your TV provider.", "InvalidAuthToken"), "application/smil+xml");
+            if (!allowed) return new Reply { Status = 403, ContentType = "text/plain; charset=utf-8", Body = "A media token (auth=) is needed for this video." };
+            return new Reply { ContentType = "application/vnd.apple.mpegurl", Body = Hls(v) };
+        }
+
+        private static readonly XNamespace SmilNs = "http://www.w3.org/2005/SMIL21/Language";
+
+        /// <summary>
+        /// par/switch: one video per chapter, the content cut at the cue points (clipBegin/clipEnd as HH:MM:SS);
+        /// par/textstream: the DFXP captions when the video has them.
+        /// </summary>
+        private XElement Smil(JObject v)
+        {
+            string pid = Str(v, "platformId");
+            var cuts = new List<TimeSpan> { TimeSpan.Zero };
+            cuts.AddRange(CuePoints(v));
+            cuts.Add(Length(v));
+            var par = new XElement(SmilNs + "par",
+                new XElement(SmilNs + "switch", cuts.Take(cuts.Count - 1).Select((begin, i) => new XElement(SmilNs + "video",
+                    new XAttribute("src", Url("media/" + pid + ".m3u8")),
+                    new XAttribute("title", "content"),
+                    new XAttribute("clipBegin", Clock(begin)),
+                    new XAttribute("clipEnd", Clock(cuts[i + 1]))))));
+            if (Bool(v, "isCloseCaption") == "true")
+                par.Add(new XElement(SmilNs + "textstream", new XAttribute("src", Url("cc/" + pid + ".dfxp")), new XAttribute("type", "application/ttaf+xml")));
+            return new XElement(SmilNs + "smil",
+                new XElement(SmilNs + "head", new XElement(SmilNs + "meta", new XAttribute("name", "title"), new XAttribute("content", Str(v, "title")))),
+                new XElement(SmilNs + "body", new XElement(SmilNs + "seq", par)));
+        }
+
+        /// <summary>The SMIL error form: seq/ref with the message in abstract and isException/exception params.</summary>
+        private XElement SmilError(string message, string exception)
+        {
+            return new XElement(SmilNs + "smil", new XElement(SmilNs + "head"),
+                new XElement(SmilNs + "body", new XElement(SmilNs + "seq",
+                    new XElement(SmilNs + "ref", new XAttribute("src", Url("media/unavailable.m3u8")), new XAttribute("abstract", message),
+                        new XElement(SmilNs + "param", new XAttribute("name", "isException"), new XAttribute("value", "true")),
+                        new XElement(SmilNs + "param", new XAttribute("name", "exception"), new XAttribute("value", exception))))));
+        }
+
+        /// <summary>A VOD HLS media playlist of segments of at most 5 s (segments are not served).</summary>
+        private string Hls(JObject v)
+        {
+            const int target = 5;
+            double left = Length(v).TotalSeconds;
+            var sb = new StringBuilder("#EXTM3U\n#EXT-X-VERSION:3\n#EXT-X-PLAYLIST-TYPE:VOD\n#EXT-X-TARGETDURATION:" + target + "\n#EXT-X-MEDIA-SEQUENCE:0\n");
+            for (int i = 0; left > 0; i++, left -= target)
+            {
+                sb.Append("#EXTINF:").Append(Math.Min(target, left).ToString("0.000", CultureInfo.InvariantCulture)).Append(",\n");
+                sb.Append(Str(v, "platformId")).Append('/').Append(i).Append(".ts\n");
+            }
+            return sb.Append("#EXT-X-ENDLIST\n").ToString();
+        }
+
+        /// <summary>/cc/&lt;platformId&gt;.dfxp: a tiny DFXP document (one caption per chapter) for videos with captions.</summary>
+        private Reply Captions(string path)
+        {
+            string name = path.Substring("/cc/".Length);
+            if (!name.EndsWith(".dfxp", StringComparison.Ordinal)) return NotFound();
+            var v = FindByPlatformId(name.Substring(0, name.Length - ".dfxp".Length));
+            if (v == null || Bool(v, "isCloseCaption") != "true") return NotFound();
+            XNamespace tt = "http://www.w3.org/2006/10/ttaf1";
+            var cuts = new List<TimeSpan> { TimeSpan.Zero };
+            cuts.AddRange(CuePoints(v));
+            cuts.Add(Length(v));
+            var div = new XElement(tt + "div", cuts.Take(cuts.Count - 1).Select((begin, i) => new XElement(tt + "p",
+                new XAttribute("begin", Clock(begin) + ".500"),
+                new XAttribute("end", Clock(begin + TimeSpan.FromSeconds(3) < cuts[i + 1] ? begin + TimeSpan.FromSeconds(3) : cuts[i + 1]) + ".000"),
+                Str(v, "title") + ", part " + (i + 1) + ".")));
+            return Xml(new XElement(tt + "tt", new XAttribute(XNamespace.Xml + "lang", "en"), new XElement(tt + "head"), new XElement(tt + "body", div)), "application/ttaf+xml");
+        }
+
+        /// <summary>
+        /// The ad server (config fwAdProviderServerURL): whatever the slots asked for, one 3-second linear ad, as VAST 2.0.
+        /// </summary>
+        private Reply Ad()
+        {
+            var linear = new XElement("Linear",
+                new XElement("Duration", "00:00:03"),
+                new XElement("MediaFiles", new XElement("MediaFile",
+                    new XAttribute("delivery", "progressive"), new XAttribute("type", "video/mp4"),
+                    new XAttribute("width", "1280"), new XAttribute("height", "720"), Url("media/ad.mp4"))));
+            var inline = new XElement("InLine",
+                new XElement("AdSystem", "FeedServer"),
+                new XElement("AdTitle", "Stand-in ad"),
+                new XElement("Impression", Url("ads/impression")),
+                new XElement("Creatives", new XElement("Creative", linear)));
+            var vast = new XElement("VAST", new XAttribute("version", "2.0"), new XElement("Ad", new XAttribute("id", "standin-ad-1"), inline));
+            return Xml(vast, "text/xml");
+        }
+
+        private static Reply Xml(XElement root, string contentType)
+        {
+            return new Reply { ContentType = contentType + "; charset=utf-8", Body = root.ToString(SaveOptions.DisableFormatting) };
+        }
+
+        private JObject FindByPlatformId(string platformId)
+        {
+            return videos.FirstOrDefault(x => string.Equals(Str(x, "platformId"), platformId, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The video's length: catalog "duration", in seconds.</summary>
+        private static TimeSpan Length(JObject v) { return TimeSpan.FromSeconds((int?)v["duration"] ?? 0); }
+
+        /// <summary>Feeds give the length in milliseconds (the app reads totalVideoDuration with TimeSpan.FromMilliseconds).</summary>
+        private static string DurationMs(JObject v) { return ((long)Length(v).TotalMilliseconds).ToString(CultureInfo.InvariantCulture); }
+
+        /// <summary>The cue points strictly inside the video, in order.</summary>
+        private static List<TimeSpan> CuePoints(JObject v)
+        {
+            var length = Length(v);
+            return Str(v, "cuePoints").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(c => TimeSpan.Parse(c.Trim(), CultureInfo.InvariantCulture))
+                .Where(c => c > TimeSpan.Zero && c < length).OrderBy(c => c).ToList();
+        }
+
+        private static string Clock(TimeSpan t) { return ((int)t.TotalHours).ToString("00") + t.ToString(@"\:mm\:ss", CultureInfo.InvariantCulture); }
 
         // ---------------------------------------------------------------- search (§4.12)
 

@@ -1,4 +1,4 @@
-// Stand-in for the Xbox 360 console's Microsoft.Xbox.Media.MediaCapabilities: the console's closed-caption (timed text) settings, left at their defaults here.
+// Stand-in for the Xbox 360 console's Microsoft.Xbox.Media.MediaCapabilities: the console's closed-caption (timed text) settings, left at their defaults here, and the optional media update, installed here.
 using Microsoft.Xbox.Controls;
 
 namespace Microsoft.Xbox.Media
@@ -30,6 +30,14 @@ namespace Microsoft.Xbox.Media
         public static TimedTextSettings GetTimedTextSettings()
         {
             return new TimedTextSettings { UseDefaults = true, PreferredLanguage = Localization.GetConsoleLanguage() };
+        }
+
+        /// <summary>
+        /// Whether the console's optional media update (the player's codecs) is installed: it is.
+        /// </summary>
+        public static bool IsOptionalMediaUpdateInstalled()
+        {
+            return true;
         }
     }
 }
