@@ -12,7 +12,11 @@ namespace SeldaRel
         Small,
         Large,
         Promotion,
-        Undefined
+        Undefined,
+        /// <summary>
+        /// A size the feed never gives; the featured tile names it.
+        /// </summary>
+        MediumTile
     }
 
     /// <summary>
@@ -55,6 +59,8 @@ namespace SeldaRel
         LinearEpisode,
         LinearClip,
         LinearPromo,
+        LiveEvent,
+        PromoClip,
         /// <summary>
         /// The names the app's data provider and bookmarks use for the members above.
         /// </summary>

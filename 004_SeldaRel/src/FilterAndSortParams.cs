@@ -12,7 +12,13 @@ namespace SeldaRel
         Clips,
         Movies,
         Season,
-        All
+        All,
+        /// <summary>
+        /// The names the app's pages use for the members above.
+        /// </summary>
+        all = All,
+        episodes = Episodes,
+        clips = Clips
     }
 
     /// <summary>
@@ -27,7 +33,20 @@ namespace SeldaRel
         Oldest,
         AtoZ,
         ZtoA,
-        Reverse
+        Reverse,
+        /// <summary>
+        /// Newest bookmark first: the "view all" list sorts by it; the feeds never do.
+        /// </summary>
+        DateAddedDesc,
+        /// <summary>
+        /// The names the app's pages use for the members above.
+        /// </summary>
+        SourceDefault = Default,
+        Asc = AtoZ,
+        Desc = ZtoA,
+        AirDate = MostRecent,
+        ExpirationDate = ExpiresFirst,
+        DateAdded = DateAddedDesc
     }
 
     /// <summary>

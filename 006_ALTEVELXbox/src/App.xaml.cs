@@ -9,11 +9,13 @@ using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
 using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
+using Microsoft.Xbox.Samples.Video.Services.Navigation;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
 using Microsoft.Xbox.Samples.Video.Services.Presence;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 using Microsoft.Xbox.Samples.Video.Services.SocialNetwork;
 using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
+using ZalsaTia.Controls.MasterPage;
 using ZalsaTia.Services;
 using ZalsaTia.Services.Interfaces;
 using ZalsaTia.Services.PagedListData;
@@ -24,9 +26,10 @@ using ALTEVEL.Xbox.Services.DeepLinking;
 namespace ALTEVEL.Xbox
 {
     /// <summary>
-    /// The application the console loads. It sets up the configuration and the services, and on
-    /// startup loads the server configuration, authenticates the signed-in user with the app and then
-    /// opens the landing page, or the page of the deep link it was launched with.
+    /// The application the console loads. It loads its resources (App.xaml) and sets up the
+    /// configuration and the services; on startup it shows its root frame (the master page), loads
+    /// the server configuration, authenticates the signed-in user with the app and then opens the
+    /// landing page, or the page of the deep link it was launched with.
     /// </summary>
     public partial class App : Application
     {
@@ -37,6 +40,7 @@ namespace ALTEVEL.Xbox
 
         public App()
         {
+            this.InitializeComponent();
             this.Startup += this.Application_Startup;
 
             IoC.DeclareInit();
@@ -67,6 +71,7 @@ namespace ALTEVEL.Xbox
             IoC.RegisterAsSingleton<IPagedListDataService, PagedListDataService>();
             IoC.RegisterAsSingleton<IAuthenticationProvider, AEAuthenticationProvider>();
             IoC.RegisterAsSingleton<IAnalyticsProvider, AEAnalyticsProvider>();
+            IoC.RegisterAsSingleton<INavigationService, NavigationService>();
 
             // One repository holds the users' data behind all of its interfaces.
             IoC.RegisterAsSingleton<IAlnebexBookmarkDataRepository, AEUserDataRepositoryService>();
@@ -85,6 +90,7 @@ namespace ALTEVEL.Xbox
             var services = new IAppServiceEarlyStart[]
             {
                 (IAppServiceEarlyStart)IoC.Get<IAnalyticsProvider>(),
+                (IAppServiceEarlyStart)IoC.Get<INavigationService>(),
                 (IAppServiceEarlyStart)IoC.Get<IAuthenticatedUserRepository>(),
                 (IAppServiceEarlyStart)IoC.Get<IAuthenticationProvider>(),
                 (IAppServiceEarlyStart)IoC.Get<IAlnebexBookmarkDataRepository>(),
@@ -100,6 +106,8 @@ namespace ALTEVEL.Xbox
 
         private void Application_Startup(object sender, StartupEventArgs e)
         {
+            this.RootVisual = new AlnebexMasterPage();
+
             string deepLink;
             if (e.InitParams.TryGetValue(DeepLinkParameter, out deepLink))
             {

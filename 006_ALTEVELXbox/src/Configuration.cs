@@ -51,7 +51,7 @@ namespace ALTEVEL.Xbox
         {
             // The assembly-qualified component path must match the assembly name and the XAML
             // location of the landing view.
-            get { return new Uri("/AEXbox;component/UI/Landing/LandingView.xaml", UriKind.Relative); }
+            get { return new Uri("/AEXbox;component/UI/VodLandingPage/VodLandingPageView.xaml", UriKind.Relative); }
         }
     }
 }

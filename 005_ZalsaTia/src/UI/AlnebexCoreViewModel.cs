@@ -2,11 +2,8 @@ using SeldaRel.Models;
 using ZalsaTia.Models.Show;
 using ZalsaTia.Models.Topic;
 using ZalsaTia.Services.Messages;
-using ZalsaTia.Services.Utilities;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Services.Telemetry;
-using Microsoft.Xbox.Samples.Video.Services.Telemetry.Events;
 using Microsoft.Xbox.Samples.Video.UI;
 using System;
 

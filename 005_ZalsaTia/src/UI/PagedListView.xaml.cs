@@ -1,10 +1,7 @@
 using ZalsaTia.Controls.List;
-using Microsoft.Xbox.Samples.Video.Common.Extensions;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using System.Windows.Controls;
 using Microsoft.Xbox.Samples.Video.UI;
-using Microsoft.Xbox.Samples.Video.UI.Res;
-using Microsoft.Xbox.Samples.Video.UI.Helpers;
 using System.Windows.Navigation;
 
 namespace ZalsaTia.UI

@@ -1,5 +1,4 @@
 using ZalsaTia.UI;
-using ZalsaTia.UI.Common;
 
 namespace ALTEVEL.Xbox.UI
 {

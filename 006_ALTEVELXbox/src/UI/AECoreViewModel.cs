@@ -1,17 +1,12 @@
 using SeldaRel;
-using ZalsaTia.Controls.ListenerData;
-using ZalsaTia.Controls.Misc;
-using ZalsaTia.Controls.VoiceData;
 using ZalsaTia.Controls.Vui;
 using ZalsaTia.Models;
 using ZalsaTia.UI;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Samples.Video.Services.Audio;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
-using Microsoft.Xbox.Samples.Video.Services.VisualStateManagement;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,20 +1,15 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Services.Config;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
-using Microsoft.Xbox.Samples.Video.Common.Parsers;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;
-using Microsoft.Xbox.Samples.Video.UI.View;
 using Microsoft.Xbox.Samples.Video.Controls.GamePad;
 using Microsoft.Xbox.Samples.Video.Controls.MasterPage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xbox.Samples.Video.UI;
-using Microsoft.Xbox.Samples.Video.Services.Logging;
 using Microsoft.Xbox.Samples.Video.Controls;
 
 namespace ZalsaTia.Controls.MasterPage

@@ -48,13 +48,13 @@ namespace ZalsaTia.UI.ErrorPrompt
                 {
                     switch (this.ViewModel.CurrentVisualStateName)
                     {
-                        case ErrorPromptViewModel.VisualState.ExitOnly:
+                        case ErrorPromptViewModel.ExitButtonOnlyStateName:
                             this.ExitButton.Focus();
                             break;
-                        case ErrorPromptViewModel.VisualState.GoHomeOrExit:
+                        case ErrorPromptViewModel.ExitOrGoHomeStateName:
                             this.GoHomeButton.Focus();
                             break; 
-                        case ErrorPromptViewModel.VisualState.RetryOrExit:
+                        case ErrorPromptViewModel.RetryOrExitStateName:
                             this.RetryButton.Focus();
                             break;
                         // Any other state leaves focus where it is.

@@ -1,26 +1,15 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using ZalsaTia.Managers.PivotState;
 using ZalsaTia.Models;
 using ZalsaTia.Models.Show;
 using ZalsaTia.Services.Interfaces;
-using ZalsaTia.UI.Main;
-using ZalsaTia.UI.MainMenu;
-using ZalsaTia.UI.Player;
-using ZalsaTia.UI.SharedItemViews.Featured.MediumTile;
 using ZalsaTia.UI.SharedItemViews.Show;
-using ZalsaTia.UI.Vod;
-using ZalsaTia.UI.Vod.Fueatured;
-using ZalsaTia.UI.Watchlist;
-using ZalsaTia.UI.Search.Base;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Common.Networking;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;
-using Microsoft.Xbox.Samples.Video.Services.Utility;
 using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 
 

@@ -6,34 +6,19 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 
 using Microsoft.Xbox;
-using Microsoft.Xbox.Samples.UI.Layout;
-using Microsoft.Xbox.Samples.UI.Messages;
-using Microsoft.Xbox.Samples.UI.Xbox.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Common.Analytics;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Services.Analytic;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
-using Microsoft.Xbox.Samples.Video.Services.Authentication.AdobePass;
-using Microsoft.Xbox.Samples.Video.Services.DataProvider;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
-using Microsoft.Xbox.Samples.Video.Services.MetaDataCache;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
-using Microsoft.Xbox.Samples.Video.Services.Purchase;
-using Microsoft.Xbox.Samples.Video.Services.Utility;
 
 using SeldaRel;
-using ZalsaTia.Managers.PivotState;
 using ZalsaTia.Models.Featured;
 using ZalsaTia.Models.Show;
 using ZalsaTia.Models.Video;
 using ZalsaTia.Services.Interfaces;
-using ZalsaTia.UI.MainMenu;
-using ZalsaTia.UI.Rewards;
-using ZalsaTia.UI.SharedItemViews.Rental;
-using ZalsaTia.UI.SharedItemViews.Show.Banner;
 using ZalsaTia.UI.SharedItemViews.Video;
 
 namespace ZalsaTia.UI.SharedItemViews

@@ -42,15 +42,15 @@ namespace ZalsaTia.UI.SharedItemViews
                 // If an EpisodeModel is not a AlnebexVideoModel, this cast yields null and the
                 // VideoType read below throws.
                 var model = episodeModel as AlnebexVideoModel;
-                if(model.VideoType == Common.VideoType.Episode || model.VideoType == Common.VideoType.LiveEvent)
+                if(model.VideoType == SeldaRel.VideoType.Episode || model.VideoType == SeldaRel.VideoType.LiveEvent || model.VideoType == SeldaRel.VideoType.Film)
                 {
                     EpisodeItemViewModel episodeViewModel = IoC.Get<EpisodeItemViewModel>();
                     episodeViewModel.VideoModel = model;
                     return episodeViewModel;
                 }
-                // Episode models whose VideoType is neither episode, live event, clip nor promo
+                // Episode models whose VideoType is neither episode, live event, film, clip nor promo
                 // clip fall through to the later checks and can end up returning null.
-                if (model.VideoType == Common.VideoType.Clip || model.VideoType == Common.VideoType.PromoClip)
+                if (model.VideoType == SeldaRel.VideoType.Clip || model.VideoType == SeldaRel.VideoType.PromoClip)
                 {
                     ClipItemViewModel clipViewModel = IoC.Get<ClipItemViewModel>();
                     clipViewModel.VideoModel = model;

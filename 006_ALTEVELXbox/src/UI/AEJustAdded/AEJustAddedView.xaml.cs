@@ -2,7 +2,6 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
 {
     using ZalsaTia.Services;
     using ALTEVEL.Xbox.UI;
-    using Microsoft.Xbox.Controls.Extensions;
 
     /// <summary>
     /// View implementation.

@@ -3,10 +3,8 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
     using System.Collections.Generic;
     using System.Linq;
     using SeldaRel;
-    using SeldaRel.Services.Interfaces;
     using ZalsaTia.Models;
     using ZalsaTia.Services.Interfaces;
-    using ALTEVEL.Xbox.UI.SharedItemViews;
     using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
     using Microsoft.Xbox.Samples.Video.Common.Resources;
     using Microsoft.Xbox.Samples.Video.Models;
@@ -92,7 +90,7 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
                     {
                         // Every carousel item is forced into the title-and-show-name state;
                         // ProcessItemViewModels below applies the same state on the overflow page.
-                        f.CurrentVisualStateName = AECoreViewModel.TitleAndShowNameStateName;
+                        f.CurrentVisualStateName = ZalsaTia.UI.SharedItemViews.Video.VideoItemViewModel.TitleAndShowNameState;
                     });
                     // Sort and filter options are built only here, after a non-empty result, so
                     // the overflow page has no data until the first successful load.
@@ -114,7 +112,7 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
                         },
                         LoadAllDataProvider = this.LoadAllItems,
                         MoreOverflowTitle = Localization.GetByLocalizationKey("justadded"),
-                        ProcessItemViewModels = vm => vm.CurrentVisualStateName = AECoreViewModel.TitleAndShowNameStateName
+                        ProcessItemViewModels = vm => vm.CurrentVisualStateName = ZalsaTia.UI.SharedItemViews.Video.VideoItemViewModel.TitleAndShowNameState
                     };
 
                     // Set the view all button caption

@@ -1,7 +1,6 @@
 namespace ALTEVEL.Xbox.UI.AESearch
 {
     using ALTEVEL.Xbox.UI;
-    using Microsoft.Xbox.Controls.Extensions;
 
     /// <summary>
     /// View implementation.

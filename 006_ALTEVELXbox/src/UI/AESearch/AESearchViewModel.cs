@@ -4,8 +4,6 @@ namespace ALTEVEL.Xbox.UI.AESearch
     using System.Linq;
     using System.Windows;
     using System.Windows.Input;
-    using ZalsaTia.Model;
-    using ZalsaTia.Providers;
     using ZalsaTia.Services;
     using ZalsaTia.Services.Interfaces;
     using ZalsaTia.Services.Messages;
@@ -14,7 +12,6 @@ namespace ALTEVEL.Xbox.UI.AESearch
     using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
     using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
     using Microsoft.Xbox.Samples.Video.Common.Resources;
-    using Microsoft.Xbox.Samples.Video.Model;
     using Microsoft.Xbox.Samples.Video.Models;
     using Microsoft.Xbox.Samples.Video.Services.Messages;
     using Microsoft.Xbox.Samples.Video.UI;

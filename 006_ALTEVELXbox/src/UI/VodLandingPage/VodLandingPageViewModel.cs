@@ -1,9 +1,7 @@
 using SeldaRel;
-using ZalsaTia.Controls.Pivot;
 using ZalsaTia.UI;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
-using ZalsaTia.Services.Vui;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
@@ -11,19 +9,12 @@ using Microsoft.Xbox.Samples.Video.Services.Navigation;
 using Microsoft.Xbox.Samples.Video.Services.Presence;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
-using Microsoft.Xbox.Samples.Video.Services.VisualStateManagement;
-using Microsoft.Xbox.Samples.Video.Services.Xml;
-using Microsoft.Xbox.Services.Presence;
 using System.Windows;
-using Microsoft.Xbox.Samples.Video.Services.VisualStateManagement.PageStates;
 using Microsoft.Xbox.Samples.Video.UI;
-using Microsoft.Xbox.Services.Media;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Services;
 using System.Xml.XPath;
-using Microsoft.Xbox.Samples.Video.Services.Diagnostics;
 
-using ZalsaTia.Services.Presence;
 
 namespace ALTEVEL.Xbox.UI.VodLandingPage
 {

@@ -1,4 +1,6 @@
 // Stand-in for the Xbox 360 console's Microsoft.Xbox.Input.Kinect: the Kinect sensor's state; no Kinect is attached here, so input is by controller.
+using System;
+
 namespace Microsoft.Xbox.Input
 {
     /// <summary>
@@ -20,5 +22,14 @@ namespace Microsoft.Xbox.Input
         /// The user the sensor has engaged, or null when there is none.
         /// </summary>
         public static KinectUserInformation EngagedUserInformation { get; internal set; }
+
+        /// <summary>
+        /// The user switched between Kinect and controller: never here, with no Kinect attached.
+        /// </summary>
+        public static event EventHandler<InputModalityChangedEventArgs> InputModalityChanged;
+    }
+
+    public class InputModalityChangedEventArgs : EventArgs
+    {
     }
 }

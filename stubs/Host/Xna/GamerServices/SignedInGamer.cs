@@ -90,6 +90,22 @@ namespace Microsoft.Xna.Framework.GamerServices
             return new ContentRating((RatingType)ratingType, 0, level);
         }
 
+        /// <summary>
+        /// Reads the profile (its gamer picture) in the background; the callback gets the result
+        /// to hand to EndGetProfile.
+        /// </summary>
+        public IAsyncResult BeginGetProfile(AsyncCallback callback, object asyncState)
+        {
+            var task = System.Threading.Tasks.Task.Factory.StartNew(s => new GamerProfile(), asyncState);
+            task.ContinueWith(t => callback(t));
+            return task;
+        }
+
+        public GamerProfile EndGetProfile(IAsyncResult result)
+        {
+            return ((System.Threading.Tasks.Task<GamerProfile>)result).Result;
+        }
+
         private static string ReadSetting(string variable)
         {
             string value = Environment.GetEnvironmentVariable(variable);

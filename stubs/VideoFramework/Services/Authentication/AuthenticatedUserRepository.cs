@@ -47,6 +47,28 @@ namespace Microsoft.Xbox.Samples.Video.Services.Authentication
             }
         }
 
+        public IAuthenticatedUser AuthenticatedUser
+        {
+            get
+            {
+                lock (users)
+                {
+                    return users.Count == 0 ? new AuthenticatedUserProperties { Properties = new Dictionary<string, object>() } : users[users.Count - 1];
+                }
+            }
+        }
+
+        public IList<AuthenticatedUserProperties> AuthenticatedUsersList
+        {
+            get
+            {
+                lock (users)
+                {
+                    return users.ToList();
+                }
+            }
+        }
+
         public AuthenticatedUserProperties GetAuthenticatedUserByXuid(long xuid)
         {
             lock (users)

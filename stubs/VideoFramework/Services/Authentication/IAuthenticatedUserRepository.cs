@@ -17,6 +17,16 @@ namespace Microsoft.Xbox.Samples.Video.Services.Authentication
         IEnumerable<long> AuthenticatedUserXuids();
 
         /// <summary>
+        /// The user authenticated last; a user with no token and no properties when none is.
+        /// </summary>
+        IAuthenticatedUser AuthenticatedUser { get; }
+
+        /// <summary>
+        /// The authenticated users, oldest first (a copy).
+        /// </summary>
+        IList<AuthenticatedUserProperties> AuthenticatedUsersList { get; }
+
+        /// <summary>
         /// The authenticated user of that Xbox Live id, or null.
         /// </summary>
         AuthenticatedUserProperties GetAuthenticatedUserByXuid(long xuid);

@@ -1,4 +1,5 @@
 // Stand-in for the video framework's ISignedInGamer (Microsoft.Xbox.Samples.Video.Services.SignedInGamers): a profile signed in on the console, as the app sees it.
+using System;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
@@ -23,5 +24,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
         int PlayerIndex { get; }
 
         SignedInGamer RealSubject { get; }
+
+        /// <summary>
+        /// Reads the profile (gamer picture) in the background; EndGetProfile gives it.
+        /// </summary>
+        IAsyncResult BeginGetProfile(AsyncCallback callback, object asyncState);
+
+        GamerProfile EndGetProfile(IAsyncResult result);
     }
 }

@@ -11,6 +11,11 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
         IEnumerable<ISignedInGamer> SignedInGamers { get; }
 
         /// <summary>
+        /// The signed-in profiles, the one that owns the app first.
+        /// </summary>
+        IEnumerable<ISignedInGamer> SignedInGamersAppOwnerFirst { get; }
+
+        /// <summary>
         /// The profile that started the app, or null when none is signed in.
         /// </summary>
         ISignedInGamer ApplicationOwnerUser { get; }

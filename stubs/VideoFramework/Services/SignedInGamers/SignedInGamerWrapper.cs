@@ -1,4 +1,5 @@
 // Stand-in for the video framework's signed-in gamer (Microsoft.Xbox.Samples.Video.Services.SignedInGamers): the app's view of one of the console's profiles.
+using System;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
@@ -6,9 +7,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
     /// <summary>
     /// A console profile; its Xbox Live id starts as the console's and may be set by the app.
     /// </summary>
-    public class SignedInGamerProxy : ISignedInGamer
+    public class SignedInGamerWrapper : ISignedInGamer
     {
-        public SignedInGamerProxy(SignedInGamer gamer)
+        public SignedInGamerWrapper(SignedInGamer gamer)
         {
             RealSubject = gamer;
             Xuid = gamer.Xuid;
@@ -32,5 +33,15 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
         }
 
         public SignedInGamer RealSubject { get; private set; }
+
+        public IAsyncResult BeginGetProfile(AsyncCallback callback, object asyncState)
+        {
+            return RealSubject.BeginGetProfile(callback, asyncState);
+        }
+
+        public GamerProfile EndGetProfile(IAsyncResult result)
+        {
+            return RealSubject.EndGetProfile(result);
+        }
     }
 }

@@ -11,9 +11,17 @@ namespace Microsoft.Xbox.Samples.Video.Services.SignedInGamers
     /// </summary>
     public class SignedInGamersProvider : ISignedInGamersProvider, ISingleton
     {
-        private readonly List<ISignedInGamer> signedInGamers = SignedInGamer.SignedInGamers.Select(g => (ISignedInGamer)new SignedInGamerProxy(g)).ToList();
+        private readonly List<ISignedInGamer> signedInGamers = SignedInGamer.SignedInGamers.Select(g => (ISignedInGamer)new SignedInGamerWrapper(g)).ToList();
 
         public IEnumerable<ISignedInGamer> SignedInGamers
+        {
+            get { return signedInGamers; }
+        }
+
+        /// <summary>
+        /// The owner is the first profile already.
+        /// </summary>
+        public IEnumerable<ISignedInGamer> SignedInGamersAppOwnerFirst
         {
             get { return signedInGamers; }
         }

@@ -59,10 +59,9 @@ namespace ZalsaTia.UI.SharedItemViews.Bookmark
         VuiKey = value.Title;
         Thumbnail = value.Thumbnail;
         Title = value.Title;
-        // Anything other than Unrated counts as blocked, so every filter result except Unrated
-        // marks the tile as blocked.
+        // Anything other than Allow counts as blocked.
         this.IsBlocked = ParentalControlService.CheckContentAccessibility(value.ContentRatingType, value.ParentalRatingSystem, value.ParentalRating)
-          != ContentRatingFilterType.Unrated;
+          != ContentRatingFilterType.Allow;
         ShowName = value.ShowName;
         // Only shows and episodes switch visual state; other types keep whatever state was set
         // before.

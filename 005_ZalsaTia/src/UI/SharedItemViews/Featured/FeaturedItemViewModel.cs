@@ -6,17 +6,14 @@ using GalaSoft.MvvmLight.Command;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services.DataProvider;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
 
 using SeldaRel;
-using ZalsaTia.Managers.PivotState;
 using ZalsaTia.Models;
 using ZalsaTia.Models.Featured;
 using ZalsaTia.Models.Show;
 using ZalsaTia.Services.Interfaces;
-using ZalsaTia.UI.SharedItemViews.Featured.MediumTile;
 using ZalsaTia.UI.SharedItemViews.Video;
 
 namespace ZalsaTia.UI.SharedItemViews.Featured

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using ZalsaTia.Models.Topic;
-using ZalsaTia.Services.Data;
 using ZalsaTia.Services.Interfaces;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;

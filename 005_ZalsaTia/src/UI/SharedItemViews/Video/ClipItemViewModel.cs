@@ -2,8 +2,6 @@ using ZalsaTia.Models.Video;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Services.NowPlayingService;
-using Microsoft.Xbox.Samples.Video.Services.VuiApp;
 using Microsoft.Xbox.Samples.Video.UI;
 
 namespace ZalsaTia.UI.SharedItemViews.Video

@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Command;
 
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
-using Microsoft.Xbox.Samples.Video.Services.DataProvider;
 using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;

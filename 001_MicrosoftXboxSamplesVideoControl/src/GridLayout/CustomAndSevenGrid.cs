@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Microsoft.Xbox.Samples.Video.Controls.GridLayout
+{
+    /// <summary>
+    /// A grid of seven tiles after one custom tile (its layout is the template's).
+    /// </summary>
+    public class CustomAndSevenGrid : Control
+    {
+        public CustomAndSevenGrid()
+        {
+            DefaultStyleKey = typeof(CustomAndSevenGrid);
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using ALTEVEL.Xbox.UI.VodLandingPage;
+using GalaSoft.MvvmLight.Messaging;
+using Microsoft.Xbox.Controls;
+using Microsoft.Xbox.Samples.Video.Common.Exceptions;
+using Microsoft.Xbox.Samples.Video.Controls.MasterPage;
+using Microsoft.Xbox.Samples.Video.Services.Messages;
+using Xunit;
+using ZalsaTia.UI.ErrorPrompt;
+using Localization = Microsoft.Xbox.Samples.Video.Common.Resources.Localization;
+
+namespace Tests.UI
+{
+    /// <summary>
+    /// The start and the navigation service, through the App as the host starts it.
+    /// </summary>
+    [Collection("App")]
+    public class NavigationTests
+    {
+        private static readonly Uri Probe = new Uri("/Tests;component/UI/ProbeView.xaml", UriKind.Relative);
+
+        public NavigationTests(AppFixture app)
+        {
+        }
+
+        private static Frame Frame
+        {
+            get { return (Frame)((FrameworkElement)Application.Current.RootVisual).FindName("ContentFrame"); }
+        }
+
+        [Fact]
+        public void StartOpensTheLandingPivotWithItsTabsAndTheGamertag()
+        {
+            var topBar = (AppLandingTopMasterPageBar)((FrameworkElement)Application.Current.RootVisual).FindName("TopBar");
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is VodLandingPageView && topBar.GamerTag0 == "Player1", TimeSpan.FromSeconds(20)));
+            var landing = (VodLandingPageView)Frame.Content;
+            Assert.Equal(new[] { "Search", "Featured", "Shows", "JustAdded", "Watchlist", "Settings" }, landing.PivotControl.Items.Cast<PivotItem>().Select(i => i.Name));
+            Assert.Equal("Watchlist", Localization.GetByLocalizationKey("watchlist"));
+            Assert.Equal("Sign in", Localization.GetByLocalizationKey("SignInTitle"));
+
+            // Its BackAction is Disable: B leaves nothing.
+            Frame.RaiseGamePadButtonDown(GamePadButton.B);
+            Dispatcher.Current.RunPending();
+            Assert.Same(landing, Frame.Content);
+        }
+
+        [Fact]
+        public void PagesOpenGoBackAndShowErrorsInOrder()
+        {
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is VodLandingPageView, TimeSpan.FromSeconds(20)));
+            Dispatcher.Current.RunPending();
+            Messenger.Default.Register<NavigatingMessage>(this, m => ProbeViewModel.Log.Add("navigating"));
+            try
+            {
+                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateToMessage(Probe, "one")), "navigating", "data one", "to one");
+                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateToMessage(Probe, "two")), "navigating", "from one", "data two", "to two");
+                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateBackThenToMessage(Probe, "three", 1)), "navigating", "from two", "dispose two", "data three", "to three");
+                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateBackMessage()), "navigating", "from three", "dispose three", "data one", "to one");
+
+                var error = Navigate<ErrorPromptView>(() => Messenger.Default.Send(new NavigateToErrorMessage(new ErrorData { Title = "Oops" })), "navigating", "from one");
+                Assert.Equal("Oops", ((ErrorPromptViewModel)error.ViewModel).ErrorTitle);
+                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateBackMessage()), "navigating", "data one", "to one");
+                Navigate<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()), "navigating", "from one", "dispose one");
+            }
+            finally
+            {
+                Messenger.Default.Unregister<NavigatingMessage>(this);
+            }
+        }
+
+        /// <summary>
+        /// Sends the message from a pool thread, runs the UI dispatcher until a new T is shown and
+        /// checks what the probe pages logged meanwhile.
+        /// </summary>
+        private static T Navigate<T>(Action send, params string[] log) where T : class
+        {
+            object before = Frame.Content;
+            ProbeViewModel.Log.Clear();
+            Task.Run(send).Wait();
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content != before && Frame.Content is T, TimeSpan.FromSeconds(20)));
+            Assert.Equal(log, ProbeViewModel.Log);
+            return (T)Frame.Content;
+        }
+    }
+}
