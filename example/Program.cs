@@ -6,7 +6,7 @@
 //   do <path>         runs the command at that property path of the current view model
 //   set <path> <text> types the text into that property of the current view model
 //   back              the B button;  wait <seconds>  lets timers run;  quit
-// It prints the config and the pages the app opens, its errors and what its work throws; the
+// It prints the config, the user model loaded, the pages the app opens, its errors and what its work throws; the
 // Omniture stand-in prints the analytics hits.
 using System;
 using System.Collections;
@@ -45,6 +45,11 @@ namespace Example
             Messenger.Default.Register<NavigateToMessage>(typeof(Program), OnNavigateTo);
             Messenger.Default.Register<NavigateToErrorMessage>(typeof(Program), m =>
                 Console.WriteLine("error: {0} - {1}", m.ErrorData.Title, m.ErrorData.Message));
+            Messenger.Default.Register<ZalsaTia.Services.Messages.UserModelLoadedMessage>(typeof(Program), m =>
+            {
+                var user = IoC.Get<ZalsaTia.Services.Interfaces.IUserModelDataRepository>().ApplicationOwnerUserModel;
+                Console.WriteLine("user model: {0}, {1} bookmarks, {2} searches", user.GamerTag, user.ProgramBookmarks.Count, user.SearchHistoryList.Count);
+            });
             Messenger.Default.Register<ApplicationShutdownMessage>(typeof(Program), m =>
             {
                 Console.WriteLine("app: shut down");
