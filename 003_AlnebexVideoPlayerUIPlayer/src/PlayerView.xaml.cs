@@ -11,7 +11,6 @@ namespace Alnebex.Video.PlayerUI.Player
     using System.Windows.Input;
     using System.Windows.Navigation;
     using System.Windows.Threading;
-    using ZalsaTia;
     using GalaSoft.MvvmLight.Messaging;
     using Microsoft.SilverlightMediaFramework.Core;
     using Microsoft.SilverlightMediaFramework.Core.Media;
@@ -20,7 +19,6 @@ namespace Alnebex.Video.PlayerUI.Player
     using Microsoft.SilverlightMediaFramework.Plugins.Primitives;
     using Microsoft.SilverlightMediaFramework.Plugins.Primitives.Advertising;
     using Microsoft.Web.Media.SmoothStreaming;
-    using Microsoft.Xbox;
     using Microsoft.Xbox.Controls;
     using Microsoft.Xbox.Input;
     using Microsoft.Xbox.Media;
@@ -35,10 +33,6 @@ namespace Alnebex.Video.PlayerUI.Player
     using Microsoft.Xbox.Samples.Video.Services.Messages;
     using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
     using Microsoft.Xbox.Samples.Video.UI;
-    using MMPPF.Core.Xbox.DownloadManager;
-    using MMPPF.Utilities.Xbox;
-    using MMPPF.Utilities.Xbox.RemoteConfiguration;
-    using PlayerUI.Controls;
 
     /// <summary>
     /// Provides a UI for media playback.
@@ -307,10 +301,10 @@ namespace Alnebex.Video.PlayerUI.Player
 
                 TransportBarButton shareBtn = new TransportBarButton();
                 TextBlock btnContent = new TextBlock();
-                btnContent.Text = Localization.GetByLocalizationKey("PlayerShareButtonText");
+                btnContent.Text = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("PlayerShareButtonText");
                 shareBtn.Name = "ShareButton";
                 shareBtn.Content = btnContent;
-                shareBtn.StatusText = Localization.GetByLocalizationKey("ShareContent");
+                shareBtn.StatusText = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("ShareContent");
                 shareBtn.Click += newTBShare_Click;
                 shareBtn.SetBinding(TransportBarButton.IsEnabledProperty, new Binding("IsShareEnabled"));
                 shareBtn.Style = tbbStyle;
@@ -475,8 +469,8 @@ namespace Alnebex.Video.PlayerUI.Player
             Messenger.Default.Send(new NavigateToErrorMessage(
                         new ErrorData()
                         {
-                            Title = Localization.GetByLocalizationKey("ErrorPromptServerErrorTitle"),
-                            Message = Localization.GetByLocalizationKey("ErrorPromptServerErrorMessage"),
+                            Title = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("ErrorPromptServerErrorTitle"),
+                            Message = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("ErrorPromptServerErrorMessage"),
                             ErrorOptionsProvided = ErrorOptions.RetrySkip,
                             ActionOnRetry = () =>
                             {
@@ -721,11 +715,11 @@ namespace Alnebex.Video.PlayerUI.Player
                 var remainingSeconds = Math.Max(0, endPositionSeconds - positionSeconds);
                 if (remainingSeconds > 1)
                 {
-                    AdCountdownText.Text = Localization.Format("AdCountdown", remainingSeconds);
+                    AdCountdownText.Text = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.Format("AdCountdown", remainingSeconds);
                 }
                 else
                 {
-                    AdCountdownText.Text = Localization.GetByLocalizationKey("Advertisement");
+                    AdCountdownText.Text = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("Advertisement");
                 }
             };
 

@@ -7,20 +7,16 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Threading;
 using System.Windows.Input;
-using System.Windows.Controls;
 using System.Xml;
 using System.Net.Browser;
 using System.Net;
 using Microsoft.SilverlightMediaFramework.Core.Media;
 using Microsoft.SilverlightMediaFramework.Core;
 using Microsoft.SilverlightMediaFramework.Plugins.Primitives;
-using Microsoft.SilverlightMediaFramework.Plugins;
 using Microsoft.SilverlightMediaFramework.Utilities.Metadata;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
-using Microsoft.Xbox.Samples.Video.Controls;
-using Microsoft.Xbox.Samples.Video.Core.ViewModels;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
@@ -28,7 +24,6 @@ using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
-using Microsoft.Xbox.Samples.Video.Services.SocialNetwork;
 using Microsoft.Xbox.Samples.Video.Services.Presence;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
@@ -36,9 +31,6 @@ using Microsoft.Xbox.Media;
 using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Command;
-using MMPPF.Core.Navigation.Extensions;
-using MMPPF.Core;
-using AlnebexMediaModels = ZalsaTia.Models;
 using ZalsaTia.Models;
 using ZalsaTia.Helpers;
 using ZalsaTia.Services.Interfaces;
@@ -46,8 +38,6 @@ using ZalsaTia.Services.Messages;
 using SeldaRel.Models;
 using ZalsaTia.Models.Video;
 using ZalsaTia.UI;
-using Microsoft.Xbox.Samples.Video;
-using ZalsaTia = ZalsaTia;
 
 
 
@@ -55,11 +45,6 @@ using ZalsaTia = ZalsaTia;
 
 namespace Alnebex.Video.PlayerUI.Player
 {
-    using Actions;
-    using ZalsaTia.Services.Mvpd;
-    using Microsoft.Xbox.Samples.Video.Common.Diagnostics;
-    using Microsoft.Xbox.Samples.Video.Controls.VuiRequiredAction;
-    using Microsoft.Xbox.Samples.Video.Services.Main;
 
     
     public class PlayerViewModel : AlnebexCoreViewModel

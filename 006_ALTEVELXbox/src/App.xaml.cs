@@ -60,6 +60,7 @@ namespace ALTEVEL.Xbox
             IoC.Register<IAuthenticatedUserRepository, AuthenticatedUserRepository>();
             IoC.Register<IAuthenticationService, AuthenticationService>();
             IoC.Register<IPresenceService, PresenceService>();
+            IoC.RegisterAsSingleton<IVuiViewService, VuiViewService>();
             IoC.Register<IAlnebexMediaDataProvider, AEMediaDataProvider>();
             IoC.Register<IProgramDataProvider, AEProgramDataProvider>();
             IoC.Register<IParentalControlService, AlnebexParentalControlService>();
@@ -68,6 +69,7 @@ namespace ALTEVEL.Xbox
             IoC.Register<ISocialNetworkPostInvoker, AlnebexSocialNetworkPostInvoker>();
             IoC.Register<IAlnebexSocialNetworkPostInvoker, AlnebexSocialNetworkPostInvoker>();
             IoC.Register<IDeepLinkLaunchService, AEDeepLinkLaunchService>();
+            IoC.Register<IKinectService, KinectService>();
             IoC.RegisterAsSingleton<IPagedListDataService, PagedListDataService>();
             IoC.RegisterAsSingleton<IAuthenticationProvider, AEAuthenticationProvider>();
             IoC.RegisterAsSingleton<IAnalyticsProvider, AEAnalyticsProvider>();

@@ -161,7 +161,7 @@ namespace ZalsaTia.Services
         /// <summary>
         /// Posts with parental control enabled and an empty callback.
         /// </summary>
-        public void PostToFacebook(MediaContentModel model, EventArgs eventArgs)
+        public override void PostToFacebook(MediaContentModel model, EventArgs eventArgs)
         {
             PostToFacebook(model, eventArgs, false,() => { });
         }

@@ -22,5 +22,7 @@ namespace ZalsaTia.Services
         public Dictionary<string, Object> Properties { get; set; }
 
         public string MvpdLogoUrl { get; set; }
+
+        public bool NotAuthorized { get; set; }
     }
 }

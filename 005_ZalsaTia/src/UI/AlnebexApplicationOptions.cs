@@ -1,17 +1,10 @@
 using System.Collections.Generic;
 using System.Windows;
-using Alnebex.Models;
-using Alnebex.UI;
-using Alnebex.UI.ElementStyle;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Controls.GamePad;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
-using Microsoft.Xbox.Samples.Video.Services.ClosedCaption;
-using Microsoft.Xbox.Samples.Video.Services.Marketplace;
-using Microsoft.Xbox.Samples.Video.Services.Scheduler;
-using Microsoft.Xbox.Samples.Video.Services.Test;
 using Microsoft.Xna.Framework.GamerServices;
 using SeldaRel;
 using ZalsaTia.Models;
@@ -33,7 +26,7 @@ namespace ZalsaTia.UI
                 // here is the order the options are shown.
                 return new List<LabelValueItem> 
                 {
-                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.MainApp),
+                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.All),
                     new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionShowsOnly"), EFilterType.Shows),
                     new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionEpisodeOnly"), EFilterType.Episodes),
                     new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionClipsOnly"), EFilterType.Clips)

@@ -1,8 +1,6 @@
 namespace ALTEVEL.Xbox.UI
 {
-    using SeldaRel.Model;
     using ZalsaTia.UI;
-    using Microsoft.Xbox.Samples.Video.Model;
 
     /// <summary>
     /// Application options class.

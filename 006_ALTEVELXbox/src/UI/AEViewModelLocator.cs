@@ -1,14 +1,9 @@
 using ZalsaTia.UI.Information;
-using Microsoft.Xbox.Xle.Client;
 using ZalsaTia.UI.OptionSelector;
 using ZalsaTia.UI.SignInAssociate;
-using ZalsaTia.UI.Watchlist;
 using ZalsaTia.UI.MoreOverflow;
-using ZalsaTia.UI.DetailsBase;
 using ZalsaTia.UI.ErrorPrompt;
-using Microsoft.Xbox.Samples.Video.UI.Controls;
 using ALTEVEL.Xbox.UI.VodLandingPage;
-using ZalsaTia.UI.Common;
 using ZalsaTia.UI.ProgramOverview;
 using ZalsaTia.UI.ShowPivot;
 using ZalsaTia.UI.ShowOverview;

@@ -1,4 +1,4 @@
-// Stand-in for the Silverlight Media Framework's player, Microsoft.SilverlightMediaFramework.Core.SMFPlayer (with CustomEventArgs<T>): opens its playlist's item by requesting the item's MediaSource (an HLS playlist) from the stand-in server, then plays it on a dispatcher timer in real time (position, timeline markers, midroll ads, end). Nothing is decoded or drawn.
+// Stand-in for the Silverlight Media Framework's player, Microsoft.SilverlightMediaFramework.Core.SMFPlayer (with CustomEventArgs<T>): opens its playlist's item by requesting the item's MediaSource (an HLS playlist) and its caption files (marker resources) from the stand-in server, then plays it on a dispatcher timer in real time (position, timeline markers, midroll ads, end). Nothing is decoded or drawn.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,6 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Windows.Threading;
+using System.Xml.Linq;
 using Microsoft.SilverlightMediaFramework.Core.Media;
 using Microsoft.SilverlightMediaFramework.Plugins;
 using Microsoft.SilverlightMediaFramework.Plugins.Advertising.VPAID;
@@ -404,8 +405,49 @@ namespace Microsoft.SilverlightMediaFramework.Core
             this.Get(
                 item.MediaSource,
                 this.plugin.Element.CookieContainer,
-                text => { if (open == this.generation) this.Opened(item, text); },
+                text => { if (open == this.generation) this.LoadCaptions(item, 0, () => this.Opened(item, text)); },
                 error => { if (open == this.generation) this.Failed(error); });
+        }
+
+        /// <summary>
+        /// Requests the item's marker resources (DFXP captions) one after the other and lists each
+        /// one's language (its tt xml:lang) in AvailableCaptionStreams, then goes on; a resource that
+        /// fails to load is left out.
+        /// </summary>
+        private void LoadCaptions(PlaylistItem item, int index, Action then)
+        {
+            if (index == 0)
+            {
+                this.AvailableCaptionStreams.Clear();
+                this.SelectedCaptionStream = null;
+            }
+
+            List<MarkerResource> resources = item.MarkerResources;
+            if (resources == null || index >= resources.Count)
+            {
+                then();
+                return;
+            }
+
+            int open = this.generation;
+            Action next = () => { if (open == this.generation) this.LoadCaptions(item, index + 1, then); };
+            this.Get(
+                resources[index].Source,
+                null,
+                text =>
+                {
+                    try
+                    {
+                        XAttribute lang = XDocument.Parse(text).Root.Attribute(XNamespace.Xml + "lang");
+                        this.AvailableCaptionStreams.Add(new StreamMetadata { Language = lang == null ? null : lang.Value });
+                    }
+                    catch (System.Xml.XmlException)
+                    {
+                    }
+
+                    next();
+                },
+                error => next());
         }
 
         private void Opened(PlaylistItem item, string playlist)

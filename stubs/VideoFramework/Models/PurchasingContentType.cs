@@ -6,6 +6,9 @@ namespace Microsoft.Xbox.Samples.Video.Models
     /// </summary>
     public enum PurchasingContentType
     {
-        FullEpisode
+        FullEpisode,
+
+        /// <summary>Offered to members with premium video access only.</summary>
+        McPlus
     }
 }

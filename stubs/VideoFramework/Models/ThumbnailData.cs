@@ -1,4 +1,4 @@
-// Stand-in for the video framework's ThumbnailData (Microsoft.Xbox.Samples.Video.Models): the keyframe thumbnails of a video; the app's models hold it but read nothing from it.
+// Stand-in for the video framework's ThumbnailData (Microsoft.Xbox.Samples.Video.Models): the keyframe thumbnails of a video; the player reads its interval and URL pattern.
 namespace Microsoft.Xbox.Samples.Video.Models
 {
     /// <summary>
@@ -6,5 +6,10 @@ namespace Microsoft.Xbox.Samples.Video.Models
     /// </summary>
     public class ThumbnailData
     {
+        /// <summary>Seconds between keyframe thumbnails.</summary>
+        public double Frequency { get; set; }
+
+        /// <summary>The thumbnails' URL pattern.</summary>
+        public string Template { get; set; }
     }
 }

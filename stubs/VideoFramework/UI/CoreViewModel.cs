@@ -1,6 +1,7 @@
 // Stand-in for the video framework's CoreViewModel (Microsoft.Xbox.Samples.Video.UI): the base of the app's view models, with the page data, the loading flag, the visual state its view follows and the page's back action and legend.
 using System;
 using GalaSoft.MvvmLight;
+using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;
@@ -80,6 +81,7 @@ namespace Microsoft.Xbox.Samples.Video.UI
             get { return NavigationItemType.None; }
         }
 
+        [Inject]
         public IVuiViewService VuiViewService { get; set; }
 
         public virtual void OnDataSet()

@@ -274,7 +274,7 @@ namespace ZalsaTia.Controls.Grid
                 Messenger.Default.Send(
                     new NavigateToMessage(
                         Pages.MoreOverflowPage,
-                        new MorePageData
+                        new ZalsaTia.Models.LongListPageData
                             {
                             MoreOverflowTitle = OverflowPageTitle,
                             List = ItemsSource

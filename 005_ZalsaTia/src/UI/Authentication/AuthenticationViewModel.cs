@@ -9,13 +9,7 @@ using Microsoft.Xbox.Samples.Video.Services.Navigation;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
 using Microsoft.Xbox.Samples.Video.UI;
-using GalaSoft.MvvmLight.Threading;
-using Microsoft.Xbox.Samples.Video.Services.Email;
-using ZalsaTia.Services.Analytics;
 using ZalsaTia.Services.Messages;
-using SeldaRel.Entity.UserGenerated.Experts;
-using SeldaRel.Entity.UserGenerated;
-using ZalsaTia.Services.Access;
 using Microsoft.Xbox.Samples.Video.Models;
 
 namespace ZalsaTia.UI.Authentication

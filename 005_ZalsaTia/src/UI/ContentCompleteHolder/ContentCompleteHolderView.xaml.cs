@@ -3,8 +3,6 @@ namespace ZalsaTia.UI.ContentCompleteHolder
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using Microsoft.Xbox.Controls;
 
     public partial class ContentCompleteHolderView : AlnebexCoreView

@@ -408,9 +408,9 @@ namespace ZalsaTia.UI.ContentCompleteHolder
         
         private bool IsContentAccessible(ProgramModel model)
         {
-            // Only the Accessible result counts as playable; every other rating filter result
+            // Only the Allow result counts as playable; every other rating filter result
             // marks the content blocked.
-            return this.ParentalControlService.CheckContentAccessibility(model) == ContentRatingFilterType.Accessible;
+            return this.ParentalControlService.CheckContentAccessibility(model) == ContentRatingFilterType.Allow;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Collections.Generic;
 using System.Windows.Input;
 namespace ZalsaTia.UI.Information

@@ -1,11 +1,7 @@
-using ZalsaTia.Common.Helpers;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Xbox.Samples.Video.UI;
 using Microsoft.Xbox.Input;
-using Microsoft.Xbox.Core.Telemetry.Events;
 
 namespace ZalsaTia.UI.Information
 {

@@ -1,5 +1,4 @@
 using ZalsaTia.Controls.List;
-using ZalsaTia.Helpers.Analytics;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Controls.GamePad;

@@ -283,7 +283,7 @@ namespace ZalsaTia.UI.MoreOverflow
             // are empty because they are never shown.
             ViewModelListFilterAndSortHelper.FilterAndSortContent(
                 SelectedFilter ?? new Models.LabelValueItem("", SeldaRel.EFilterType.All),
-                SelectedSort ?? new Models.LabelValueItem("", SeldaRel.ESortType.Date),
+                SelectedSort ?? new Models.LabelValueItem("", SeldaRel.ESortType.Default),
                 vms.ToList(),
                 (filteredSortedVms) =>
                 {

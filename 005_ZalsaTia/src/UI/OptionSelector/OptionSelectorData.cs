@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZalsaTia.Models;
-using Microsoft.Xbox.Samples.Video.Models.WebData;
 
 namespace ZalsaTia.UI.OptionSelector
 {

@@ -1,7 +1,6 @@
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Input;
 using System.Windows;
-using System.Windows.Media.Animation;
 
 namespace ZalsaTia.UI.OptionSelector
 {

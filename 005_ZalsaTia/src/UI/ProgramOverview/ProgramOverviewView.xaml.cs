@@ -1,4 +1,3 @@
-using ZalsaTia.Base;
 using System.Windows.Controls;
 
 namespace ZalsaTia.UI.ProgramOverview

@@ -104,11 +104,11 @@ namespace ZalsaTia.UI.ProgramOverview
             // Data must be a AlnebexEpisodeModel; the cast throws for any other type.
             Program = (AlnebexEpisodeModel)Data;
 
-            var video = Data as Xbox.Models.Video.AlnebexVideoModel;
+            var video = Data as ZalsaTia.Models.Video.AlnebexVideoModel;
 
             // Movies keep the title-only state, but UpdateProgress below then replaces it with a
             // progress state.
-            if (video!=null && video.VideoType == Common.VideoType.movie)
+            if (video!=null && video.VideoType == SeldaRel.VideoType.Film)
             {
                 IsMovie = true;
                 CurrentVisualStateName = TitleOnlyState;
@@ -271,7 +271,7 @@ namespace ZalsaTia.UI.ProgramOverview
             {
                 // Anything other than Allowed counts as blocked, including any intermediate rating
                 // result.
-                var contentBlocked = ParentalControlService.CheckContentAccessibility(Program) != Microsoft.Xbox.Samples.Video.Services.ParentalControl.ContentRatingFilterType.Allowed;
+                var contentBlocked = ParentalControlService.CheckContentAccessibility(Program) != Microsoft.Xbox.Samples.Video.Services.ParentalControl.ContentRatingFilterType.Allow;
 
                 return contentBlocked;
             }

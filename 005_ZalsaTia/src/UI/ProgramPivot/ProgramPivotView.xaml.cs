@@ -18,10 +18,15 @@ namespace ZalsaTia.UI.ProgramPivot
         /// </summary>
         protected override void SetDataContext()
         {
-            // Any data that is not an episode model, null included, hides the on-demand tab.
+            // Any data that is not an episode model, null included, hides the on-demand tab; an
+            // episode is handed to the overview the tab hosts.
             if (!(Data is Microsoft.Xbox.Samples.Video.Models.EpisodeModel))
             {
                 this.RemoveOnDemandPivotItem();
+            }
+            else
+            {
+                this.ProgramOverviewView.Data = this.Data;
             }
             base.SetDataContext();
         }

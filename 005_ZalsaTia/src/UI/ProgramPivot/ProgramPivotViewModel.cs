@@ -5,7 +5,6 @@ using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services.Analytic;
 using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
@@ -14,7 +13,6 @@ using ZalsaTia.Models.Video;
 using ZalsaTia.Services.Interfaces;
 using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Navigation;
-using ZalsaTia.UI.Player;
 
 namespace ZalsaTia.UI.ProgramPivot
 {

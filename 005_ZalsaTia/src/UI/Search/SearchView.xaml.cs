@@ -213,7 +213,7 @@ namespace ZalsaTia.UI.Search
         {
             // The Y button legend reflects whether the keyboard is open.
             string key = RuneControl.IsOpen ? "LegendClose" : "LegendSearch";
-            Legend.SetYButtonText(Application.Current.RootVisual, Localization.GetByLocalizationKey(key));
+            Legend.SetYButtonText(Application.Current.RootVisual, Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey(key));
         }
 
         public override ZalsaTia.Controls.List.PagedList GetPagedList()

@@ -112,15 +112,15 @@ namespace ZalsaTia.UI.Search {
                 MoreOverflowTitle = Localization.GetByLocalizationKey("search"),
                 ProcessItemViewModels = vm =>
                 {
-                    var videoItem = vm as Xbox.UI.SharedItemViews.Video.VideoItemViewModel;
-                    Xbox.Models.Video.AlnebexVideoModel video = null;
+                    var videoItem = vm as ZalsaTia.UI.SharedItemViews.Video.VideoItemViewModel;
+                    ZalsaTia.Models.Video.AlnebexVideoModel video = null;
 
                     if (videoItem != null)
                     {
-                        video = videoItem.VideoModel as Xbox.Models.Video.AlnebexVideoModel;
+                        video = videoItem.VideoModel as ZalsaTia.Models.Video.AlnebexVideoModel;
                     }
 
-                    if (video != null && video.VideoType == VideoType.movie)
+                    if (video != null && video.VideoType == VideoType.Film)
                     {
                         vm.CurrentVisualStateName = "AllInfoExceptShowNameState";
                         return;

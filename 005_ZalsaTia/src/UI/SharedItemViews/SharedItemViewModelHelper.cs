@@ -24,7 +24,7 @@ namespace ZalsaTia.UI.SharedItemViews
     {
         private static ITimeService timeService = IoC.Get<ITimeService>();
 
-        public static CoreViewModel GetContentItemViewModel(CoreModel content)
+        public static CoreViewModel GetContentItemViewModel(this CoreModel content)
         {
             // Topic videos are tested first. This way they get the topic video tile and not the
             // generic episode or clip tile.

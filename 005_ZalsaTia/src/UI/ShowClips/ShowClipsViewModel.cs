@@ -6,6 +6,7 @@ using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.UI;
+using SeldaRel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,7 +109,7 @@ namespace ZalsaTia.UI.ShowClips
             {
                 List<LabelValueItem> options = new List<LabelValueItem>
                 {
-                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), Common.EFilterType.Any)
+                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.All)
                 };
 
                 foreach (var season in seasons)
@@ -116,7 +117,7 @@ namespace ZalsaTia.UI.ShowClips
                     // Season "0" is left out; "All" stays first even when the list is empty.
                     if (season.Trim() != "0")
                     {
-                        options.Add(new LabelValueItem(Localization.Format("FilterOptionSeason", season), Common.EFilterType.Season, season));
+                        options.Add(new LabelValueItem(Localization.Format("FilterOptionSeason", season), EFilterType.Season, season));
                     }
                 }
                 

@@ -7,6 +7,7 @@ using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
 using Microsoft.Xbox.Samples.Video.UI;
+using SeldaRel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,7 +120,7 @@ namespace ZalsaTia.UI.ShowEpisodes
                 {
                     List<LabelValueItem> options = new List<LabelValueItem>
                     {
-                        new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), Common.EFilterType.Any)
+                        new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.All)
                     };
 
                     // Season "0" is skipped; "All" is always the first option even when no seasons
@@ -128,7 +129,7 @@ namespace ZalsaTia.UI.ShowEpisodes
                     {
                         if (season.Trim() != "0")
                         {
-                            options.Add(new LabelValueItem(Localization.Format("FilterOptionSeason", season), Common.EFilterType.Season, season));
+                            options.Add(new LabelValueItem(Localization.Format("FilterOptionSeason", season), EFilterType.Season, season));
                         }
                     }
 

@@ -6,7 +6,6 @@ using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
 using Microsoft.Xbox.Samples.Video.Services.Presence;
 using Microsoft.Xbox.Samples.Video.Services.SocialNetwork;
-using Microsoft.Xbox.Tvos.Services.Bookmarks;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,14 +2,10 @@ namespace ZalsaTia.UI.SignInAssociate {
     using System.Windows;
     using System.Windows.Controls;
 
-    using Alnebex.Services.Messages;
     using GalaSoft.MvvmLight.Messaging;
     using Microsoft.Xbox.Controls;
     using Microsoft.Xbox.Samples.Video.Services.Messages;
 
-    using Microsoft.Xbox.Channel.UI;
-    using Microsoft.Xbox.Samples.Video.Localization.Attributes;
-    using Microsoft.Xbox.Channel.Common;
 
     public partial class AssociateUserView : AlnebexCoreView {
         public AssociateUserView() {

@@ -7,7 +7,6 @@ namespace ZalsaTia.UI.SignInAssociate
     using Microsoft.Xbox.Samples.Video.Common.Resources;
     using Microsoft.Xbox.Samples.Video.Models;
     using Microsoft.Xbox.Samples.Video.Services.Authentication;
-    using Microsoft.Xbox.Samples.Video.Services.Controls;
     using Microsoft.Xbox.Samples.Video.Services.Messages;
     using Microsoft.Xbox.Samples.Video.Services.Navigation;
     using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
@@ -128,7 +127,7 @@ namespace ZalsaTia.UI.SignInAssociate
 			//after the mvpd selected the fake authentication provider, test if the user is really user not authorized.
 			this.AuthenticationService.AssociateActiveUser(string.Empty, string.Empty, (result) =>
 			{
-				ShowUserNotAuthUI(result.MvpdDisplayName);
+				ShowUserNotAuthUI(result.MvpdId);
 			});
 		}
 
@@ -176,13 +175,13 @@ namespace ZalsaTia.UI.SignInAssociate
 					UpdateRegistrationUI(null, true);
 					this.RegistrationCode = string.Empty;
 				}
-				else if (result.Status == AuthorizationResultsStatus.UserNotAuthorized)
+				else if (result.Status == AuthorizationResultsStatus.NotAuthorized)
 				{
 					//don't change the UI if we're already in this state
 					if (!this.currentlyInUserNotAuth)
 					{
 						SuspendRegistrationChecking();
-						ShowUserNotAuthUI(result.MvpdDisplayName);
+						ShowUserNotAuthUI(result.MvpdId);
 					}
 				}
 				

@@ -107,9 +107,9 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                     {
                         SortOptions = new List<LabelValueItem>
                         {                
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AsciiAZ),
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.AsciiZA),
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.Recent)
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAddedDesc)
                         },
                         DefaultSortIndex = 2,
                         MoreOverflowTitle = Localization.GetByLocalizationKey("watchlist"),
@@ -134,9 +134,9 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                     {
                         SortOptions = new List<LabelValueItem>
                         {  
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.Recent),        
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AsciiAZ),
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.AsciiZA),
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAddedDesc),        
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
                         },
                         MoreOverflowTitle = Localization.GetByLocalizationKey("LastPlayed"),
                         EmptyPageMessageKey = "EmptyPageMessage",
@@ -184,16 +184,16 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                 LoadAllDataProvider = new LoadAllDataProvider(LoadAllFeaturedItems),
                 SortOptions = new List<LabelValueItem>
                 {
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionFeatured"), ESortType.Unknown),
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AsciiAZ),
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.AsciiZA)
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionFeatured"), ESortType.Default),
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA)
                 },
                 FilterOptions = new List<LabelValueItem>()
                 {
-                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.ALL),
-                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionShowsOnly"), EFilterType.SHOWS),
-                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionEpisodeOnly"), EFilterType.POST),
-                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionClipsOnly"), EFilterType.CLIP)
+                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.All),
+                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionShowsOnly"), EFilterType.Shows),
+                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionEpisodeOnly"), EFilterType.Episodes),
+                    new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionClipsOnly"), EFilterType.Clips)
                 },
                 MoreOverflowTitle = Localization.GetByLocalizationKey("AllFeatured")
             };
@@ -225,7 +225,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                 {
                     // Items that do not map to a FeaturedItemViewModel are dropped, so the count
                     // may be lower than the filtered results.
-                    var featuredItems = filteredResults.Select<MediaContentModel, CoreViewModel>(SharedItemViewModelHelper.GetContentItemViewModel).OfType<FeaturedItemViewModel>();
+                    var featuredItems = filteredResults.Select<MediaContentModel, CoreViewModel>(SharedItemViewModelHelper.GetContentItemViewModel).OfType<FeaturedItemViewModel>().ToList();
                     // The single-item layout is chosen from the count after filtering and mapping,
                     // not from MaxSize.
                     if (featuredItems.Count() == 1)

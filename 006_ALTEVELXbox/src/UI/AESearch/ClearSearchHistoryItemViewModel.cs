@@ -1,9 +1,6 @@
 using GalaSoft.MvvmLight.Command;
-using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Common.Resources;
-using Microsoft.Xbox.Samples.Video.Services.Messages;
+using ZalsaTia.Services.Interfaces;
 
 
 namespace ALTEVEL.Xbox.UI.AESearch
@@ -19,9 +16,8 @@ namespace ALTEVEL.Xbox.UI.AESearch
             {
                 return new RelayCommand(() =>
                 {
-                    // The clearing is done by whichever receiver handles this message; this item
-                    // only broadcasts it.
-                    Messenger.Default.Send(new ClearSearchHistoryMessage());
+                    // The repository clears the history and then sends SearchHistoryClearedMessage.
+                    IoC.Get<IAlnebexSearchHistoryDataRepository>().ClearSearchHistory();
                 });
             }
         }

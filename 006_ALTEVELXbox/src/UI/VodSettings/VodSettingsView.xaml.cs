@@ -1,7 +1,6 @@
 namespace ALTEVEL.Xbox.UI.VodSettings
 {
     using ZalsaTia.Services;
-    using Microsoft.Xbox.Controls.Extensions;
 
     /// <summary>
     /// View implementation.

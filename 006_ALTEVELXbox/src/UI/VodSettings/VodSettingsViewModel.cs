@@ -3,19 +3,16 @@ namespace ALTEVEL.Xbox.UI.VodSettings
     using System;
     using System.Windows.Input;
     using SeldaRel.Services;
-    using SeldaRel.Services.Interfaces;
     using ZalsaTia.Models;
     using ZalsaTia.Services.Interfaces;
-    using ALTEVEL.Xbox.UI.SharedItemViews;
     using GalaSoft.MvvmLight.Command;
-    using Microsoft.Xbox.Input.Kinect;
+    using static Microsoft.Xbox.Input.Kinect;
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xbox.Samples.Video.Common;
     using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
     using Microsoft.Xbox.Samples.Video.Common.Helpers;
     using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
     using Microsoft.Xbox.Samples.Video.Common.Resources;
-    using Microsoft.Xbox.Samples.Video.Model;
     using Microsoft.Xbox.Samples.Video.Models;
     using Microsoft.Xbox.Samples.Video.Services;
     using Microsoft.Xbox.Samples.Video.Services.Authentication;
@@ -276,7 +273,7 @@ namespace ALTEVEL.Xbox.UI.VodSettings
                         {
                             Title = Localization.GetByLocalizationKey("SignOutTitle"),
                             Message = Localization.GetByLocalizationKey("SignOutMessage"),
-                            ConfirmOption = ConfirmOptions.noAndYesButton,
+                            ConfirmOption = ConfirmOptions.NormalAction,
 
                             ActionOnConfirm = () =>
                                 {

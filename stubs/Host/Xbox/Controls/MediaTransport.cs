@@ -1,6 +1,8 @@
-// Stand-in for the Xbox 360 console's Microsoft.Xbox.Controls media transport (MediaTransport, TransportBar, TransportBarButton, MediaCommand): the player's control bar and overlay, as state only.
+// Stand-in for the Xbox 360 console's Microsoft.Xbox.Controls media transport (MediaTransport, TransportBar, TransportBarButton, MediaCommand): the player's control bar, with the console's own buttons (play/pause, rewind, fast forward, stop, closed captions, block, unblock) as children of the bar, and its overlay, as state only.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -58,7 +60,39 @@ namespace Microsoft.Xbox.Controls
         {
             this.TransportBar = new TransportBar();
             this.TransportBarButtons = new ObservableCollection<TransportBarButton>();
+            this.TransportBarButtons.CollectionChanged += this.OnTransportBarButtonsChanged;
             this.Markers = new ObservableCollection<object>();
+
+            // The console's buttons; the app adds its own after them and may remove these.
+            this.AddButton("Rewind", MediaCommand.Rewind);
+            this.AddButton("Play", MediaCommand.Play);
+            this.AddButton("Fast Forward", MediaCommand.FastForward);
+            this.AddButton("Stop", MediaCommand.Stop);
+            this.AddButton("Closed Captions", MediaCommand.None);
+            this.AddButton("Block", MediaCommand.Block);
+            this.AddButton("Unblock", MediaCommand.Unblock);
+        }
+
+        private void AddButton(string statusText, MediaCommand command)
+        {
+            this.TransportBarButtons.Add(new TransportBarButton { StatusText = statusText, Content = statusText, TargetMediaCommand = command });
+        }
+
+        /// <summary>
+        /// The bar's buttons are its children, so they take the player's DataContext (the page's
+        /// view model) for their bindings.
+        /// </summary>
+        private void OnTransportBarButtonsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (TransportBarButton button in (e.OldItems ?? new object[0]).OfType<TransportBarButton>())
+            {
+                this.TransportBar.ReplaceChild(button, null);
+            }
+
+            foreach (TransportBarButton button in (e.NewItems ?? new object[0]).OfType<TransportBarButton>())
+            {
+                this.TransportBar.ReplaceChild(null, button);
+            }
         }
 
         public event EventHandler IsOverlayVisibleChanged;

@@ -77,6 +77,14 @@ namespace Microsoft.Xbox.Samples.Video.Services.Authentication
             }
         }
 
+        public AuthenticatedUserProperties GetAuthenticatedUserByGamerTag(string gamerTag)
+        {
+            lock (users)
+            {
+                return users.FirstOrDefault(u => u.GamerTag == gamerTag);
+            }
+        }
+
         /// <summary>
         /// A user authenticated again replaces the earlier record.
         /// </summary>

@@ -15,5 +15,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Authentication
         string MvpdLogoUrl { get; }
 
         Dictionary<string, object> Properties { get; }
+
+        /// <summary>
+        /// The TV provider refused to authorize the user at the last linking check.
+        /// </summary>
+        bool NotAuthorized { get; set; }
     }
 }

@@ -30,5 +30,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.Authentication
         /// The authenticated user of that Xbox Live id, or null.
         /// </summary>
         AuthenticatedUserProperties GetAuthenticatedUserByXuid(long xuid);
+
+        /// <summary>
+        /// The authenticated user of that gamertag, or null.
+        /// </summary>
+        AuthenticatedUserProperties GetAuthenticatedUserByGamerTag(string gamerTag);
     }
 }

@@ -13,6 +13,9 @@ namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
         PromptForPin,
 
         /// <summary>Above the limit and not to be unlocked.</summary>
-        Block
+        Block,
+
+        /// <summary>The name the player uses for Allow: the rating may be shown.</summary>
+        ShowOverRatedContent = Allow
     }
 }

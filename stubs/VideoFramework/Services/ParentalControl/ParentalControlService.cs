@@ -1,10 +1,12 @@
 // Stand-in for the video framework's ParentalControlService (Microsoft.Xbox.Samples.Video.Services.ParentalControl): checks items' ratings against the console's family settings (the application owner's limit).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xbox.Samples.Video.Common.DependencyInjection;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 using Microsoft.Xbox.Services;
+using Microsoft.Xna.Framework.GamerServices;
 
 namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
 {
@@ -49,6 +51,26 @@ namespace Microsoft.Xbox.Samples.Video.Services.ParentalControl
             }
 
             return SignedInGamersProvider.AllowUnsafeProgramming() ? ContentRatingFilterType.PromptForPin : ContentRatingFilterType.Block;
+        }
+
+        /// <summary>
+        /// True at once when the item is allowed; false at once when it is blocked; otherwise the
+        /// answer of the console's pass-code prompt.
+        /// </summary>
+        public virtual void CheckPlaybackContentAccessibility(ProgramModel program, Action<bool> onChecked)
+        {
+            switch (CheckContentAccessibility(program))
+            {
+                case ContentRatingFilterType.Allow:
+                    onChecked(true);
+                    break;
+                case ContentRatingFilterType.PromptForPin:
+                    NuiGuide.ShowPasscodePrompt(onChecked);
+                    break;
+                default:
+                    onChecked(false);
+                    break;
+            }
         }
 
         /// <summary>

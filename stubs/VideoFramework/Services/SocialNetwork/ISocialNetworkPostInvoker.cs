@@ -1,4 +1,7 @@
 // Stand-in for the video framework's ISocialNetworkPostInvoker (Microsoft.Xbox.Samples.Video.Services.SocialNetwork): sharing to the profile's social network.
+using System;
+using Microsoft.Xbox.Samples.Video.Models;
+
 namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
 {
     /// <summary>
@@ -10,5 +13,10 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
         /// Whether sharing can be offered now.
         /// </summary>
         bool AllowSocialNetworkAccess();
+
+        /// <summary>
+        /// Posts a link to the item for the user who asked (eventArgs tells who, when it can).
+        /// </summary>
+        void PostToFacebook(MediaContentModel model, EventArgs eventArgs);
     }
 }

@@ -13,7 +13,7 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
     /// <summary>
     /// The base of the app's social-network posting; one instance for the app.
     /// </summary>
-    public class SocialNetworkPostInvoker : ISocialNetworkPostInvoker, IAppServiceEarlyStart, ISingleton
+    public abstract class SocialNetworkPostInvoker : ISocialNetworkPostInvoker, IAppServiceEarlyStart, ISingleton
     {
         [Inject]
         public ISignedInGamersProvider SignedInGamersProvider { get; set; }
@@ -49,6 +49,11 @@ namespace Microsoft.Xbox.Samples.Video.Services.SocialNetwork
         {
             return SignedInGamersProvider.SignedInGamersHaveXboxLiveAccess();
         }
+
+        /// <summary>
+        /// The app's invoker builds and posts the item's link.
+        /// </summary>
+        public abstract void PostToFacebook(MediaContentModel model, EventArgs eventArgs);
 
         /// <summary>
         /// Lets the app change the link, title and caption of an item's post; unchanged here.

@@ -54,6 +54,12 @@ namespace Microsoft.Xbox.Samples.Video.Services.XboxAuthorization
                     Messenger.Default.Send(new UserAuthenticatedMessage { AppToken = appToken, GamerTag = owner.Gamertag, PlayerIndex = owner.PlayerIndex, XboxLiveId = owner.Xuid, Properties = results.Properties });
                 }
 
+                known = AuthenticatedUserRepository.GetAuthenticatedUserByXuid(owner.Xuid);
+                if (known != null)
+                {
+                    known.NotAuthorized = results.Status == AuthorizationResultsStatus.NotAuthorized;
+                }
+
                 callback(results);
             });
         }

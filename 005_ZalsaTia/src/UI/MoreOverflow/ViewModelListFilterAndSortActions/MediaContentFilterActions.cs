@@ -23,26 +23,24 @@ namespace ZalsaTia.UI.MoreOverflow.ViewModelListFilterAndSortActions
         /// <param name="callback">A callback of the view models after filtering.</param>
         public void FilterAction(LabelValueItem filter, IList<CoreViewModel> viewModels, Action<IList<CoreViewModel>> callback)
         {
-            // Starts as the unfiltered list, so Featured and any filter type without a case pass
+            // Starts as the unfiltered list, so All and any filter type without a case pass
             // the input through unchanged.
             IList<CoreViewModel> viewModelListToAction = viewModels;
             // filter.Value must hold an EFilterType; any other value makes this cast throw.
             var filterType = (EFilterType)filter.Value;
             switch (filterType)
             {
-                case EFilterType.AllSeries:
+                case EFilterType.Shows:
                     viewModelListToAction = FilterSeriesAction(viewModels);
                     break;
-                case EFilterType.AllEpisodes:                 
+                case EFilterType.Episodes:                 
                     viewModelListToAction = FilterEpisodesAction(viewModels);
                     break;
-                case EFilterType.AllClips:
+                case EFilterType.Clips:
                     viewModelListToAction = FilterClipsAction(viewModels);
                     break;
-                case EFilterType.BySeason:
+                case EFilterType.Season:
                     viewModelListToAction = FilterBySeasonAction(viewModels, filter);
-                    break;
-                case EFilterType.Featured:
                     break;
             }
 
@@ -70,7 +68,7 @@ namespace ZalsaTia.UI.MoreOverflow.ViewModelListFilterAndSortActions
 
         private IList<CoreViewModel> FilterSeriesAction(IList<CoreViewModel> allVms)
         {
-            return allVms.Count > 0 && allVms[0] is FeaturedItemViewModel ? allVms.Where(w => ((FeaturedItemViewModel) w).FeaturedModel.VideoType == VideoType.Series).ToList() 
+            return allVms.Count > 0 && allVms[0] is FeaturedItemViewModel ? allVms.Where(w => ((FeaturedItemViewModel) w).FeaturedModel.VideoType == VideoType.Show).ToList() 
                 : allVms.OfType<ShowItemViewModel>().Cast<CoreViewModel>().ToList();
         }
 

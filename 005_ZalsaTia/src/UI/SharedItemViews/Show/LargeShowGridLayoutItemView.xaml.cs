@@ -2,8 +2,6 @@ namespace ZalsaTia.UI.SharedItemViews.Show
 {
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
 
     using ZalsaTia.Services;
     using Microsoft.Xbox.Controls;

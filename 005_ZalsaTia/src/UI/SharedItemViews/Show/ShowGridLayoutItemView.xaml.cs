@@ -1,11 +1,9 @@
 using ZalsaTia.Controls.Vui;
 using ZalsaTia.Helpers;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Controls.Extensions;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 
 namespace ZalsaTia.UI.SharedItemViews.Show
 {

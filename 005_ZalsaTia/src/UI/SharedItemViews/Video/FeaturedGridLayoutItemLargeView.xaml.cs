@@ -3,7 +3,6 @@ namespace ZalsaTia.UI.SharedItemViews.Video
     using System.Windows;
 
     using ZalsaTia.Services;
-    using System.Windows.Media.Animation;
     using Microsoft.Xbox.Controls;
 
     public partial class FeaturedGridLayoutItemLargeView : AlnebexGridLayoutItemView

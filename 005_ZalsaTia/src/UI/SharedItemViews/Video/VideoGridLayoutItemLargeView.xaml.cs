@@ -4,7 +4,6 @@ namespace ZalsaTia.UI.SharedItemViews.Video
     using System.Windows.Controls;
 
     using ZalsaTia.Services;
-    using System.Windows.Media.Animation;
     using Microsoft.Xbox.Controls;
 
     public partial class VideoGridLayoutItemLargeView : AlnebexGridLayoutItemView

@@ -1,14 +1,12 @@
 using ZalsaTia.Controls.Vui;
 using ZalsaTia.Helpers;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Controls.Extensions;
 using Microsoft.Xbox.Samples.Video.Common.Helpers;
 using Microsoft.Xbox.Samples.Video.Common.Resources;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.UI;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 
 namespace ZalsaTia.UI.SharedItemViews.Video
 {

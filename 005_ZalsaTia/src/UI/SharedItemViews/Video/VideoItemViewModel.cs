@@ -147,7 +147,7 @@ namespace ZalsaTia.UI.SharedItemViews.Video
 					{
 						if (this.IsDirectPlaybackEnabled)
 						{
-							base.MessengerInstance.Send<NavigateToMessage>(new NavigateToMessage(Pages.PlayerPage, VideoModel));
+							base.MessengerInstance.Send<NavigateToMessage>(new NavigateToMessage(Pages.PlayerPage, new ZalsaTia.Models.AlnebexMediaContentCollectionModel { CurrentMediaContentModel = VideoModel, MediaContentModels = new List<Microsoft.Xbox.Samples.Video.Models.MediaContentModel> { VideoModel } }));
 						}
 						else
 						{

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using ZalsaTia.Helpers;
 
 namespace ZalsaTia.UI.SharedItemViews.Video

@@ -1,7 +1,6 @@
 using System.Windows;
 using ZalsaTia.Controls.Vui;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Samples.Video.UI.Views;
 
 
 namespace ALTEVEL.Xbox.UI.AESearch
