@@ -190,6 +190,7 @@ namespace Tests
             finally
             {
                 AppFixture.Call<bool>((ok, err) => AccessEnabler.Instance.Logout(() => ok(true), err));
+                associate();
             }
         }
 

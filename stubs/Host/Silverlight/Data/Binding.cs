@@ -264,7 +264,16 @@ namespace System.Windows.Data
                 }
                 else if (info != null && info.GetIndexParameters().Length == 0)
                 {
-                    value = info.GetValue(owner, null);
+                    try
+                    {
+                        value = info.GetValue(owner, null);
+                    }
+                    catch (TargetInvocationException)
+                    {
+                        // As on the console, a source property that throws leaves the target at
+                        // its fallback value.
+                        return false;
+                    }
                 }
                 else
                 {

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using AdobePassClientless;
+using Alnebex.Video.PlayerUI.Player;
+using GalaSoft.MvvmLight.Messaging;
+using Microsoft.SilverlightMediaFramework.Core;
+using Microsoft.SilverlightMediaFramework.Core.Media;
+using Microsoft.SilverlightMediaFramework.Plugins.Primitives;
+using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
+using Microsoft.Xbox.Samples.Video.Models;
+using Microsoft.Xbox.Samples.Video.Services;
+using Microsoft.Xbox.Samples.Video.Services.Messages;
+using AppPages = Microsoft.Xbox.Samples.Video.Services.Messages.Pages;
+using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
+using Microsoft.Xna.Framework.GamerServices;
+using Xunit;
+using ZalsaTia.Models;
+using ZalsaTia.Models.Video;
+
+namespace Tests
+{
+    /// <summary>
+    /// The play job: the player page opened as the episode page opens it, playing from the stand-in
+    /// feed server on the UI dispatcher.
+    /// </summary>
+    [Collection("App")]
+    public class PlayerTests
+    {
+        readonly AppFixture app;
+        readonly ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
+
+        public PlayerTests(AppFixture app)
+        {
+            this.app = app;
+            app.Server.Log = requests.Enqueue;
+        }
+
+        static Frame Frame
+        {
+            get { return (Frame)((FrameworkElement)Application.Current.RootVisual).FindName("ContentFrame"); }
+        }
+
+        static SMFPlayer Player
+        {
+            get { return (SMFPlayer)((FrameworkElement)Frame.Content).FindName("Player"); }
+        }
+
+        static AlnebexVideoModel Episode(string platformId)
+        {
+            return (AlnebexVideoModel)AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(platformId, "Video", ok, err));
+        }
+
+        static void Send<T>(T message)
+        {
+            Task.Run(() => Messenger.Default.Send(message)).Wait();
+        }
+
+        /// <summary>
+        /// Opens the player page over the landing page, so that leaving it goes back there.
+        /// </summary>
+        static void Open(AlnebexVideoModel episode)
+        {
+            Send(new NavigateToMessage(AppPages.VodLandingPage));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
+            Send(new NavigateToMessage(AppPages.PlayerPage, new AlnebexMediaContentCollectionModel { CurrentMediaContentModel = episode, MediaContentModels = new System.Collections.Generic.List<MediaContentModel> { episode } }));
+        }
+
+        static PlaylistItem PlayUntilPlaying(AlnebexVideoModel episode)
+        {
+            Open(episode);
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is PlayerView && Player.PlayState == MediaPluginState.Playing, TimeSpan.FromSeconds(20)));
+            return Player.Playlist[0];
+        }
+
+        static void Leave()
+        {
+            Send(new NavigateBackMessage());
+            Assert.True(Dispatcher.Current.RunUntil(() => !(Frame.Content is PlayerView), TimeSpan.FromSeconds(20)));
+        }
+
+        /// <summary>
+        /// Runs the UI dispatcher until a matching message is sent.
+        /// </summary>
+        static void Await<T>(Func<T, bool> match, Action start) where T : MessageBase
+        {
+            var sent = new TaskCompletionSource<T>();
+            var receiver = new object();
+            Messenger.Default.Register<T>(receiver, m => { if (match(m)) sent.TrySetResult(m); });
+            start();
+            Assert.True(Dispatcher.Current.RunUntil(() => sent.Task.IsCompleted, TimeSpan.FromSeconds(30)));
+            Messenger.Default.Unregister<T>(receiver);
+        }
+
+        [Fact]
+        public void FreeEpisodePlaysFromItsSavedProgressWithChaptersAdsAndCaptionsAndSavesProgressOnLeaving()
+        {
+            var progress = IoC.Get<IPlaybackProgressDataRepository>();
+            var episode = Episode("tp-1101");
+            progress.SetProgress(episode, TimeSpan.FromSeconds(5));
+
+            var item = PlayUntilPlaying(episode);
+
+            Assert.Equal(TimeSpan.FromSeconds(5), item.StartPosition);
+            Assert.Contains("sig=", item.MediaSource.OriginalString);
+            Assert.Contains(requests, r => r.Contains("/media/tp-1101.m3u8") && r.Contains("format=SMIL"));
+            Assert.Contains(requests, r => r.Contains("/cc/tp-1101.dfxp"));
+            Assert.Equal(new[] { 6.0, 11.0 }, item.Chapters.Select(c => c.Begin.TotalSeconds));
+            Assert.Equal(new[] { "Chapter 1.begin", "Chapter 1.end", "Chapter 2.begin", "Chapter 2.end", "Chapter 3.begin", "Chapter 3.end" }, item.TimelineMarkers.Select(m => m.Id));
+            string adUrl = (string)item.CustomMetadata.First(m => m.Key == "Microsoft.Advertising.FreeWheelUrl").Value;
+            Assert.Contains("caid=tp-1101", adUrl);
+            Assert.Contains("tpos=6", adUrl);
+            Assert.Contains("tpos=11", adUrl);
+
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(1.5));
+            Leave();
+            Assert.True(progress.GetProgress(episode) > TimeSpan.FromSeconds(5));
+        }
+
+        [Fact]
+        public void PlayingToTheEndRecordsTheEpisodeCompletedAndGoesToContentComplete()
+        {
+            var progress = IoC.Get<IPlaybackProgressDataRepository>();
+            var episode = Episode("tp-1102");
+            progress.SetProgress(episode, episode.Duration - TimeSpan.FromSeconds(2));
+
+            Await<NavigateBackThenToMessage>(m => m.PageUri == AppPages.ContentCompletePage, () => PlayUntilPlaying(episode));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ZalsaTia.UI.ContentCompleteHolder.ContentCompleteHolderView, TimeSpan.FromSeconds(20)));
+
+            Assert.Equal(TimeSpan.Zero, progress.GetProgress(episode));
+        }
+
+        [Fact]
+        public void EpisodeBehindTheWallNeedsTheProviderSignInThenPlaysWithItsToken()
+        {
+            var episode = Episode("tp-1202");
+
+            Await<NavigateToMessage>(m => m.PageUri == AppPages.AssociateUserPage, () => Open(episode));
+
+            AccessEnabler.Instance.SignInForTest("ProviderA", "AE", "HIS", "A & E");
+            try
+            {
+                AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
+                var item = PlayUntilPlaying(episode);
+                Assert.Contains("auth=", item.MediaSource.OriginalString);
+                Leave();
+            }
+            finally
+            {
+                AppFixture.Call<bool>((ok, err) => AccessEnabler.Instance.Logout(() => ok(true), err));
+                AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
+            }
+        }
+
+        [Fact]
+        public void EpisodeOverTheRatingLimitAsksForThePassCodeFirst()
+        {
+            int asked = NuiGuide.PasscodePromptsShown;
+
+            Open(Episode("tp-1103"));
+
+            Assert.True(Dispatcher.Current.RunUntil(() => NuiGuide.PasscodePromptsShown > asked, TimeSpan.FromSeconds(20)));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
+        }
+    }
+}
