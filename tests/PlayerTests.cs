@@ -135,15 +135,20 @@ namespace Tests
         }
 
         [Fact]
-        public void EpisodeBehindTheWallNeedsTheProviderSignInThenPlaysWithItsToken()
+        public void EpisodeBehindTheWallNeedsTheProviderSignInAndItsNetworkThenPlaysWithItsToken()
         {
             var episode = Episode("tp-1202");
 
             Await<NavigateToMessage>(m => m.PageUri == AppPages.AssociateUserPage, () => Open(episode));
 
-            AccessEnabler.Instance.SignInForTest("ProviderA", "AE", "HIS", "A & E");
+            // Signed in with a provider whose package lacks the episode's network: not authorized.
+            AccessEnabler.Instance.SignInForTest("ProviderA", "HIS");
             try
             {
+                AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
+                Await<NavigateBackThenToMessage>(m => m.PageUri == AppPages.InformationPage, () => Open(episode));
+
+                AccessEnabler.Instance.SignInForTest("ProviderA", "AE", "HIS", "A & E");
                 AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
                 var item = PlayUntilPlaying(episode);
                 Assert.Contains("auth=", item.MediaSource.OriginalString);
