@@ -116,7 +116,12 @@ namespace Tests
             Assert.Contains("tpos=6", adUrl);
             Assert.Contains("tpos=11", adUrl);
 
-            Dispatcher.Current.Run(TimeSpan.FromSeconds(1.5));
+            // The ad at 6 s, past the preroll window, is placed in the chapter that began there.
+            string adPod = null;
+            Messenger.Default.Register<ZalsaTia.Services.Messages.AnalyticsAdStartedMessage>(this, m => adPod = m.ChapterId);
+            Assert.True(Dispatcher.Current.RunUntil(() => adPod != null, TimeSpan.FromSeconds(10)));
+            Messenger.Default.Unregister<ZalsaTia.Services.Messages.AnalyticsAdStartedMessage>(this);
+            Assert.Equal("Chapter 1", adPod);
             Leave();
             Assert.True(progress.GetProgress(episode) > TimeSpan.FromSeconds(5));
         }
