@@ -242,7 +242,11 @@ namespace Example
 
         static void Press(CoreView page, string name)
         {
-            var element = Find<FrameworkElement>(page, e => e.Name == name);
+            // A tab by its name, else the named element of the selected tab, else of the page.
+            Pivot pivot = Find<Pivot>(page, p => true);
+            FrameworkElement element = pivot == null ? null : pivot.Items.OfType<PivotItem>().FirstOrDefault(i => i.Name == name);
+            var selected = pivot == null ? null : pivot.SelectedItem as PivotItem;
+            element = element ?? (selected == null ? null : Find<FrameworkElement>(selected, e => e.Name == name)) ?? Find<FrameworkElement>(page, e => e.Name == name);
             var pivotItem = element as PivotItem;
             var control = element as Control;
             if (pivotItem != null)

@@ -70,6 +70,7 @@ namespace ALTEVEL.Xbox
             IoC.Register<IAlnebexSocialNetworkPostInvoker, AlnebexSocialNetworkPostInvoker>();
             IoC.Register<IDeepLinkLaunchService, AEDeepLinkLaunchService>();
             IoC.Register<IKinectService, KinectService>();
+            IoC.Register<ZalsaTia.UI.IApplicationOptions, ALTEVEL.Xbox.UI.AEApplicationOptions>();
             IoC.RegisterAsSingleton<IPagedListDataService, PagedListDataService>();
             IoC.RegisterAsSingleton<IAuthenticationProvider, AEAuthenticationProvider>();
             IoC.RegisterAsSingleton<IAnalyticsProvider, AEAnalyticsProvider>();

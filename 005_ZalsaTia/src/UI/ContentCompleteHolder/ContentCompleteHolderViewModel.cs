@@ -165,7 +165,8 @@ namespace ZalsaTia.UI.ContentCompleteHolder
         /// </summary>
         private void OnGetVideoListCompleted(MediaModelCollection result)
         {
-            programList = result.MediaModels;
+            // Newest first, as ProgramOverview orders it: the next episode is the one before.
+            programList = result.MediaModels.OrderBy(o => (o as AlnebexEpisodeModel).Number).Reverse().ToList();
             NextProgram = AlnebexMediaHelper.GetNextVideoFromList(Program, programList);
             PresenceService.BroadcastCatalogueBrowsingPresence();
         }

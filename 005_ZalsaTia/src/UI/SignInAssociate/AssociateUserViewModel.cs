@@ -406,7 +406,7 @@ namespace ZalsaTia.UI.SignInAssociate
 			{
 				// The setter stores the localized label with value placed in its {0} slot, not the
 				// raw value, so the getter never returns what was assigned.
-				this.regCodeInstructionMessage = string.Format(Localization.GetByLocalizationKey("RegCodeTimeOutLabel1"), value);
+				this.regCodeInstructionMessage = string.Format(Localization.GetByLocalizationKey("RegCodeInstructionLabel1"), value);
 				RaisePropertyChanged("RegCodeInstructionMessage");
 			}
 		}

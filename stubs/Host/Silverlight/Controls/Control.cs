@@ -1,11 +1,13 @@
-// Stand-in for Silverlight's System.Windows.Controls.Control: the base of the controls, with focus and IsEnabled (no templates: GetTemplateChild finds nothing).
+// Stand-in for Silverlight's System.Windows.Controls.Control: the base of the controls, with focus and IsEnabled (only a Template the XAML sets is applied: no default styles).
 using System.Windows.Input;
+using System.Windows.Markup;
 
 namespace System.Windows.Controls
 {
     /// <summary>
-    /// The base of the elements the user works with. No template is ever applied, so
-    /// OnApplyTemplate is not called and GetTemplateChild returns null.
+    /// The base of the elements the user works with. Only a Template set on the control is applied
+    /// (its elements become the control's child, then OnApplyTemplate); without one
+    /// GetTemplateChild returns null.
     /// </summary>
     public abstract class Control : FrameworkElement
     {
@@ -16,7 +18,9 @@ namespace System.Windows.Controls
             "IsTabStop", typeof(bool), typeof(Control), new PropertyMetadata(true));
 
         public static readonly DependencyProperty TemplateProperty = DependencyProperty.Register(
-            "Template", typeof(ControlTemplate), typeof(Control), null);
+            "Template", typeof(ControlTemplate), typeof(Control), new PropertyMetadata(OnTemplateChanged));
+
+        private FrameworkElement templateRoot;
 
         protected Control()
         {
@@ -66,12 +70,25 @@ namespace System.Windows.Controls
 
         public bool ApplyTemplate()
         {
-            return false;
+            if (this.templateRoot != null || this.Template == null || this.Template.Content == null)
+            {
+                return false;
+            }
+
+            this.templateRoot = XamlLoader.LoadTemplateContent(this.Template) as FrameworkElement;
+            if (this.templateRoot == null)
+            {
+                return false;
+            }
+
+            this.ReplaceChild(null, this.templateRoot);
+            this.OnApplyTemplate();
+            return true;
         }
 
         protected DependencyObject GetTemplateChild(string childName)
         {
-            return null;
+            return this.templateRoot == null ? null : this.templateRoot.FindName(childName) as DependencyObject;
         }
 
         protected virtual void OnGotFocus(RoutedEventArgs e)
@@ -104,6 +121,11 @@ namespace System.Windows.Controls
             {
                 this.OnLostFocus(e);
             }
+        }
+
+        private static void OnTemplateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((Control)d).ApplyTemplate();
         }
 
         private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

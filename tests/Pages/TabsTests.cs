@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Threading;
+using ALTEVEL.Xbox.UI.AEFeatured;
+using ALTEVEL.Xbox.UI.AEJustAdded;
+using ALTEVEL.Xbox.UI.AEShow;
+using ALTEVEL.Xbox.UI.AEWatchlist;
+using ALTEVEL.Xbox.UI.VodLandingPage;
+using GalaSoft.MvvmLight.Messaging;
+using Microsoft.Xbox.Controls;
+using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
+using Microsoft.Xbox.Samples.Video.Services.Messages;
+using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
+using Microsoft.Xbox.Samples.Video.UI;
+using SeldaRel;
+using Xunit;
+using ZalsaTia.Controls.Parental;
+using ZalsaTia.Models;
+using ZalsaTia.UI.MoreOverflow;
+using ZalsaTia.UI.ShowEpisodes;
+using ZalsaTia.UI.ShowPivot;
+using ZalsaTia.UI.SharedItemViews.Video;
+
+namespace Tests.Pages
+{
+    /// <summary>
+    /// The landing pivot's tabs, "view all" with its option selector, the show's episode tabs and
+    /// the parental state of tiles, through the App and the navigation service.
+    /// </summary>
+    [Collection("App")]
+    public class TabsTests
+    {
+        public TabsTests(AppFixture app)
+        {
+        }
+
+        private static Frame Frame
+        {
+            get { return (Frame)((FrameworkElement)Application.Current.RootVisual).FindName("ContentFrame"); }
+        }
+
+        private static void Until(Func<bool> done)
+        {
+            Assert.True(Dispatcher.Current.RunUntil(done, TimeSpan.FromSeconds(20)));
+            Dispatcher.Current.RunPending();
+        }
+
+        private static IEnumerable<T> All<T>(DependencyObject root) where T : DependencyObject
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(root); i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(root, i);
+                if (child is T)
+                {
+                    yield return (T)child;
+                }
+
+                foreach (T found in All<T>(child))
+                {
+                    yield return found;
+                }
+            }
+        }
+
+        private static void Press(DependencyObject root, string name)
+        {
+            All<Button>(root).First(b => b.Name == name).RaiseGamePadButtonDown(GamePadButton.A);
+        }
+
+        private static T Tab<T>(VodLandingPageView landing) where T : CoreView
+        {
+            return landing.PivotControl.Items.Cast<PivotItem>().Select(i => i.Content).OfType<T>().Single();
+        }
+
+        private static MoreOverflowView Choose(MoreOverflowView more, string button, string option)
+        {
+            Press(more, button);
+            Until(() => Frame.Content is ZalsaTia.UI.OptionSelector.OptionSelectorView);
+            Press((DependencyObject)Frame.Content, option);
+            Until(() => Frame.Content is MoreOverflowView);
+            // The list is shown again before it reloads with the chosen option.
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+            Until(() => !((MoreOverflowViewModel)((MoreOverflowView)Frame.Content).ViewModel).IsLoading);
+            return (MoreOverflowView)Frame.Content;
+        }
+
+        private static List<VideoItemViewModel> Items(MoreOverflowView more)
+        {
+            return more.GetPagedList().Items.Cast<VideoItemViewModel>().ToList();
+        }
+
+        private static VodLandingPageView Landing()
+        {
+            // Another test may have left the app on another page: the landing page is opened anew.
+            Until(() => Frame.Content is CoreView);
+            if (!(Frame.Content is VodLandingPageView))
+            {
+                Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.VodLandingPage));
+            }
+
+            Until(() => Frame.Content is VodLandingPageView);
+            return (VodLandingPageView)Frame.Content;
+        }
+
+        [Fact]
+        public void TabsListTheirItemsAndViewAllPagesThemWithASortAndAFilter()
+        {
+            var landing = Landing();
+            var featured = (AEFeaturedViewModel)Tab<AEFeaturedView>(landing).ViewModel;
+            var shows = (AEShowViewModel)Tab<AEShowView>(landing).ViewModel;
+            var justAdded = Tab<AEJustAddedView>(landing);
+            var watchlist = (AEWatchlistViewModel)Tab<AEWatchlistView>(landing).ViewModel;
+            Until(() => featured.RestFeaturedItems != null && shows.ProgramItemViewModels != null
+                && ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null && watchlist.CurrentVisualStateName != null);
+            Assert.Equal(3, shows.ProgramItemViewModels.Count);
+            Assert.NotEmpty(featured.RestFeaturedItems.Concat(featured.RotatorContent));
+            Assert.Equal(10, ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels.Count);
+
+            // The grid's more tile opens "view all" with the tab's LongListData.
+            Press(justAdded, "btnMore");
+            Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count == 27);
+            var more = Choose((MoreOverflowView)Frame.Content, "FilterButton", "OptionThreeButton");
+            Assert.Equal(EFilterType.Clips, ((MoreOverflowViewModel)more.ViewModel).SelectedFilter.Value);
+            Assert.True(Items(more).Count > 0 && Items(more).All(i => i is ClipItemViewModel));
+            more = Choose(more, "SortButton", "OptionTwoButton");
+            var expiring = Items(more).Select(i => i.VideoModel.ExpirationDate).ToList();
+            Assert.Equal(expiring.OrderBy(d => d), expiring);
+
+            Messenger.Default.Send(new NavigateBackMessage());
+            Landing();
+        }
+
+        [Fact]
+        public void ShowPageListsEpisodesFreeEpisodesAndFiltersBySeason()
+        {
+            var shows = (AEShowViewModel)Tab<AEShowView>(Landing()).ViewModel;
+            Until(() => shows.ProgramItemViewModels != null);
+            ((ZalsaTia.UI.SharedItemViews.AlnebexItemViewModel)shows.ProgramItemViewModels[0]).ItemCommand.Execute(null);
+            Until(() => Frame.Content is ShowPivotView && ((ShowPivotView)Frame.Content).PivotControl.Items.Count > 1);
+            var tabs = ((ShowPivotView)Frame.Content).PivotControl.Items.Cast<PivotItem>().Select(i => i.Content).OfType<ShowEpisodesView>()
+                .Select(v => (ShowEpisodesViewModel)v.ViewModel).ToList();
+            Until(() => tabs.All(t => t.EpisodeItemViewModels != null && t.EpisodeItemViewModels.Count > 0));
+            Assert.Equal(new[] { false, true }, tabs.Select(t => t.FreeEpisodesOnly));
+            Assert.All(tabs[1].EpisodeItemViewModels.Cast<VideoItemViewModel>(), e => Assert.False(e.IsBehindWall));
+            Assert.True(tabs[0].EpisodeItemViewModels.Count > tabs[1].EpisodeItemViewModels.Count);
+
+            Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.MoreOverflowPage, tabs[0].LongListData));
+            Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count > 0);
+            var more = Choose((MoreOverflowView)Frame.Content, "FilterButton", "OptionTwoButton");
+            var season = ((MoreOverflowViewModel)more.ViewModel).SelectedFilter;
+            Assert.Equal(EFilterType.Season, season.Value);
+            Assert.All(Items(more), e => Assert.Equal(int.Parse((string)season.Tag), e.VideoModel.SeasonNumber));
+
+            Messenger.Default.Send(new NavigateBackMessage { Steps = 2 });
+            Landing();
+        }
+
+        [Fact]
+        public void ABlockedTileIsObscuredAndAsksForThePin()
+        {
+            var justAdded = Tab<AEJustAddedView>(Landing());
+            Until(() => ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null);
+            Press(justAdded, "btnMore");
+            Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count == 27);
+            var more = (MoreOverflowView)Frame.Content;
+
+            var images = All<AlnebexParentalControlledImage>(more).ToList();
+            Assert.Equal(27, images.Count);
+            var blocked = images.Where(i => i.IsBlocked == true).ToList();
+            Assert.NotEmpty(blocked);
+            Assert.All(blocked, i => Assert.Equal(AlnebexParentalControlledImage.BlockedImageUri, ((System.Windows.Media.Imaging.BitmapImage)i.ThumbnailSource).UriSource.OriginalString));
+            var blockedItem = Items(more).First(i => i.IsBlocked);
+            Assert.Equal(ContentRatingFilterType.PromptForPin, IoC.Get<IParentalControlService>().CheckContentAccessibility(blockedItem.VideoModel));
+            Assert.Contains(images, i => i.IsBlocked == false && ((System.Windows.Media.Imaging.BitmapImage)i.ThumbnailSource).UriSource.OriginalString != AlnebexParentalControlledImage.BlockedImageUri);
+
+            Messenger.Default.Send(new NavigateBackMessage());
+            Landing();
+        }
+    }
+}
