@@ -3,9 +3,9 @@ using System.Windows.Controls;
 namespace Microsoft.Xbox.Samples.Video.Controls.GridLayout
 {
     /// <summary>
-    /// A grid of seven tiles after one custom tile (its layout is the template's).
+    /// A grid of seven item tiles after one custom tile (its layout is the template's).
     /// </summary>
-    public class CustomAndSevenGrid : Control
+    public class CustomAndSevenGrid : ItemsControl
     {
         public CustomAndSevenGrid()
         {
