@@ -146,6 +146,12 @@ namespace Tests
 
             Await<NavigateToMessage>(m => m.PageUri == AppPages.AssociateUserPage, () => Open(episode));
 
+            // The registration page checks the sign-in as it opens; it is left before signing in.
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ZalsaTia.UI.SignInAssociate.AssociateUserView, TimeSpan.FromSeconds(20)));
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+            Send(new NavigateToMessage(AppPages.VodLandingPage));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
+
             // Signed in with a provider whose package lacks the episode's network: not authorized.
             AccessEnabler.Instance.SignInForTest("ProviderA", "HIS");
             try
@@ -164,6 +170,20 @@ namespace Tests
                 AppFixture.Call<bool>((ok, err) => AccessEnabler.Instance.Logout(() => ok(true), err));
                 AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
             }
+        }
+
+        [Fact]
+        public void VideoTileWithDirectPlaybackPlaysTheVideo()
+        {
+            var tile = (ZalsaTia.UI.SharedItemViews.AlnebexItemViewModel)ZalsaTia.UI.SharedItemViews.SharedItemViewModelHelper.GetContentItemViewModel(Episode("tp-2101"));
+            tile.IsDirectPlaybackEnabled = true;
+            Send(new NavigateToMessage(AppPages.VodLandingPage));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
+
+            Task.Run(() => tile.ItemCommand.Execute(null)).Wait();
+
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is PlayerView && Player.PlayState == MediaPluginState.Playing, TimeSpan.FromSeconds(20)));
+            Leave();
         }
 
         [Fact]
