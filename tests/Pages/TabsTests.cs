@@ -79,7 +79,7 @@ namespace Tests.Pages
         private static MoreOverflowView Choose(MoreOverflowView more, string button, string option)
         {
             Press(more, button);
-            Until(() => Frame.Content is ZalsaTia.UI.OptionSelector.OptionSelectorView);
+            Until(() => Frame.Content is ZalsaTia.UI.OptionSelector.OptionSelectorView && ((ContentControl)((FrameworkElement)Frame.Content).FindName(option)).Content != null);
             Press((DependencyObject)Frame.Content, option);
             Until(() => Frame.Content is MoreOverflowView);
             // The list is shown again before it reloads with the chosen option.
@@ -150,6 +150,8 @@ namespace Tests.Pages
 
             Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.MoreOverflowPage, tabs[0].LongListData));
             Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count > 0);
+            // The show's seasons, the filter's options, load after the list.
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(2));
             var more = Choose((MoreOverflowView)Frame.Content, "FilterButton", "OptionTwoButton");
             var season = ((MoreOverflowViewModel)more.ViewModel).SelectedFilter;
             Assert.Equal(EFilterType.Season, season.Value);
