@@ -1,8 +1,8 @@
 // The example host: does the console's part and no more. It creates the App, raises Startup (with
 // the deep link given as its argument), runs the UI dispatcher on its main thread and takes the
 // user's input as lines on standard input, one at a time on that thread:
-//   screen            the current page, its visual state and its view model's public properties
-//   press <Name>      presses the named element of the current page (a pivot item is selected)
+//   screen            the current page, its visual state, its view model's public properties and its list
+//   press <Name>      presses the named element of the current page (a pivot item, by name or header, is selected)
 //   do <path>         runs the command at that property path of the current view model
 //   set <path> <text> types the text into that property of the current view model
 //   back              the B button;  wait <seconds>  lets timers run;  quit
@@ -124,7 +124,7 @@ namespace Example
                         Screen(master, page);
                         break;
                     case "press":
-                        Press(page, words[1]);
+                        Press(page, words.Length > 2 ? words[1] + " " + words[2] : words[1]);
                         break;
                     case "do":
                         var command = Resolve(page, words[1]) as ICommand;
@@ -178,6 +178,12 @@ namespace Example
             Console.WriteLine("page: {0}", page.GetType().Name);
             Console.WriteLine("state: {0}", string.Join(", ", VisualStateManager.GetCurrentStates(page).Values));
             Print(page.ViewModel, "  ");
+            var list = Find<ItemsControl>(page, l => l is ZalsaTia.Controls.List.PagedList);
+            if (list != null)
+            {
+                Console.WriteLine("list: {0} [{1}]", list.Items.Count, string.Join("; ", list.Items.Cast<object>().Select(Title)));
+            }
+
             Pivot pivot = Find<Pivot>(page, p => true);
             if (pivot != null)
             {
@@ -194,7 +200,7 @@ namespace Example
 
         /// <summary>
         /// The view model's own public properties (not MVVM Light's, not its services), lists as a count
-        /// and titles.
+        /// and titles, an item or option as its title or label.
         /// </summary>
         static void Print(object viewModel, string indent)
         {
@@ -228,6 +234,10 @@ namespace Example
                 {
                     value = "(command)";
                 }
+                else if (value != null)
+                {
+                    value = Title(value);
+                }
 
                 Console.WriteLine("{0}  {1} = {2}", indent, property.Name, value);
             }
@@ -235,16 +245,16 @@ namespace Example
 
         static string Title(object item)
         {
-            PropertyInfo title = item == null ? null : item.GetType().GetProperty("Title");
+            PropertyInfo title = item == null ? null : item.GetType().GetProperty("Title") ?? item.GetType().GetProperty("Label");
             object value = title == null ? item : title.GetValue(item, null);
             return value == null ? "null" : value.ToString();
         }
 
         static void Press(CoreView page, string name)
         {
-            // A tab by its name, else the named element of the selected tab, else of the page.
+            // A tab by its name or header, else the named element of the selected tab, else of the page.
             Pivot pivot = Find<Pivot>(page, p => true);
-            FrameworkElement element = pivot == null ? null : pivot.Items.OfType<PivotItem>().FirstOrDefault(i => i.Name == name);
+            FrameworkElement element = pivot == null ? null : pivot.Items.OfType<PivotItem>().FirstOrDefault(i => i.Name == name || name.Equals(i.Header));
             var selected = pivot == null ? null : pivot.SelectedItem as PivotItem;
             element = element ?? (selected == null ? null : Find<FrameworkElement>(selected, e => e.Name == name)) ?? Find<FrameworkElement>(page, e => e.Name == name);
             var pivotItem = element as PivotItem;

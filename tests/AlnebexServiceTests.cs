@@ -51,9 +51,9 @@ namespace Tests
             var shows = AppFixture.Call<IList<ShowData>>((ok, err) => service.GetShows(ok, err));
             var providers = AppFixture.Call<IList<MvpdData>>((ok, err) => service.GetMvpdList(ok, err));
 
-            Assert.Equal(new[] { VideoType.Show, VideoType.Episode, VideoType.Show, VideoType.Episode }, featured.Select(f => f.LinkType));
+            Assert.Equal(new[] { VideoType.Show, VideoType.Episode, VideoType.Show, VideoType.Episode, VideoType.Clip, VideoType.Show }, featured.Select(f => f.LinkType));
             Assert.Equal("TID-1201", featured[1].LinkRef);
-            Assert.Equal(3, shows.Count(s => s.Network == "A & E"));
+            Assert.Equal(9, shows.Count(s => s.Network == "A & E"));
             Assert.Contains(shows, s => s.ShowID == "Dust & Gold");
             Assert.Equal(3, providers.Count);
         }

@@ -64,7 +64,7 @@ namespace Tests
             var episode = Episode("tp-1202");
             var sameSeason = Models((ok, err) => catalog.GetVideoListForProgram(episode, ok, err));
 
-            Assert.Equal(3, shows.Count);
+            Assert.Equal(9, shows.Count);
             Assert.All(shows, s => Assert.IsType<AlnebexShowModel>(s));
             Assert.Equal(3, page.MaxSize);
             Assert.Equal(new[] { "tp-1101", "tp-1102" }, page.MediaModels.Cast<AlnebexVideoModel>().Select(v => v.PlatformId));

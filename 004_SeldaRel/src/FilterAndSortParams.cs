@@ -35,7 +35,8 @@ namespace SeldaRel
         ZtoA,
         Reverse,
         /// <summary>
-        /// Newest bookmark first: the "view all" list sorts by it; the feeds never do.
+        /// The list given, reversed (005's overflow sort reads it). The bookmark and history
+        /// lists come newest first already, so "most recently added" is DateAdded, their order.
         /// </summary>
         DateAddedDesc,
         /// <summary>
@@ -46,7 +47,7 @@ namespace SeldaRel
         Desc = ZtoA,
         AirDate = MostRecent,
         ExpirationDate = ExpiresFirst,
-        DateAdded = DateAddedDesc
+        DateAdded = Default
     }
 
     /// <summary>

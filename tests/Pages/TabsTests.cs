@@ -13,6 +13,8 @@ using ALTEVEL.Xbox.UI.VodLandingPage;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
+using Microsoft.Xbox.Samples.Video.Models;
+using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
 using Microsoft.Xbox.Samples.Video.UI;
@@ -23,6 +25,9 @@ using ZalsaTia.Models;
 using ZalsaTia.UI.MoreOverflow;
 using ZalsaTia.UI.ShowEpisodes;
 using ZalsaTia.UI.ShowPivot;
+using ZalsaTia.Services.Interfaces;
+using ZalsaTia.UI.SharedItemViews;
+using ZalsaTia.UI.SharedItemViews.Featured;
 using ZalsaTia.UI.SharedItemViews.Video;
 
 namespace Tests.Pages
@@ -88,6 +93,15 @@ namespace Tests.Pages
             return (MoreOverflowView)Frame.Content;
         }
 
+        /// <summary>The tab's more tile, once its grid has items, opens "view all" with count items.</summary>
+        private static MoreOverflowView ViewAll(CoreView tab, int count)
+        {
+            Until(() => All<ZalsaTia.Controls.Grid.BaseTileGrid>(tab).Any(g => g.ItemsSource != null && g.ItemsSource.Count > 0));
+            Press(tab, "btnMore");
+            Until(() => Frame.Content is MoreOverflowView && ((MoreOverflowView)Frame.Content).GetPagedList().Items.Count == count);
+            return (MoreOverflowView)Frame.Content;
+        }
+
         private static List<VideoItemViewModel> Items(MoreOverflowView more)
         {
             return more.GetPagedList().Items.Cast<VideoItemViewModel>().ToList();
@@ -116,20 +130,46 @@ namespace Tests.Pages
             var watchlist = (AEWatchlistViewModel)Tab<AEWatchlistView>(landing).ViewModel;
             Until(() => featured.RestFeaturedItems != null && shows.ProgramItemViewModels != null
                 && ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null && watchlist.CurrentVisualStateName != null);
-            Assert.Equal(3, shows.ProgramItemViewModels.Count);
+            Assert.Equal(9, shows.ProgramItemViewModels.Count);
             Assert.NotEmpty(featured.RestFeaturedItems.Concat(featured.RotatorContent));
             Assert.Equal(10, ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels.Count);
 
             // The grid's more tile opens "view all" with the tab's LongListData.
-            Press(justAdded, "btnMore");
-            Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count == 27);
-            var more = Choose((MoreOverflowView)Frame.Content, "FilterButton", "OptionThreeButton");
+            var more = Choose(ViewAll(justAdded, 27), "FilterButton", "OptionThreeButton");
             Assert.Equal(EFilterType.Clips, ((MoreOverflowViewModel)more.ViewModel).SelectedFilter.Value);
             Assert.True(Items(more).Count > 0 && Items(more).All(i => i is ClipItemViewModel));
             more = Choose(more, "SortButton", "OptionTwoButton");
             var expiring = Items(more).Select(i => i.VideoModel.ExpirationDate).ToList();
             Assert.Equal(expiring.OrderBy(d => d), expiring);
+            Messenger.Default.Send(new NavigateBackMessage());
 
+            // Shows and Featured hand their LongListData to the grid after the view has bound it.
+            ViewAll(Tab<AEShowView>(Landing()), 9);
+            Messenger.Default.Send(new NavigateBackMessage());
+            more = Choose(ViewAll(Tab<AEFeaturedView>(Landing()), 6), "FilterButton", "OptionTwoButton");
+            Assert.Equal(new[] { "Dust & Gold", "Iron Age Builders", "Harbor Watch" }, more.GetPagedList().Items.Cast<FeaturedItemViewModel>().Select(f => f.Title));
+
+            Messenger.Default.Send(new NavigateBackMessage());
+            Landing();
+        }
+
+        [Fact]
+        public void WatchlistViewAllListsEachBookmarkOnceNewestFirst()
+        {
+            var repository = IoC.Get<IAlnebexBookmarkDataRepository>();
+            var episodes = new[] { "tp-1101", "tp-1102", "tp-1103", "tp-1201", "tp-1202", "tp-2101", "tp-2102", "tp-2103", "tp-2201" }
+                .Select(id => AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(id, "Video", ok, err))).ToList();
+            episodes.ForEach(repository.AddBookmark);
+            Landing();
+            // The landing page is opened anew, so its Watchlist tab loads the nine bookmarks.
+            Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.VodLandingPage));
+            Dispatcher.Current.RunPending();
+
+            var more = ViewAll(Tab<AEWatchlistView>(Landing()), 9);
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+            Assert.Equal(episodes.Select(e => e.Title).Reverse(), more.GetPagedList().Items.Cast<AlnebexItemViewModel>().Select(b => b.Title));
+
+            episodes.ForEach(repository.RemoveBookmark);
             Messenger.Default.Send(new NavigateBackMessage());
             Landing();
         }
@@ -165,10 +205,7 @@ namespace Tests.Pages
         public void ABlockedTileIsObscuredAndAsksForThePin()
         {
             var justAdded = Tab<AEJustAddedView>(Landing());
-            Until(() => ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null);
-            Press(justAdded, "btnMore");
-            Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count == 27);
-            var more = (MoreOverflowView)Frame.Content;
+            var more = ViewAll(justAdded, 27);
 
             var images = All<AlnebexParentalControlledImage>(more).ToList();
             Assert.Equal(27, images.Count);

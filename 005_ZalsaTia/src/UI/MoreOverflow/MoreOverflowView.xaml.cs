@@ -24,8 +24,9 @@ namespace ZalsaTia.UI.MoreOverflow
         }
 
         /// <summary>
-        /// Saved list data is restored only when the data is not volatile. Volatile data always
-        /// reloads. An in-progress request is retried.
+        /// Saved list data is restored only when the data is not volatile. Volatile data reloads
+        /// the items the list still holds; an empty list loads itself when it is loaded. An
+        /// in-progress request is retried.
         /// </summary>
         private void MoreOverflowView_Loaded(object sender, RoutedEventArgs e)
         {
@@ -46,7 +47,7 @@ namespace ZalsaTia.UI.MoreOverflow
                 view.RestorePagedList(data.pagedListDataItems as System.Collections.IList, data.maxSize);
             }
 
-            if (viewModel.IsDataVolatile)
+            if (viewModel.IsDataVolatile && view.Items.Count > 0)
             {
                 view.ReloadItems();
             }

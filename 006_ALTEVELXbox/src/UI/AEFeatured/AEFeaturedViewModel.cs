@@ -109,7 +109,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                         {                
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAddedDesc)
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAdded)
                         },
                         DefaultSortIndex = 2,
                         MoreOverflowTitle = Localization.GetByLocalizationKey("watchlist"),
@@ -134,7 +134,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                     {
                         SortOptions = new List<LabelValueItem>
                         {  
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAddedDesc),        
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAdded),        
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
                         },
@@ -197,6 +197,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                 },
                 MoreOverflowTitle = Localization.GetByLocalizationKey("AllFeatured")
             };
+            this.RaisePropertyChanged("LongListData");
         }
 
         #region Data Request

@@ -67,6 +67,7 @@ namespace ALTEVEL.Xbox.UI.AEShow
                 },
                 MoreOverflowTitle = Localization.GetByLocalizationKey("aeshows")
             };
+            RaisePropertyChanged("LongListData");
         }
 
         private void LoadData(bool loadAlways)
