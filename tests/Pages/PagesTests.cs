@@ -13,6 +13,7 @@ using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
+using Microsoft.Xbox.Samples.Video.Services.Authentication;
 using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
 using ZalsaTia.Models;
 using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
@@ -175,12 +176,28 @@ namespace Tests.UI
         }
 
         [Fact]
-        public void RegistrationPageShowsACodeWithItsInstructions()
+        public void RegistrationPageShowsACodeWithItsInstructionsAndNotAuthorizedWhenTheProviderRefusesTheAccount()
         {
             var code = (AssociateUserViewModel)Open<AssociateUserView>(Pages.AssociateUserPage, null).ViewModel;
             Until(() => code.CurrentVisualStateName == "RegCodeState" && !string.IsNullOrEmpty(code.RegistrationCode));
             Assert.DoesNotContain("expired", code.RegCodeInstructionMessage);
             Assert.Contains(code.RegistrationUrl, code.RegCodeInstructionMessage);
+
+            // A new code restarts the check, which the provider now answers: not authorized.
+            AccessEnabler.Instance.SignInForTest("ProviderA");
+            try
+            {
+                code.GenerateCodeCommand.Execute(null);
+                Until(() => code.CurrentVisualStateName == "RegCodeUserNotAuthState");
+                Assert.Equal("Your TV Provider account does not include this network.", code.NotAuthLabelText);
+                Assert.True(IoC.Get<IAuthenticatedUserRepository>().AuthenticatedUser.NotAuthorized);
+            }
+            finally
+            {
+                AppFixture.Call<bool>((ok, err) => AccessEnabler.Instance.Logout(() => ok(true), err));
+                AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
+            }
+
             Show<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()));
         }
 

@@ -154,8 +154,16 @@ namespace Tests.Pages
         }
 
         [Fact]
-        public void WatchlistViewAllListsEachBookmarkOnceNewestFirst()
+        public void WatchlistSaysWhenItIsEmptyAndItsViewAllListsEachBookmarkOnceNewestFirst()
         {
+            var watchlist = Tab<AEWatchlistView>(Landing());
+            Until(() => watchlist.ViewModel.CurrentVisualStateName == "WatchlistEmptyState");
+            Assert.Equal("Your watchlist is empty. Add shows and episodes to watch them later.", ((TextBlock)watchlist.FindName("WatchlistEmptyMsg")).Text);
+            Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.MoreOverflowPage, ((AEWatchlistViewModel)watchlist.ViewModel).LongListData));
+            Until(() => Frame.Content is MoreOverflowView && ((MoreOverflowView)Frame.Content).ViewModel.CurrentVisualStateName == "ResultEmptyState");
+            Assert.Equal("There is nothing here yet.", ((TextBlock)((MoreOverflowView)Frame.Content).FindName("MissingResultsLabel")).Text);
+            Messenger.Default.Send(new NavigateBackMessage());
+
             var repository = IoC.Get<IAlnebexBookmarkDataRepository>();
             var episodes = new[] { "tp-1101", "tp-1102", "tp-1103", "tp-1201", "tp-1202", "tp-2101", "tp-2102", "tp-2103", "tp-2201" }
                 .Select(id => AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(id, "Video", ok, err))).ToList();

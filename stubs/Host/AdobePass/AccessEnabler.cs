@@ -1,4 +1,4 @@
-// Stand-in for Adobe Pass clientless AdobePassClientless.AccessEnabler (the TV-provider sign-in service): mints registration codes and refuses authentication, authorization and short media tokens until a test's own call to SignInForTest signs the account in. Sends nothing.
+// Stand-in for Adobe Pass clientless AdobePassClientless.AccessEnabler (the TV-provider sign-in service): mints registration codes and refuses authentication, authorization and short media tokens until a test's own call to SignInForTest signs the account in (an MVPD that authorizes nothing refuses it at authentication as not authorized). Sends nothing.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -66,7 +66,8 @@ namespace AdobePassClientless
         /// <summary>
         /// Signs the account in with <paramref name="mvpd"/>, authorized for the given resource ids
         /// (compared without regard to case; the app asks for the network name in upper case).
-        /// Replaces any earlier sign-in. For tests only: nothing in the app, the host or the data
+        /// With none, the MVPD refuses the account (AuthN answers NotAuthorized). Replaces any
+        /// earlier sign-in. For tests only: nothing in the app, the host or the data
         /// calls it.
         /// </summary>
         public void SignInForTest(string mvpd, params string[] authorizedResourceIds)
@@ -91,19 +92,28 @@ namespace AdobePassClientless
         }
 
         /// <summary>
-        /// Authentication check: answers the signed-in MVPD, or NotAuthenticated.
+        /// Authentication check: answers the signed-in MVPD, NotAuthenticated, or NotAuthorized
+        /// when the MVPD authorizes the account for nothing.
         /// </summary>
         public void AuthN(Action<AuthNToken> onSuccess, Action<AccessEnablerException> onError)
         {
             string mvpd;
+            bool refused;
             lock (this.sync)
             {
                 mvpd = this.signedInMvpd;
+                refused = this.authorizedResources.Count == 0;
             }
 
             if (mvpd == null)
             {
                 Answer(onError, new AccessEnablerException(ErrorCode.NotAuthenticated, NotAuthenticatedDetails));
+                return;
+            }
+
+            if (refused)
+            {
+                Answer(onError, new AccessEnablerException(ErrorCode.NotAuthorized, NotAuthorizedDetails));
                 return;
             }
 
