@@ -200,7 +200,7 @@ namespace Example
 
         /// <summary>
         /// The view model's own public properties (not MVVM Light's, not its services), lists as a count
-        /// and titles, an item or option as its title or label.
+        /// and titles, an item or option as its title, label or query.
         /// </summary>
         static void Print(object viewModel, string indent)
         {
@@ -245,9 +245,9 @@ namespace Example
 
         static string Title(object item)
         {
-            PropertyInfo title = item == null ? null : item.GetType().GetProperty("Title") ?? item.GetType().GetProperty("Label");
+            PropertyInfo title = item == null ? null : item.GetType().GetProperty("Title") ?? item.GetType().GetProperty("Label") ?? item.GetType().GetProperty("SearchQuery");
             object value = title == null ? item : title.GetValue(item, null);
-            return value == null ? "null" : value.ToString();
+            return value == null ? (item == null ? "null" : item.GetType().Name) : value.ToString();
         }
 
         static void Press(CoreView page, string name)

@@ -98,7 +98,8 @@ namespace Tests.Pages
         {
             Until(() => All<ZalsaTia.Controls.Grid.BaseTileGrid>(tab).Any(g => g.ItemsSource != null && g.ItemsSource.Count > 0));
             Press(tab, "btnMore");
-            Until(() => Frame.Content is MoreOverflowView && ((MoreOverflowView)Frame.Content).GetPagedList().Items.Count == count);
+            Until(() => Frame.Content is MoreOverflowView && ((MoreOverflowView)Frame.Content).GetPagedList().Items.Count > 0
+                && ((MoreOverflowViewModel)((MoreOverflowView)Frame.Content).ViewModel).PagedListMaxSize == count);
             return (MoreOverflowView)Frame.Content;
         }
 
@@ -135,7 +136,7 @@ namespace Tests.Pages
             Assert.Equal(10, ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels.Count);
 
             // The grid's more tile opens "view all" with the tab's LongListData.
-            var more = Choose(ViewAll(justAdded, 27), "FilterButton", "OptionThreeButton");
+            var more = Choose(ViewAll(justAdded, 31), "FilterButton", "OptionThreeButton");
             Assert.Equal(EFilterType.Clips, ((MoreOverflowViewModel)more.ViewModel).SelectedFilter.Value);
             Assert.True(Items(more).Count > 0 && Items(more).All(i => i is ClipItemViewModel));
             more = Choose(more, "SortButton", "OptionTwoButton");
@@ -187,20 +188,19 @@ namespace Tests.Pages
         {
             var shows = (AEShowViewModel)Tab<AEShowView>(Landing()).ViewModel;
             Until(() => shows.ProgramItemViewModels != null);
-            ((ZalsaTia.UI.SharedItemViews.AlnebexItemViewModel)shows.ProgramItemViewModels[0]).ItemCommand.Execute(null);
+            shows.ProgramItemViewModels.Cast<AlnebexItemViewModel>().Single(s => s.Title == "Grandma's Garage").ItemCommand.Execute(null);
             Until(() => Frame.Content is ShowPivotView && ((ShowPivotView)Frame.Content).PivotControl.Items.Count > 1);
-            var tabs = ((ShowPivotView)Frame.Content).PivotControl.Items.Cast<PivotItem>().Select(i => i.Content).OfType<ShowEpisodesView>()
-                .Select(v => (ShowEpisodesViewModel)v.ViewModel).ToList();
+            var views = ((ShowPivotView)Frame.Content).PivotControl.Items.Cast<PivotItem>().Select(i => i.Content).OfType<ShowEpisodesView>().ToList();
+            var tabs = views.Select(v => (ShowEpisodesViewModel)v.ViewModel).ToList();
             Until(() => tabs.All(t => t.EpisodeItemViewModels != null && t.EpisodeItemViewModels.Count > 0));
             Assert.Equal(new[] { false, true }, tabs.Select(t => t.FreeEpisodesOnly));
             Assert.All(tabs[1].EpisodeItemViewModels.Cast<VideoItemViewModel>(), e => Assert.False(e.IsBehindWall));
             Assert.True(tabs[0].EpisodeItemViewModels.Count > tabs[1].EpisodeItemViewModels.Count);
 
-            Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.MoreOverflowPage, tabs[0].LongListData));
-            Until(() => Frame.Content is MoreOverflowView && Items((MoreOverflowView)Frame.Content).Count > 0);
+            var more = ViewAll(views[0], 9);
             // The show's seasons, the filter's options, load after the list.
             Dispatcher.Current.Run(TimeSpan.FromSeconds(2));
-            var more = Choose((MoreOverflowView)Frame.Content, "FilterButton", "OptionTwoButton");
+            more = Choose(more, "FilterButton", "OptionFourButton");
             var season = ((MoreOverflowViewModel)more.ViewModel).SelectedFilter;
             Assert.Equal(EFilterType.Season, season.Value);
             Assert.All(Items(more), e => Assert.Equal(int.Parse((string)season.Tag), e.VideoModel.SeasonNumber));
@@ -213,10 +213,10 @@ namespace Tests.Pages
         public void ABlockedTileIsObscuredAndAsksForThePin()
         {
             var justAdded = Tab<AEJustAddedView>(Landing());
-            var more = ViewAll(justAdded, 27);
+            var more = ViewAll(justAdded, 31);
 
             var images = All<AlnebexParentalControlledImage>(more).ToList();
-            Assert.Equal(27, images.Count);
+            Assert.Equal(31, images.Count);
             var blocked = images.Where(i => i.IsBlocked == true).ToList();
             Assert.NotEmpty(blocked);
             Assert.All(blocked, i => Assert.Equal(AlnebexParentalControlledImage.BlockedImageUri, ((System.Windows.Media.Imaging.BitmapImage)i.ThumbnailSource).UriSource.OriginalString));

@@ -60,6 +60,7 @@ namespace ZalsaTia.UI.ShowClips
                     vm1.CurrentVisualStateName = "TitleAndSeasonEpisodeNoState";
                 }
             };
+            this.RaisePropertyChanged(() => LongListData);
         }
 
         public string ShowName

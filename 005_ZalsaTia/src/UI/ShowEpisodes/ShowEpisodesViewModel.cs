@@ -71,6 +71,7 @@ namespace ZalsaTia.UI.ShowEpisodes
                         vm1.CurrentVisualStateName = "TitleAndSeasonEpisodeNoState";
                     }
             };
+            this.RaisePropertyChanged(() => LongListData);
         }
 
         public string ShowName
