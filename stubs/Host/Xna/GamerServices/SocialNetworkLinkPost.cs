@@ -1,4 +1,4 @@
-// Stand-in for the console's social-network link post (a link shared to the profile's social network): each post is recorded in SocialNetworkLinkPost.Posts and completes at once; nothing is sent.
+// Stand-in for the console's social-network link post (a link shared to the profile's social network): each post is recorded in SocialNetworkLinkPost.Posts, written as a line to the host's output and completes at once; nothing is sent.
 using System;
 using System.Collections.Generic;
 
@@ -66,7 +66,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Records the post for the profile and raises Completed.
+        /// Records the post for the profile, writes it to the output and raises Completed.
         /// </summary>
         public void PostAsync(SignedInGamer gamer, int trackingId)
         {
@@ -76,6 +76,8 @@ namespace Microsoft.Xna.Framework.GamerServices
             {
                 posts.Add(this);
             }
+
+            Console.Out.WriteLine("social: " + this.Gamertag + " posted \"" + this.Title + "\" " + this.Link);
 
             EventHandler<SocialNetworkPostCompletedEventArgs> handler = this.Completed;
             if (handler != null)
