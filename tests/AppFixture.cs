@@ -3,8 +3,12 @@ using System.IO;
 using System.Threading.Tasks;
 using ALTEVEL.Xbox;
 using GalaSoft.MvvmLight.Messaging;
+using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
+using Microsoft.Xbox.Samples.Video.Models;
+using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Xunit;
+using ZalsaTia.Models.Video;
 
 namespace Tests
 {
@@ -48,6 +52,14 @@ namespace Tests
             var answer = new TaskCompletionSource<T>();
             feed(r => answer.TrySetResult(r), e => answer.TrySetException(e));
             return Wait(answer.Task);
+        }
+
+        /// <summary>
+        /// The catalog's video with that platform id, as a deep link finds it.
+        /// </summary>
+        public static AlnebexVideoModel Episode(string platformId)
+        {
+            return (AlnebexVideoModel)Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(platformId, "Video", ok, err));
         }
 
         public void Dispose()

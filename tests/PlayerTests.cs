@@ -50,11 +50,6 @@ namespace Tests
             get { return (SMFPlayer)((FrameworkElement)Frame.Content).FindName("Player"); }
         }
 
-        static AlnebexVideoModel Episode(string platformId)
-        {
-            return (AlnebexVideoModel)AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(platformId, "Video", ok, err));
-        }
-
         static void Send<T>(T message)
         {
             Task.Run(() => Messenger.Default.Send(message)).Wait();
@@ -100,7 +95,7 @@ namespace Tests
         public void FreeEpisodePlaysFromItsSavedProgressWithChaptersAdsAndCaptionsAndSavesProgressOnLeaving()
         {
             var progress = IoC.Get<IPlaybackProgressDataRepository>();
-            var episode = Episode("tp-1101");
+            var episode = AppFixture.Episode("tp-1101");
             progress.SetProgress(episode, TimeSpan.FromSeconds(5));
 
             var item = PlayUntilPlaying(episode);
@@ -130,7 +125,7 @@ namespace Tests
         public void PlayingToTheEndRecordsTheEpisodeCompletedAndGoesToContentComplete()
         {
             var progress = IoC.Get<IPlaybackProgressDataRepository>();
-            var episode = Episode("tp-1102");
+            var episode = AppFixture.Episode("tp-1102");
             progress.SetProgress(episode, episode.Duration - TimeSpan.FromSeconds(2));
 
             Await<NavigateBackThenToMessage>(m => m.PageUri == AppPages.ContentCompletePage, () => PlayUntilPlaying(episode));
@@ -142,7 +137,7 @@ namespace Tests
         [Fact]
         public void EpisodeBehindTheWallNeedsTheProviderSignInAndItsNetworkThenPlaysWithItsToken()
         {
-            var episode = Episode("tp-1202");
+            var episode = AppFixture.Episode("tp-1202");
 
             Await<NavigateToMessage>(m => m.PageUri == AppPages.AssociateUserPage, () => Open(episode));
 
@@ -175,7 +170,7 @@ namespace Tests
         [Fact]
         public void VideoTileWithDirectPlaybackPlaysTheVideo()
         {
-            var tile = (ZalsaTia.UI.SharedItemViews.AlnebexItemViewModel)ZalsaTia.UI.SharedItemViews.SharedItemViewModelHelper.GetContentItemViewModel(Episode("tp-2101"));
+            var tile = (ZalsaTia.UI.SharedItemViews.AlnebexItemViewModel)ZalsaTia.UI.SharedItemViews.SharedItemViewModelHelper.GetContentItemViewModel(AppFixture.Episode("tp-2101"));
             tile.IsDirectPlaybackEnabled = true;
             Send(new NavigateToMessage(AppPages.VodLandingPage));
             Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
@@ -191,7 +186,7 @@ namespace Tests
         {
             int asked = NuiGuide.PasscodePromptsShown;
 
-            Open(Episode("tp-1103"));
+            Open(AppFixture.Episode("tp-1103"));
 
             Assert.True(Dispatcher.Current.RunUntil(() => NuiGuide.PasscodePromptsShown > asked, TimeSpan.FromSeconds(20)));
             Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));

@@ -49,11 +49,6 @@ namespace Tests
             return AppFixture.Call<MediaModelCollection>(call).MediaModels;
         }
 
-        AlnebexVideoModel Episode(string platformId)
-        {
-            return (AlnebexVideoModel)AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(platformId, "Video", ok, err));
-        }
-
         [Fact]
         public void CatalogGivesShowsEpisodesBySeasonFreeAndPagedAndAnEpisodesList()
         {
@@ -61,7 +56,7 @@ namespace Tests
             var seasonOne = new LoadOptions { Filter = new LabelValueItem("Filter", EFilterType.Season, 1) };
             var page = AppFixture.Call<MediaModelCollection>((ok, err) => catalog.GetPagedEpisodesByShowName(0, 2, false, seasonOne, "Harbor Watch", ok, err));
             var free = Models((ok, err) => catalog.GetPagedEpisodesByShowName(0, 10, true, null, "Harbor Watch", ok, err));
-            var episode = Episode("tp-1202");
+            var episode = AppFixture.Episode("tp-1202");
             var sameSeason = Models((ok, err) => catalog.GetVideoListForProgram(episode, ok, err));
 
             Assert.Equal(9, shows.Count);
@@ -83,7 +78,7 @@ namespace Tests
             Assert.Single(found.OfType<AlnebexShowModel>());
             Assert.Equal(7, found.OfType<AlnebexVideoModel>().Count());
             Assert.Equal("Harbor Watch", show.Title);
-            Assert.Equal("tp-1101", Episode("tp-1101").PlatformId);
+            Assert.Equal("tp-1101", AppFixture.Episode("tp-1101").PlatformId);
             Assert.False(AppFixture.Wait(unknown.Task));
         }
 
@@ -92,8 +87,8 @@ namespace Tests
         {
             var bookmarks = IoC.Get<IAlnebexBookmarkDataRepository>();
             var progress = IoC.Get<IAlnebexPlaybackProgressRepository>();
-            var episode = Episode("tp-2101");
-            var other = Episode("tp-2102");
+            var episode = AppFixture.Episode("tp-2101");
+            var other = AppFixture.Episode("tp-2102");
 
             bookmarks.AddBookmark(episode);
             bookmarks.AddBookmark(other);
@@ -149,8 +144,8 @@ namespace Tests
         public void ParentalDecisionsFollowTheConsoleRatingLimit()
         {
             var parental = IoC.Get<IParentalControlService>();
-            var withinLimit = Episode("tp-1101");   // TV-PG
-            var overLimit = Episode("tp-1103");     // TV-14
+            var withinLimit = AppFixture.Episode("tp-1101");   // TV-PG
+            var overLimit = AppFixture.Episode("tp-1103");     // TV-14
 
             Assert.Equal(ContentRatingFilterType.Allow, parental.CheckContentAccessibility(withinLimit));
             Assert.Equal(ContentRatingFilterType.PromptForPin, parental.CheckContentAccessibility(overLimit));

@@ -12,7 +12,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Authentication;
 using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
 using ZalsaTia.Models;
@@ -91,11 +90,6 @@ namespace Tests.UI
             Dispatcher.Current.RunPending();
         }
 
-        private static AlnebexVideoModel Episode(string platformId)
-        {
-            return (AlnebexVideoModel)AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(platformId, "Video", ok, err));
-        }
-
         private static ProgramOverviewViewModel Overview(ProgramPivotView page)
         {
             var overview = (ProgramOverviewViewModel)((CoreView)page.FindName("ProgramOverviewView")).ViewModel;
@@ -129,7 +123,7 @@ namespace Tests.UI
         [Fact]
         public void EpisodePageAddsAndRemovesItFromTheWatchlistAndStepsToTheNextEpisode()
         {
-            var overview = Overview(Open<ProgramPivotView>(Pages.ProgramPivotPage, Episode("tp-1101")));
+            var overview = Overview(Open<ProgramPivotView>(Pages.ProgramPivotPage, AppFixture.Episode("tp-1101")));
             Assert.Equal("Pilot", overview.Program.Title);
             Assert.Equal("NotWatchedState", overview.CurrentVisualStateName);
 
@@ -147,7 +141,7 @@ namespace Tests.UI
         public void ShareFromTheEpisodePageRecordsAPost()
         {
             int posts = SocialNetworkLinkPost.Posts.Count;
-            var page = Open<ProgramPivotView>(Pages.ProgramPivotPage, Episode("tp-1101"));
+            var page = Open<ProgramPivotView>(Pages.ProgramPivotPage, AppFixture.Episode("tp-1101"));
             Overview(page);
             Press((FrameworkElement)page.FindName("ProgramOverviewView"), "Broadcast");
             Until(() => SocialNetworkLinkPost.Posts.Count == posts + 1);
@@ -231,7 +225,7 @@ namespace Tests.UI
             Messenger.Default.Register<NavigateBackThenToMessage>(this, m => played = m);
             try
             {
-                var page = (ContentCompleteHolderViewModel)Open<ContentCompleteHolderView>(Pages.ContentCompletePage, Episode("tp-1101")).ViewModel;
+                var page = (ContentCompleteHolderViewModel)Open<ContentCompleteHolderView>(Pages.ContentCompletePage, AppFixture.Episode("tp-1101")).ViewModel;
                 Until(() => page.CountDownNotice == "Next episode in 9 seconds... ");
                 Until(() => played != null);
                 Assert.Equal(Pages.PlayerPage, played.PageUri);

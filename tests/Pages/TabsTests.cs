@@ -13,8 +13,6 @@ using ALTEVEL.Xbox.UI.VodLandingPage;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
-using Microsoft.Xbox.Samples.Video.Models;
-using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
 using Microsoft.Xbox.Samples.Video.UI;
@@ -167,7 +165,7 @@ namespace Tests.Pages
 
             var repository = IoC.Get<IAlnebexBookmarkDataRepository>();
             var episodes = new[] { "tp-1101", "tp-1102", "tp-1103", "tp-1201", "tp-1202", "tp-2101", "tp-2102", "tp-2103", "tp-2201" }
-                .Select(id => AppFixture.Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(id, "Video", ok, err))).ToList();
+                .Select(AppFixture.Episode).ToList();
             episodes.ForEach(repository.AddBookmark);
             Landing();
             // The landing page is opened anew, so its Watchlist tab loads the nine bookmarks.
