@@ -105,17 +105,25 @@ namespace Tests.UI
             Dispatcher.Current.Run(TimeSpan.FromSeconds(2.5));
             Assert.Empty(search.SearchList.Items);
 
-            search.SearchQuery = "grandma";
-            Until(() => search.SearchList.Items.Count > 0);
-            var found = search.SearchList.Items.Cast<object>().ToList();
-            Assert.Contains(found, i => i is ShowItemViewModel);
-            Assert.Contains(found, i => i is EpisodeItemViewModel);
             search.SearchQuery = "toolbox";
             Until(() => search.SearchList.Items.Count == 1 && search.SearchList.Items[0] is ClipItemViewModel);
+            search.SearchQuery = "grandma";
+            Until(() => search.SearchList.Items.OfType<ShowItemViewModel>().Any());
+            Assert.Contains(search.SearchList.Items.Cast<object>(), i => i is EpisodeItemViewModel);
+
+            // Episodes Only: the page shown again searches once, so its first page lists each hit once.
+            Press((FrameworkElement)Frame.Content, "FilterButton");
+            Until(() => Frame.Content is ZalsaTia.UI.OptionSelector.OptionSelectorView && ((ContentControl)((FrameworkElement)Frame.Content).FindName("OptionThreeButton")).Content != null);
+            Press((FrameworkElement)Frame.Content, "OptionThreeButton");
+            Until(() => Frame.Content is SearchView && ((SearchView)Frame.Content).GetPagedList().Items.Count > 0);
+            var filtered = ((SearchView)Frame.Content).GetPagedList();
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+            var episodes = filtered.Items.Cast<EpisodeItemViewModel>().Select(e => e.Title).ToList();
+            Assert.Equal(episodes.Distinct(), episodes);
 
             Show<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()));
             var tab = (AESearchViewModel)((CoreView)Landing.FindName("SearchView")).ViewModel;
-            Until(() => tab.AESearchItemViewModels != null && tab.AESearchItemViewModels.Any(i => i.SearchQuery == "toolbox"));
+            Until(() => tab.AESearchItemViewModels != null && tab.AESearchItemViewModels.Any(i => i.SearchQuery == "grandma"));
             ((ClearSearchHistoryItemViewModel)tab.AESearchItemViewModels[0]).ClearSearchHistoryCommand.Execute(null);
             Until(() => tab.AESearchItemViewModels == null);
         }

@@ -142,20 +142,9 @@ namespace ZalsaTia.UI.Search {
             {
                 SearchQuery = searchData.QueryString;
             }
-            
-            // Only search afresh when no items were kept; restored items are shown as they are
-            // without a new request.
-            if (returnPagedListDataItem == null || returnPagedListDataItem.pagedListDataItems == null)
-            {
-                // Start search
-                IsThrottleActive = false;
 
-                // Queued to the end of the dispatcher queue so the search runs after this method
-                // finishes and the list is fully set up.
-                BeginInvokeAtEndOfQueue(() => {
-                    this.Timer_Tick(null, null);
-                });
-            }
+            // The first search is the list's own load when the page is loaded (an empty list loads
+            // itself); restored items are shown as they are without a new request.
 
             SetPageTitle();
 
@@ -215,10 +204,6 @@ namespace ZalsaTia.UI.Search {
                 Microsoft.Xbox.Samples.Video.Common.Resources.Localization.Format(@"SearchTitleFormat", SearchQuery);
         }
 
-        /// <summary>
-        /// Also called directly with null arguments for the first search, so it must not rely on
-        /// sender or e.
-        /// </summary>
         private void Timer_Tick(object sender, EventArgs e) {
             IsResultEmpty = false;
             // Stops the timer so each pause in typing gives a single search rather than one every
