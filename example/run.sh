@@ -6,6 +6,7 @@ cd "$(dirname "$0")/.."
 dotnet build -nologo -v q example/Example.csproj >/dev/null && dotnet build -nologo -v q stubs/FeedServer/FeedServer.csproj >/dev/null
 port=${FEED_PORT:-8765}
 export AE_CONFIG_URL=${AE_CONFIG_URL:-http://127.0.0.1:$port/config.json}
+export XBOX_SERVICE_ENDPOINT=${XBOX_SERVICE_ENDPOINT:-http://127.0.0.1:$port/activeservices}
 dotnet stubs/FeedServer/bin/Debug/net10.0/FeedServer.dll &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT

@@ -18,6 +18,7 @@ using Microsoft.Xbox.Samples.Video.Services.XboxAuthorization;
 using ZalsaTia.Controls.MasterPage;
 using ZalsaTia.Services;
 using ZalsaTia.Services.Interfaces;
+using ZalsaTia.Services.Messages;
 using ZalsaTia.Services.PagedListData;
 using ALTEVEL.Xbox.Services;
 using ALTEVEL.Xbox.Services.Authentication;
@@ -28,8 +29,8 @@ namespace ALTEVEL.Xbox
     /// <summary>
     /// The application the console loads. It loads its resources (App.xaml) and sets up the
     /// configuration and the services; on startup it shows its root frame (the master page), loads
-    /// the server configuration, authenticates the signed-in user with the app and then opens the
-    /// landing page, or the page of the deep link it was launched with.
+    /// the server configuration, authenticates the signed-in user with the app and, once that user's
+    /// model has loaded, opens the landing page, or the page of the deep link it was launched with.
     /// </summary>
     public partial class App : Application
     {
@@ -120,13 +121,20 @@ namespace ALTEVEL.Xbox
             IoC.Get<IServerSettings>().InitConfigData(OnConfigDataLoaded, OnConfigDataError);
         }
 
+        /// <summary>
+        /// Authenticating the owner loads the owner's user model from title storage (a blank one when
+        /// nothing is stored or storage is unreachable); the first page opens once it has loaded, so
+        /// the tabs read the stored bookmarks and history.
+        /// </summary>
         private void OnConfigDataLoaded()
         {
-            IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, result => OpenFirstPage());
+            Messenger.Default.Register<UserModelLoadedMessage>(this, this.OpenFirstPage);
+            IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, result => { });
         }
 
-        private void OpenFirstPage()
+        private void OpenFirstPage(UserModelLoadedMessage message)
         {
+            Messenger.Default.Unregister<UserModelLoadedMessage>(this, this.OpenFirstPage);
             var deepLinkLaunchService = IoC.Get<IDeepLinkLaunchService>();
             if (deepLinkLaunchService.IsApplicationLaunchedDeepLinked)
             {

@@ -1,17 +1,26 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using ALTEVEL.Xbox.Services;
+using ALTEVEL.Xbox.UI.AEWatchlist;
 using ALTEVEL.Xbox.UI.VodLandingPage;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 using Microsoft.Xbox.Samples.Video.Controls.MasterPage;
+using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
+using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
+using Microsoft.Xbox.Samples.Video.UI;
 using Xunit;
+using ZalsaTia.Services.Interfaces;
+using ZalsaTia.Services.Models.User;
 using ZalsaTia.UI.ErrorPrompt;
+using ZalsaTia.UI.SharedItemViews;
 using Localization = Microsoft.Xbox.Samples.Video.Common.Resources.Localization;
 
 namespace Tests.UI
@@ -24,8 +33,11 @@ namespace Tests.UI
     {
         private static readonly Uri Probe = new Uri("/Tests;component/UI/ProbeView.xaml", UriKind.Relative);
 
+        private readonly AppFixture app;
+
         public NavigationTests(AppFixture app)
         {
+            this.app = app;
         }
 
         private static Frame Frame
@@ -47,6 +59,36 @@ namespace Tests.UI
             Frame.RaiseGamePadButtonDown(GamePadButton.B);
             Dispatcher.Current.RunPending();
             Assert.Same(landing, Frame.Content);
+        }
+
+        [Fact]
+        public void StartAfterTheOwnerSignedOutOpensTheLandingPivotOnceTheStoredWatchlistHasLoaded()
+        {
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is VodLandingPageView, TimeSpan.FromSeconds(20)));
+            var repository = IoC.Get<IAlnebexBookmarkDataRepository>();
+            var episode = AppFixture.Episode("tp-1101");
+            repository.AddBookmark(episode);
+            var owner = IoC.Get<ISignedInGamersProvider>().ApplicationOwnerUser;
+            Assert.True(SpinWait.SpinUntil(() => AppFixture.Call<AlnebexUserModel>((ok, err) => new AEUserModelService().LoadUserModel(owner, null, ok)).ProgramBookmarks.Count == 1, TimeSpan.FromSeconds(20)));
+
+            // The user data is dropped with the profile and read back from title storage by the start,
+            // before it opens the first page.
+            int? storedAtFirstPage = null;
+            Messenger.Default.Register<NavigateToMessage>(this, m =>
+            {
+                AlnebexUserModel model = ((IUserModelDataRepository)repository).ApplicationOwnerUserModel;
+                storedAtFirstPage = storedAtFirstPage ?? (model == null ? 0 : model.ProgramBookmarks.Count);
+            });
+            Messenger.Default.Send(new XboxLiveUserSignedOutMessage(owner.Gamertag));
+            app.App.Start();
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is VodLandingPageView, TimeSpan.FromSeconds(20)));
+            Messenger.Default.Unregister<NavigateToMessage>(this);
+            Assert.Equal(1, storedAtFirstPage);
+            Dispatcher.Current.RunPending();
+            var watchlist = (AEWatchlistViewModel)((CoreView)((FrameworkElement)Frame.Content).FindName("AEWatchlist")).ViewModel;
+            Assert.Equal("WatchlistState", watchlist.CurrentVisualStateName);
+            Assert.Equal(new[] { "Pilot" }, watchlist.ProgramItemViewModels.Cast<AlnebexItemViewModel>().Select(i => i.Title));
+            repository.RemoveBookmark(episode);
         }
 
         [Fact]
