@@ -132,6 +132,10 @@ namespace Tests
             Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ZalsaTia.UI.ContentCompleteHolder.ContentCompleteHolderView, TimeSpan.FromSeconds(20)));
 
             Assert.Equal(TimeSpan.Zero, progress.GetProgress(episode));
+
+            // Content complete took the player's place: going back from it reaches the landing page.
+            Send(new NavigateBackMessage());
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
         }
 
         [Fact]

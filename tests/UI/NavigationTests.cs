@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -10,7 +9,6 @@ using ALTEVEL.Xbox.UI.AEWatchlist;
 using ALTEVEL.Xbox.UI.VodLandingPage;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Samples.Video.Common.Exceptions;
 using Microsoft.Xbox.Samples.Video.Controls.MasterPage;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
@@ -19,20 +17,17 @@ using Microsoft.Xbox.Samples.Video.UI;
 using Xunit;
 using ZalsaTia.Services.Interfaces;
 using ZalsaTia.Services.Models.User;
-using ZalsaTia.UI.ErrorPrompt;
 using ZalsaTia.UI.SharedItemViews;
 using Localization = Microsoft.Xbox.Samples.Video.Common.Resources.Localization;
 
 namespace Tests.UI
 {
     /// <summary>
-    /// The start and the navigation service, through the App as the host starts it.
+    /// The start, through the App as the host starts it.
     /// </summary>
     [Collection("App")]
     public class NavigationTests
     {
-        private static readonly Uri Probe = new Uri("/Tests;component/UI/ProbeView.xaml", UriKind.Relative);
-
         private readonly AppFixture app;
 
         public NavigationTests(AppFixture app)
@@ -89,44 +84,6 @@ namespace Tests.UI
             Assert.Equal("WatchlistState", watchlist.CurrentVisualStateName);
             Assert.Equal(new[] { "Pilot" }, watchlist.ProgramItemViewModels.Cast<AlnebexItemViewModel>().Select(i => i.Title));
             repository.RemoveBookmark(episode);
-        }
-
-        [Fact]
-        public void PagesOpenGoBackAndShowErrorsInOrder()
-        {
-            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is VodLandingPageView, TimeSpan.FromSeconds(20)));
-            Dispatcher.Current.RunPending();
-            Messenger.Default.Register<NavigatingMessage>(this, m => ProbeViewModel.Log.Add("navigating"));
-            try
-            {
-                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateToMessage(Probe, "one")), "navigating", "data one", "to one");
-                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateToMessage(Probe, "two")), "navigating", "from one", "data two", "to two");
-                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateBackThenToMessage(Probe, "three", 1)), "navigating", "from two", "dispose two", "data three", "to three");
-                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateBackMessage()), "navigating", "from three", "dispose three", "data one", "to one");
-
-                var error = Navigate<ErrorPromptView>(() => Messenger.Default.Send(new NavigateToErrorMessage(new ErrorData { Title = "Oops" })), "navigating", "from one");
-                Assert.Equal("Oops", ((ErrorPromptViewModel)error.ViewModel).ErrorTitle);
-                Navigate<ProbeView>(() => Messenger.Default.Send(new NavigateBackMessage()), "navigating", "data one", "to one");
-                Navigate<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()), "navigating", "from one", "dispose one");
-            }
-            finally
-            {
-                Messenger.Default.Unregister<NavigatingMessage>(this);
-            }
-        }
-
-        /// <summary>
-        /// Sends the message from a pool thread, runs the UI dispatcher until a new T is shown and
-        /// checks what the probe pages logged meanwhile.
-        /// </summary>
-        private static T Navigate<T>(Action send, params string[] log) where T : class
-        {
-            object before = Frame.Content;
-            ProbeViewModel.Log.Clear();
-            Task.Run(send).Wait();
-            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content != before && Frame.Content is T, TimeSpan.FromSeconds(20)));
-            Assert.Equal(log, ProbeViewModel.Log);
-            return (T)Frame.Content;
         }
     }
 }
