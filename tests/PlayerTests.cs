@@ -101,7 +101,7 @@ namespace Tests
             var item = PlayUntilPlaying(episode);
 
             Assert.Equal(TimeSpan.FromSeconds(5), item.StartPosition);
-            Assert.Contains("sig=", item.MediaSource.OriginalString);
+            Assert.Contains("sig=", item.MediaSource.Query);
             Assert.Contains(requests, r => r.Contains("/media/tp-1101.m3u8") && r.Contains("format=SMIL"));
             Assert.Contains(requests, r => r.Contains("/cc/tp-1101.dfxp"));
             Assert.Equal(new[] { 6.0, 11.0 }, item.Chapters.Select(c => c.Begin.TotalSeconds));

@@ -344,7 +344,7 @@ namespace FeedServer
                 ["rating"] = Str(v, "rating"),
                 ["siteUrl"] = Url("site/" + pid),
                 ["thumbnailImageURL"] = Url("img/" + pid + ".jpg"),
-                ["playURL_HLS"] = Url("media/" + pid + ".m3u8"),
+                ["playURL_HLS"] = Url("media/" + pid + ".m3u8?stream=hls"),
                 ["totalVideoDuration"] = DurationMs(v),
             };
         }
@@ -438,21 +438,14 @@ namespace FeedServer
 
         /// <summary>
         /// /media/&lt;platformId&gt;.m3u8 (a video's playURL_HLS). With format=SMIL: the video's SMIL; without: the
-        /// stream's HLS playlist, whose segment lengths add up to the video's length. The player appends its
-        /// parameters with '&amp;' even when the URL has no '?' yet ("…m3u8&amp;sig=…&amp;auth=…"), so what follows the
-        /// first '&amp;' of the path is query too. A video behind the wall needs a non-empty auth= (the media token):
-        /// without one the SMIL is the error form and the stream is refused (403). Unknown ids: 404.
+        /// stream's HLS playlist, whose segment lengths add up to the video's length. The URL carries a query of its
+        /// own (stream=hls), to which the player appends format=, sig= and auth=. A video behind the wall needs a
+        /// non-empty auth= (the media token): without one the SMIL is the error form and the stream is refused (403).
+        /// Unknown ids: 404.
         /// </summary>
         private Reply Media(string path, Dictionary<string, string> q)
         {
             string name = path.Substring("/media/".Length);
-            int amp = name.IndexOf('&');
-            if (amp >= 0)
-            {
-                foreach (var pair in ParseQuery(name.Substring(amp + 1)))
-                    if (!q.ContainsKey(pair.Key)) q[pair.Key] = pair.Value;
-                name = name.Substring(0, amp);
-            }
             if (!name.EndsWith(".m3u8", StringComparison.Ordinal)) return NotFound();
             var v = FindByPlatformId(name.Substring(0, name.Length - ".m3u8".Length));
             if (v == null) return NotFound();
@@ -479,7 +472,7 @@ namespace FeedServer
             cuts.Add(Length(v));
             var par = new XElement(SmilNs + "par",
                 new XElement(SmilNs + "switch", cuts.Take(cuts.Count - 1).Select((begin, i) => new XElement(SmilNs + "video",
-                    new XAttribute("src", Url("media/" + pid + ".m3u8")),
+                    new XAttribute("src", Url("media/" + pid + ".m3u8?stream=hls")),
                     new XAttribute("title", "content"),
                     new XAttribute("clipBegin", Clock(begin)),
                     new XAttribute("clipEnd", Clock(cuts[i + 1]))))));
