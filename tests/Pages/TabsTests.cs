@@ -137,9 +137,11 @@ namespace Tests.Pages
             var more = Choose(ViewAll(justAdded, 31), "FilterButton", "OptionThreeButton");
             Assert.Equal(EFilterType.Clips, ((MoreOverflowViewModel)more.ViewModel).SelectedFilter.Value);
             Assert.True(Items(more).Count > 0 && Items(more).All(i => i is ClipItemViewModel));
+            var feed = Items(more).Select(i => i.VideoModel).ToList();
             more = Choose(more, "SortButton", "OptionTwoButton");
-            var expiring = Items(more).Select(i => i.VideoModel.ExpirationDate).ToList();
-            Assert.Equal(expiring.OrderBy(d => d), expiring);
+            var expiring = Items(more).Select(i => i.VideoModel.Title).ToList();
+            Assert.Equal(feed.OrderBy(v => v.ExpirationDate).Select(v => v.Title), expiring);
+            Assert.NotEqual(feed.Select(v => v.Title), expiring);
             Messenger.Default.Send(new NavigateBackMessage());
 
             // Shows and Featured hand their LongListData to the grid after the view has bound it.
