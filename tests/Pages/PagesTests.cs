@@ -158,7 +158,7 @@ namespace Tests.UI
         }
 
         [Fact]
-        public void SettingsOpensTheFourTextsAndSignIn()
+        public void SettingsOpensTheFourTexts()
         {
             var settings = (FrameworkElement)Landing.FindName("VodSettings");
             foreach (var text in new[] { "AboutBtn:About", "FaqBtn:Frequently", "TermsBtn:Terms", "PrivacyBtn:Privacy" }.Select(t => t.Split(':')))
@@ -171,16 +171,15 @@ namespace Tests.UI
                 Assert.StartsWith(text[1], info.InformationTexts[0]);
                 Show<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()));
             }
-
-            Press(settings, "SignInBtn");
-            Until(() => Frame.Content is AssociateUserView || Frame.Content is ZalsaTia.UI.ConfirmPrompt.ConfirmPromptView);
-            Show<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()));
         }
 
         [Fact]
-        public void RegistrationPageShowsACodeWithItsInstructionsAndNotAuthorizedWhenTheProviderRefusesTheAccount()
+        public void SettingsSignInShowsACodeNotAuthorizedWhenTheProviderRefusesTheAccountThenSignsInAndSignsOut()
         {
-            var code = (AssociateUserViewModel)Open<AssociateUserView>(Pages.AssociateUserPage, null).ViewModel;
+            Assert.Equal("Sign In", SettingsSignInLabel());
+            Press((FrameworkElement)Landing.FindName("VodSettings"), "SignInBtn");
+            Until(() => Frame.Content is AssociateUserView);
+            var code = (AssociateUserViewModel)((CoreView)Frame.Content).ViewModel;
             Until(() => code.CurrentVisualStateName == "RegCodeState" && !string.IsNullOrEmpty(code.RegistrationCode));
             Assert.DoesNotContain("expired", code.RegCodeInstructionMessage);
             Assert.Contains(code.RegistrationUrl, code.RegCodeInstructionMessage);
@@ -193,6 +192,21 @@ namespace Tests.UI
                 Until(() => code.CurrentVisualStateName == "RegCodeUserNotAuthState");
                 Assert.Equal("Your TV Provider account does not include this network.", code.NotAuthLabelText);
                 Assert.True(IoC.Get<IAuthenticatedUserRepository>().AuthenticatedUser.NotAuthorized);
+
+                // With the networks the episodes need, the check succeeds; Home goes to the landing
+                // page, whose Settings then offers to sign out, and the confirmed sign-out ends it.
+                AccessEnabler.Instance.SignInForTest("ProviderA", "AE", "HIS", "A & E");
+                code.GenerateCodeCommand.Execute(null);
+                Until(() => Frame.Content is AssociateSucceededView);
+                Press((FrameworkElement)Frame.Content, "HomeButton");
+                Assert.Equal("Sign Out", SettingsSignInLabel());
+                Press((FrameworkElement)Landing.FindName("VodSettings"), "SignInBtn");
+                Until(() => Frame.Content is ZalsaTia.UI.ConfirmPrompt.ConfirmPromptView);
+                var confirm = (ZalsaTia.UI.ConfirmPrompt.ConfirmPromptViewModel)((CoreView)Frame.Content).ViewModel;
+                Assert.Equal("Do you want to sign out of your TV provider?", confirm.ConfirmationMessage);
+                confirm.ContinueCommand.Execute(null);
+                Until(() => Frame.Content is VodLandingPageView);
+                Assert.Equal("Sign In", SettingsSignInLabel());
             }
             finally
             {
@@ -200,7 +214,12 @@ namespace Tests.UI
                 AppFixture.Call<AuthorizationResults>((ok, err) => IoC.Get<IAuthenticationService>().AssociateActiveUser(string.Empty, string.Empty, ok));
             }
 
-            Show<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()));
+            Assert.NotNull(Landing);
+        }
+
+        private static string SettingsSignInLabel()
+        {
+            return ((VodSettingsViewModel)((CoreView)Landing.FindName("VodSettings")).ViewModel).SignInLabel;
         }
 
         [Fact]
