@@ -2,13 +2,16 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using ALTEVEL.Xbox;
+using ALTEVEL.Xbox.Services;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
+using Microsoft.Xbox.Samples.Video.Services.SignedInGamers;
 using Xunit;
 using ZalsaTia.Models.Video;
+using ZalsaTia.Services.Models.User;
 
 namespace Tests
 {
@@ -60,6 +63,15 @@ namespace Tests
         public static AlnebexVideoModel Episode(string platformId)
         {
             return (AlnebexVideoModel)Call<MediaContentModel>((ok, err) => IoC.Get<IProgramDataProvider>().GetDeepLinkedProgram(platformId, "Video", ok, err));
+        }
+
+        /// <summary>
+        /// The owner's user model as the title storage holds it.
+        /// </summary>
+        public static AlnebexUserModel StoredUserModel()
+        {
+            var owner = IoC.Get<ISignedInGamersProvider>().ApplicationOwnerUser;
+            return Call<AlnebexUserModel>((ok, err) => new AEUserModelService().LoadUserModel(owner, null, ok));
         }
 
         public void Dispose()

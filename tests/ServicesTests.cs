@@ -110,7 +110,11 @@ namespace Tests
             var owner = IoC.Get<ISignedInGamersProvider>().ApplicationOwnerUser;
             var loaded = new TaskCompletionSource<bool>();
             Messenger.Default.Register<UserModelLoadedMessage>(this, m => loaded.TrySetResult(true));
-            System.Threading.Thread.Sleep(500);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() =>
+            {
+                AlnebexUserModel stored = AppFixture.StoredUserModel();
+                return stored.ProgramBookmarks.Any(b => b.Id == episode.Id) && stored.ProgramBookmarks.All(b => b.Id != other.Id) && stored.HistoryBookmarks.Any(b => b.Id == other.Id);
+            }, TimeSpan.FromSeconds(20)));
             Messenger.Default.Send(new UserAuthenticatedMessage { AppToken = "", GamerTag = owner.Gamertag, PlayerIndex = owner.PlayerIndex, XboxLiveId = owner.Xuid });
             AppFixture.Wait(loaded.Task);
             Messenger.Default.Unregister<UserModelLoadedMessage>(this);

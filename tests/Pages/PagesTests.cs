@@ -177,18 +177,17 @@ namespace Tests.UI
         public void SettingsSignInShowsACodeNotAuthorizedWhenTheProviderRefusesTheAccountThenSignsInAndSignsOut()
         {
             Assert.Equal("Sign In", SettingsSignInLabel());
-            Press((FrameworkElement)Landing.FindName("VodSettings"), "SignInBtn");
-            Until(() => Frame.Content is AssociateUserView);
-            var code = (AssociateUserViewModel)((CoreView)Frame.Content).ViewModel;
+            var code = SettingsSignIn();
             Until(() => code.CurrentVisualStateName == "RegCodeState" && !string.IsNullOrEmpty(code.RegistrationCode));
             Assert.DoesNotContain("expired", code.RegCodeInstructionMessage);
             Assert.Contains(code.RegistrationUrl, code.RegCodeInstructionMessage);
+            Show<VodLandingPageView>(() => Messenger.Default.Send(new NavigateBackMessage()));
 
-            // A new code restarts the check, which the provider now answers: not authorized.
+            // The page opened again checks at once, and the provider now answers: not authorized.
             AccessEnabler.Instance.SignInForTest("ProviderA");
             try
             {
-                code.GenerateCodeCommand.Execute(null);
+                code = SettingsSignIn();
                 Until(() => code.CurrentVisualStateName == "RegCodeUserNotAuthState");
                 Assert.Equal("Your TV Provider account does not include this network.", code.NotAuthLabelText);
                 Assert.True(IoC.Get<IAuthenticatedUserRepository>().AuthenticatedUser.NotAuthorized);
@@ -215,6 +214,13 @@ namespace Tests.UI
             }
 
             Assert.NotNull(Landing);
+        }
+
+        private static AssociateUserViewModel SettingsSignIn()
+        {
+            Press((FrameworkElement)Landing.FindName("VodSettings"), "SignInBtn");
+            Until(() => Frame.Content is AssociateUserView);
+            return (AssociateUserViewModel)((CoreView)Frame.Content).ViewModel;
         }
 
         private static string SettingsSignInLabel()

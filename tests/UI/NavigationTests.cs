@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ALTEVEL.Xbox.Services;
 using ALTEVEL.Xbox.UI.AEWatchlist;
 using ALTEVEL.Xbox.UI.VodLandingPage;
 using GalaSoft.MvvmLight.Messaging;
@@ -64,7 +63,7 @@ namespace Tests.UI
             var episode = AppFixture.Episode("tp-1101");
             repository.AddBookmark(episode);
             var owner = IoC.Get<ISignedInGamersProvider>().ApplicationOwnerUser;
-            Assert.True(SpinWait.SpinUntil(() => AppFixture.Call<AlnebexUserModel>((ok, err) => new AEUserModelService().LoadUserModel(owner, null, ok)).ProgramBookmarks.Count == 1, TimeSpan.FromSeconds(20)));
+            Assert.True(SpinWait.SpinUntil(() => AppFixture.StoredUserModel().ProgramBookmarks.Count == 1, TimeSpan.FromSeconds(20)));
 
             // The user data is dropped with the profile and read back from title storage by the start,
             // before it opens the first page.

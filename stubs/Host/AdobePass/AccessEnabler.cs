@@ -12,7 +12,7 @@ namespace AdobePassClientless
 {
     /// <summary>
     /// The Adobe Pass clientless client. One per process; every answer comes back through a
-    /// callback on a thread-pool thread, as the real client's web requests do.
+    /// callback on a thread-pool thread, as the real client's web requests do, one answer at a time.
     /// The account starts signed out, and nothing but <see cref="SignInForTest"/> signs it in.
     /// </summary>
     public sealed class AccessEnabler
@@ -29,6 +29,9 @@ namespace AdobePassClientless
         private static readonly AccessEnabler instance = new AccessEnabler();
 
         private readonly object sync = new object();
+
+        /// <summary>Held while a callback runs, so that answers never overlap.</summary>
+        private static readonly object answering = new object();
 
         // Sign-in state; read and written only under sync.
         private string signedInMvpd;
@@ -188,9 +191,12 @@ namespace AdobePassClientless
 
             ThreadPool.QueueUserWorkItem(_ =>
             {
-                if (onSuccess != null)
+                lock (answering)
                 {
-                    onSuccess();
+                    if (onSuccess != null)
+                    {
+                        onSuccess();
+                    }
                 }
             });
         }
@@ -218,15 +224,19 @@ namespace AdobePassClientless
         }
 
         /// <summary>
-        /// Calls back on a thread-pool thread, as the real client does when its request returns.
+        /// Calls back on a thread-pool thread, as the real client does when its request returns, once
+        /// no other answer's callback is running.
         /// </summary>
         private static void Answer<T>(Action<T> callback, T value)
         {
             ThreadPool.QueueUserWorkItem(_ =>
             {
-                if (callback != null)
+                lock (answering)
                 {
-                    callback(value);
+                    if (callback != null)
+                    {
+                        callback(value);
+                    }
                 }
             });
         }
