@@ -63,6 +63,11 @@ namespace Tests.UI
         }
 
         /// <summary>Sends the message from a pool thread and runs the UI until a new T is shown.</summary>
+        private static CoreView Settings
+        {
+            get { return (CoreView)Landing.FindName("VodSettings"); }
+        }
+
         private static T Show<T>(Action send) where T : CoreView
         {
             object before = Frame.Content;
@@ -112,12 +117,8 @@ namespace Tests.UI
             Assert.Contains(search.SearchList.Items.Cast<object>(), i => i is EpisodeItemViewModel);
 
             // Episodes Only: the page shown again searches once, so its first page lists each hit once.
-            Press((FrameworkElement)Frame.Content, "FilterButton");
-            Until(() => Frame.Content is ZalsaTia.UI.OptionSelector.OptionSelectorView && ((ContentControl)((FrameworkElement)Frame.Content).FindName("OptionThreeButton")).Content != null);
-            Press((FrameworkElement)Frame.Content, "OptionThreeButton");
-            Until(() => Frame.Content is SearchView && ((SearchView)Frame.Content).GetPagedList().Items.Count > 0);
-            var filtered = ((SearchView)Frame.Content).GetPagedList();
-            Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+            var filtered = Tests.Pages.TabsTests.Choose((SearchView)Frame.Content, "FilterButton", "OptionThreeButton").GetPagedList();
+            Until(() => filtered.Items.Count > 0);
             var episodes = filtered.Items.Cast<EpisodeItemViewModel>().Select(e => e.Title).ToList();
             Assert.Equal(episodes.Distinct(), episodes);
 
@@ -160,7 +161,7 @@ namespace Tests.UI
         [Fact]
         public void SettingsOpensTheFourTexts()
         {
-            var settings = (FrameworkElement)Landing.FindName("VodSettings");
+            var settings = Settings;
             foreach (var text in new[] { "AboutBtn:About", "FaqBtn:Frequently", "TermsBtn:Terms", "PrivacyBtn:Privacy" }.Select(t => t.Split(':')))
             {
                 object before = Frame.Content;
@@ -199,7 +200,7 @@ namespace Tests.UI
                 Until(() => Frame.Content is AssociateSucceededView);
                 Press((FrameworkElement)Frame.Content, "HomeButton");
                 Assert.Equal("Sign Out", SettingsSignInLabel());
-                Press((FrameworkElement)Landing.FindName("VodSettings"), "SignInBtn");
+                Press(Settings, "SignInBtn");
                 Until(() => Frame.Content is ZalsaTia.UI.ConfirmPrompt.ConfirmPromptView);
                 var confirm = (ZalsaTia.UI.ConfirmPrompt.ConfirmPromptViewModel)((CoreView)Frame.Content).ViewModel;
                 Assert.Equal("Do you want to sign out of your TV provider?", confirm.ConfirmationMessage);
@@ -218,14 +219,14 @@ namespace Tests.UI
 
         private static AssociateUserViewModel SettingsSignIn()
         {
-            Press((FrameworkElement)Landing.FindName("VodSettings"), "SignInBtn");
+            Press(Settings, "SignInBtn");
             Until(() => Frame.Content is AssociateUserView);
             return (AssociateUserViewModel)((CoreView)Frame.Content).ViewModel;
         }
 
         private static string SettingsSignInLabel()
         {
-            return ((VodSettingsViewModel)((CoreView)Landing.FindName("VodSettings")).ViewModel).SignInLabel;
+            return ((VodSettingsViewModel)Settings.ViewModel).SignInLabel;
         }
 
         [Fact]

@@ -79,16 +79,20 @@ namespace Tests.Pages
             return landing.PivotControl.Items.Cast<PivotItem>().Select(i => i.Content).OfType<T>().Single();
         }
 
-        private static MoreOverflowView Choose(MoreOverflowView more, string button, string option)
+        /// <summary>
+        /// Picks the option on the list page's filter or sort selector; the page (view all or search)
+        /// is shown again and returned once it has loaded.
+        /// </summary>
+        internal static T Choose<T>(T page, string button, string option) where T : CoreView
         {
-            Press(more, button);
+            Press(page, button);
             Until(() => Frame.Content is ZalsaTia.UI.OptionSelector.OptionSelectorView && ((ContentControl)((FrameworkElement)Frame.Content).FindName(option)).Content != null);
             Press((DependencyObject)Frame.Content, option);
-            Until(() => Frame.Content is MoreOverflowView);
+            Until(() => Frame.Content is T);
             // The list is shown again before it reloads with the chosen option.
             Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
-            Until(() => !((MoreOverflowViewModel)((MoreOverflowView)Frame.Content).ViewModel).IsLoading);
-            return (MoreOverflowView)Frame.Content;
+            Until(() => !((MoreOverflowViewModel)((T)Frame.Content).ViewModel).IsLoading);
+            return (T)Frame.Content;
         }
 
         /// <summary>The tab's more tile, once its grid has items, opens "view all" with count items.</summary>
