@@ -33,7 +33,7 @@ namespace FeedServer
 
         public int Port { get; }
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
-        /// <summary>Optional: called once per request with "GET /path?query -> status".</summary>
+        /// <summary>Optional: called once per request, before it is answered, with "GET /path?query -> status".</summary>
         public Action<string> Log { get; set; }
 
         public FeedServer(int port, string dataDir)
@@ -119,6 +119,7 @@ namespace FeedServer
                 reply = new Reply { Status = 500, ContentType = "text/plain; charset=utf-8", Body = e.ToString() };
             }
 
+            Log?.Invoke(ctx.Request.HttpMethod + " " + raw + " -> " + reply.Status);
             try
             {
                 byte[] bytes = Encoding.UTF8.GetBytes(reply.Body);
@@ -129,7 +130,6 @@ namespace FeedServer
                 ctx.Response.OutputStream.Close();
             }
             catch (Exception) { /* client went away */ }
-            Log?.Invoke(ctx.Request.HttpMethod + " " + raw + " -> " + reply.Status);
         }
 
         // ---------------------------------------------------------------- console title storage
