@@ -190,7 +190,7 @@ namespace SeldaRel.Services
             }
             catch (Exception e)
             {
-                // A timed-out request was aborted by OnTimer, which has already reported it.
+                // A timed-out request was aborted by OnTimer, which reports it to the error delegate, when there is one.
                 if (state.TimedOut)
                 {
                     return;

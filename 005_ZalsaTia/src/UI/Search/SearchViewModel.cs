@@ -97,8 +97,7 @@ namespace ZalsaTia.UI.Search {
         }
 
         public override void OnDataSet() {
-            // While this is set, assigning SearchQuery below does not arm the timer; the first
-            // search is instead queued explicitly.
+            // While this is set, assigning SearchQuery below does not arm the timer.
             initializing = true;
 
             IsLoading = false;
