@@ -62,12 +62,12 @@ namespace Tests.UI
             Assert.True(Dispatcher.Current.RunUntil(done, TimeSpan.FromSeconds(20)));
         }
 
-        /// <summary>Sends the message from a pool thread and runs the UI until a new T is shown.</summary>
         private static CoreView Settings
         {
             get { return (CoreView)Landing.FindName("VodSettings"); }
         }
 
+        /// <summary>Sends the message from a pool thread and runs the UI until a new T is shown.</summary>
         private static T Show<T>(Action send) where T : CoreView
         {
             object before = Frame.Content;

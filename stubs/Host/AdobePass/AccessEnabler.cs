@@ -189,16 +189,7 @@ namespace AdobePassClientless
                 this.authorizedResources.Clear();
             }
 
-            ThreadPool.QueueUserWorkItem(_ =>
-            {
-                lock (answering)
-                {
-                    if (onSuccess != null)
-                    {
-                        onSuccess();
-                    }
-                }
-            });
+            Answer(onSuccess);
         }
 
         /// <summary>
@@ -229,13 +220,18 @@ namespace AdobePassClientless
         /// </summary>
         private static void Answer<T>(Action<T> callback, T value)
         {
+            Answer(callback == null ? null : () => callback(value));
+        }
+
+        private static void Answer(Action callback)
+        {
             ThreadPool.QueueUserWorkItem(_ =>
             {
                 lock (answering)
                 {
                     if (callback != null)
                     {
-                        callback(value);
+                        callback();
                     }
                 }
             });
