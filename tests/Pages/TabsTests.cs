@@ -214,6 +214,18 @@ namespace Tests.Pages
         }
 
         [Fact]
+        public void FeaturedRotatorTakesTheLeftStickWithNoVoiceBar()
+        {
+            var rotator = All<ZalsaTia.Controls.Rotator.AlnebexItemsControlRotator>(Tab<AEFeaturedView>(Landing())).Single();
+            Assert.Null(VuiBar.Current);
+            Assert.True(rotator.Focus());
+
+            rotator.RaiseGamePadThumbStickMoved(GamePadSide.Left, 0.8, 0);
+            rotator.RaiseGamePadThumbStickMoved(GamePadSide.Left, 0, 0);
+            Landing();
+        }
+
+        [Fact]
         public void ABlockedTileIsObscuredAndAsksForThePin()
         {
             var justAdded = Tab<AEJustAddedView>(Landing());

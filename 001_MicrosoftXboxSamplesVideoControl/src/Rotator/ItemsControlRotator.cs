@@ -149,6 +149,13 @@ namespace Microsoft.Xbox.Samples.Video.Controls.Rotator
             focusBorder = GetTemplateChild(FocusBorderName) as Border;
             transitioningContentControl = GetTemplateChild(TransitionControlName) as TransitioningContentControl;
 
+            if (emptyMessageTextBlock != null)
+            {
+                emptyMessageTextBlock.Visibility = ItemsSource != null && ItemsSource.Count == 0
+                    ? Visibility.Visible
+                    : Visibility.Collapsed;
+            }
+
             if (transitioningContentControl != null)
             {
                 transitioningContentControl.ContentTemplate = ItemTemplate;
@@ -293,7 +300,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.Rotator
                         var x = source.TransformToVisual(rootVisual).Transform(new Point(0, 0)).X;
 
                         // Only rotate while the control is on screen
-                        if (x > 0 && x < rootVisual.RenderSize.Width)
+                        if (x >= 0 && x < rootVisual.RenderSize.Width)
                         {
                             source.SelectedIndex = source.transitioningContentControl.IncrementDisplayItemBy(1);
                         }
@@ -330,7 +337,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.Rotator
 
         private void ItemsControlRotator_GamePadThumbStickMoved(object sender, GamePadThumbStickMovedEventArgs e)
         {
-            if (transitioningContentControl != null && e.Side == GamePadSide.Left && HasFocus && !VuiBar.Current.IsActiveListening && ItemsSource != null)
+            if (transitioningContentControl != null && e.Side == GamePadSide.Left && HasFocus && (VuiBar.Current == null || !VuiBar.Current.IsActiveListening) && ItemsSource != null)
             {
                 var magnitude = Math.Abs(e.XPosition);
 
@@ -376,7 +383,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.Rotator
             {
                 // Losing focus or starting voice listening drops any hold so a repeat cannot fire
                 // on return.
-                if (!HasFocus || VuiBar.Current.IsActiveListening)
+                if (!HasFocus || (VuiBar.Current != null && VuiBar.Current.IsActiveListening))
                 {
                     ResetThumbStickState();
                 }
