@@ -209,21 +209,22 @@ namespace Microsoft.Xbox.Samples.Video.Controls.MasterPage
                 var gamer = gamerAsynState.Gamer;
                 if (gamer != null)
                 {
-                    using (var profile = gamer.EndGetProfile(ar))
+                    var profile = gamer.EndGetProfile(ar);
+                    var gamerPicStream = profile.GetGamerPicture();
+                    // The profile callback can run off the UI thread, so the bitmap is created
+                    // and assigned on the dispatcher; the picture and the profile are closed there
+                    // once the picture is read.
+                    this.Dispatcher.BeginInvoke(() =>
                     {
-                        var gamerPicStream = profile.GetGamerPicture();
-                        // The profile callback can run off the UI thread, so the bitmap is created
-                        // and assigned on the dispatcher.
-                        this.Dispatcher.BeginInvoke(() =>
-                        {
-                            var bitmap = new BitmapImage();
-                            // Decodes the picture in the background so the UI thread is not held
-                            // up by image decoding.
-                            bitmap.CreateOptions = BitmapCreateOptions.BackgroundCreation;
-                            bitmap.SetSource(gamerPicStream);
-                            this.SetGamerImage(gamerAsynState.Index, bitmap);
-                        });
-                    }
+                        var bitmap = new BitmapImage();
+                        // Decodes the picture in the background so the UI thread is not held
+                        // up by image decoding.
+                        bitmap.CreateOptions = BitmapCreateOptions.BackgroundCreation;
+                        bitmap.SetSource(gamerPicStream);
+                        gamerPicStream.Dispose();
+                        profile.Dispose();
+                        this.SetGamerImage(gamerAsynState.Index, bitmap);
+                    });
                 }
             }
         }

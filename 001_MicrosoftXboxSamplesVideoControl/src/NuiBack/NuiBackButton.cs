@@ -77,7 +77,7 @@ namespace Microsoft.Xbox.Samples.Video.Controls.NuiBack
             {
                 // If focus moved while gesture mode was on, it is sent back to the page's start
                 // element instead of being left on a now hidden button.
-                if (_prevFocus != FocusManager.GetFocusedElement())
+                if (ButtonVisibility == Visibility.Visible && _prevFocus != FocusManager.GetFocusedElement())
                 {
                     // Searching from exitButton means this does nothing useful before the template
                     // is applied.
