@@ -46,6 +46,11 @@ namespace Microsoft.Xbox.Samples.Video.Common.InversionOfControl
         /// </summary>
         public static void DeclareReady()
         {
+            if (threadId > 0 && Thread.CurrentThread.ManagedThreadId != threadId)
+            {
+                return;
+            }
+
             threadId = 0;
             readyEvent.Set();
         }

@@ -406,7 +406,10 @@ namespace Microsoft.Xbox.Samples.Video.Common.Resources
             // Fallback: English resources are loaded and the language is flagged unsupported,
             // which disables the VUI bar.
             resourceSet = resourcesManager.GetResourceSet(activeCultureInfo, true, false);
-            appResourceSet = Settings.CurrentConfiguration.ResourcesManager.GetResourceSet(activeCultureInfo, true, false);
+            if (Settings.CurrentConfiguration.ResourcesManager != null)
+            {
+                appResourceSet = Settings.CurrentConfiguration.ResourcesManager.GetResourceSet(activeCultureInfo, true, false);
+            }
             UnsupportedUserLanguage = true;
             Microsoft.Xbox.Controls.Localization.Culture = activeCultureLocaleInfo;
 
@@ -538,7 +541,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.Resources
                 case XboxConsoleLocale.Singapore:
                     return "SG";
                 case XboxConsoleLocale.Slovakia:
-                    return "SL";
+                    return "SK";
                 case XboxConsoleLocale.SouthAfrica:
                     return "ZA";
                 case XboxConsoleLocale.Spain:
