@@ -186,6 +186,44 @@ namespace Tests
         }
 
         [Fact]
+        public void StreamAddressWithoutAQueryPlaysWithItsSignatureInTheQuery()
+        {
+            var feed = AppFixture.Wait(new System.Net.Http.HttpClient().GetStringAsync(app.Server.BaseUrl + "title/episode/ae?title_id=tp-1201"));
+            var json = Newtonsoft.Json.Linq.JObject.Parse(feed)["Items"][0];
+            json["playURL_HLS"] = ((string)json["playURL_HLS"]).Split('?')[0];
+            var video = new SeldaRel.Models.VideoData();
+            video.ReadFromJsonToken(json);
+
+            var item = PlayUntilPlaying(new AlnebexVideoModel(video));
+
+            Assert.Contains("sig=", item.MediaSource.Query);
+            Leave();
+        }
+
+        [Fact]
+        public void RefusingThePassCodeForTheNextEpisodeKeepsTheOneThatPlays()
+        {
+            var playing = AppFixture.Episode("tp-3102");
+            var rated = AppFixture.Episode("tp-3101");
+            Send(new NavigateToMessage(AppPages.VodLandingPage));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
+            Send(new NavigateToMessage(AppPages.PlayerPage, new AlnebexMediaContentCollectionModel { CurrentMediaContentModel = playing, MediaContentModels = new System.Collections.Generic.List<MediaContentModel> { rated, playing } }));
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is PlayerView && Player.PlayState == MediaPluginState.Playing, TimeSpan.FromSeconds(20)));
+            var model = (PlayerViewModel)((PlayerView)Frame.Content).ViewModel;
+            Assert.True(Dispatcher.Current.RunUntil(() => model.IsNextVideoEnabled, TimeSpan.FromSeconds(20)));
+            int asked = NuiGuide.PasscodePromptsShown;
+
+            model.PlayNextVideoCommand.Execute(null);
+            Assert.True(Dispatcher.Current.RunUntil(() => NuiGuide.PasscodePromptsShown > asked, TimeSpan.FromSeconds(20)));
+            Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+
+            Assert.Equal("tp-3102", model.Program.Id);
+            Assert.True(model.IsNextVideoEnabled);
+            Assert.Equal(MediaPluginState.Playing, Player.PlayState);
+            Leave();
+        }
+
+        [Fact]
         public void EpisodeOverTheRatingLimitAsksForThePassCodeFirst()
         {
             int asked = NuiGuide.PasscodePromptsShown;

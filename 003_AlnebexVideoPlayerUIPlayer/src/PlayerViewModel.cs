@@ -712,10 +712,11 @@ namespace Alnebex.Video.PlayerUI.Player
                         {
                             if (!this.IsPreparingVideoPlaying)
                             {
+                                var playingProgram = this.Program;
                                 this.Program = this.NextVideo;
                                 if (this.Program != null)
                                 {
-                                    this.CheckIfContentBlockedAndPlayVideo();
+                                    this.CheckIfContentBlockedAndPlayVideo(playingProgram);
                                 }
                             }
                         });
@@ -730,10 +731,11 @@ namespace Alnebex.Video.PlayerUI.Player
                     {
                         if (!this.IsPreparingVideoPlaying)
                         {
+                            var playingProgram = this.Program;
                             this.Program = this.PrevVideo;
                             if (this.Program != null)
                             {
-                                this.CheckIfContentBlockedAndPlayVideo();
+                                this.CheckIfContentBlockedAndPlayVideo(playingProgram);
                             }
                         }
                     });
@@ -741,10 +743,10 @@ namespace Alnebex.Video.PlayerUI.Player
         }
 
         /// <summary>
-        /// Same parental gate as OnDataSet, used when switching episodes. A refusal here leaves the
-        /// player on the stopped item rather than navigating back.
+        /// Same parental gate as OnDataSet, used when switching episodes. A refusal here puts back
+        /// the episode that is still playing rather than navigating back.
         /// </summary>
-        private void CheckIfContentBlockedAndPlayVideo()
+        private void CheckIfContentBlockedAndPlayVideo(AlnebexEpisodeModel playingProgram = null)
         {
             if (this.IsContentBlocked(this.Program))
             {
@@ -758,6 +760,11 @@ namespace Alnebex.Video.PlayerUI.Player
                                 this.isParentalControlDisabled = true;
                                 this.IsNextVideoBlocked = false;
                                 this.PlayVideo();
+                            }
+                            else if (!canPlayContent && !this.IsNavigatingBack && playingProgram != null)
+                            {
+                                this.Program = playingProgram;
+                                this.IsPreparingVideoPlaying = false;
                             }
                         }));
             }
@@ -831,7 +838,7 @@ namespace Alnebex.Video.PlayerUI.Player
                                  var playlistItem = new PlaylistItem()
                                  {
                                      DeliveryMethod = DeliveryMethods.AdaptiveStreaming,
-                                     MediaSource = new Uri(videoUrl + "&sig=" + AlnebexVideoRequestHelper.GenerateSignSignature(videoUrl, false) + "&" + this.EncodeShortMediaToken(smToken)),
+                                     MediaSource = new Uri(videoUrl + (videoUrl.Contains('?') ? "&" : "?") + "sig=" + AlnebexVideoRequestHelper.GenerateSignSignature(videoUrl, false) + "&" + this.EncodeShortMediaToken(smToken)),
                                      MediaAssetId = this.Program.MediaAssetId,
                                      StartPosition = this.Progress != TimeSpan.Zero ? this.Progress : (TimeSpan?)null,
                                      LicenseAcquirer = licenseAcquirer,
