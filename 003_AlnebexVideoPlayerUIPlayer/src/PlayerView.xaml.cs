@@ -595,6 +595,8 @@ namespace Alnebex.Video.PlayerUI.Player
         {
             _SetTransportBarStyles();
             this._RemoveOldButtons();
+            // The buttons' handlers are attached on the first load only, as the buttons are added.
+            bool buttonsHooked = ButtonsAdded;
             this._AddNewButtons();
 
 
@@ -615,7 +617,7 @@ namespace Alnebex.Video.PlayerUI.Player
 
             ObservableCollection<TransportBarButton> transportBarButtons = this.Player.MediaTransport.TransportBarButtons;
 
-            if (transportBarButtons != null)
+            if (transportBarButtons != null && !buttonsHooked)
             {
                 foreach (var button in transportBarButtons)
                 {

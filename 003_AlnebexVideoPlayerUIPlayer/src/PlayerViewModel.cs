@@ -445,6 +445,7 @@ namespace Alnebex.Video.PlayerUI.Player
                     Stream s = response.GetResponseStream();
                     StreamReader sr = new StreamReader(s);
                     string strResult = sr.ReadToEnd();
+                    response.Close();
                     SMILData smilData = new SMILData();
                     smilData.ReadFromXml(XmlReader.Create(new StringReader(strResult)));
 
