@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using ALTEVEL.Xbox.Services;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services;
@@ -80,6 +81,22 @@ namespace Tests
             Assert.Equal(3, total);
             Assert.Equal(new[] { "1", "2" }, seasons);
             Assert.All(clips, v => Assert.Equal(VideoType.Clip, v.VideoType));
+        }
+
+        [Fact]
+        public void EpisodesAndTheirTotalAskedTogetherBothAnswer()
+        {
+            // A season's episodes and its total, as the show page and its paged view all ask them.
+            string seasonTwo = TitleFeed("episode", "Harbor Watch") + "&filter_by=season&filter_value=2";
+            var episodes = new TaskCompletionSource<IList<VideoData>>();
+            var total = new TaskCompletionSource<int>();
+            AlnebexService.ClearCachedData();
+
+            service.GetEpisodesForShow(seasonTwo, v => episodes.TrySetResult(v), e => episodes.TrySetException(e));
+            service.GetTitleFeedTotalNumber(seasonTwo, n => total.TrySetResult(n), e => total.TrySetException(e));
+
+            Assert.Equal(2, AppFixture.Wait(episodes.Task).Count);
+            Assert.Equal(2, AppFixture.Wait(total.Task));
         }
 
         [Fact]

@@ -31,8 +31,9 @@ namespace SeldaRel.Services
         private const string searchReturnFields = "ad_type,air_date,asset_type_ret,authentication_end_date,authentication_start_date,available_date,cue_points,description,episode,expiration_date,grid_image_url,is_behind_wall,is_close_caption,is_long_form,mrss_length_type,network,omniture_tag,original_air_date,platform_id,program_id,rating,season,series_name,series_title,still_image_url,thumbnail_image_url,title,total_video_duration,tune_in_info,video_url_hls,site_url,xbox_background_img_url";
 
         /// <summary>
-        /// URLs with a request in flight. While a URL is present, further requests for it attach
-        /// their callback and wait for the first request instead of starting another download.
+        /// URLs with a request in flight, each under the name of the reader that asked for it. While
+        /// one is present, further requests of that reader for the URL attach their callback and wait
+        /// for the first request instead of starting another download.
         /// </summary>
         protected Dictionary<string, bool> requestingContent = new Dictionary<string, bool>();
         /// <summary>
@@ -500,10 +501,11 @@ namespace SeldaRel.Services
 
         protected void InvokeRequest(string url, NetworkCredential credentials, Action<Stream> onStreamReady, Action<Exception> onErrorResponse)
         {
-            // A request for this URL is already running. Its callback was added before this call,
-            // so it is answered when that request completes. The error handler of the request that
-            // started the download is the one used.
-            if (requestingContent.ContainsKey(url))
+            // A request of the same reader for this URL is already running. Its callback was added
+            // to that reader's list before this call, so it is answered when that request completes.
+            // The error handler of the request that started the download is the one used.
+            string requestKey = onStreamReady.Method.Name + url;
+            if (requestingContent.ContainsKey(requestKey))
             {
                 return;
             }
@@ -532,7 +534,7 @@ namespace SeldaRel.Services
                 {
                     // Always cleared, even when parsing fails, so the next call for this URL can
                     // start a new download.
-                    requestingContent.Remove(url);
+                    requestingContent.Remove(requestKey);
                 }
             };
 
@@ -540,13 +542,13 @@ namespace SeldaRel.Services
             {
                 // Cleared before the error callback runs, so a retry started from that callback is
                 // not swallowed as a duplicate.
-                requestingContent.Remove(url);
+                requestingContent.Remove(requestKey);
                 CallAction(onErrorResponse, exception);
             };           
 
             // Marked only after the duplicate check and the wrapper setup, so the entry is added
             // only when a real request is about to start.
-            requestingContent.Add(url, true);
+            requestingContent.Add(requestKey, true);
 
             // Always a GET with no body or extra parameters; the trailing false is passed to the
             // base InvokeRequest unchanged.
