@@ -152,14 +152,27 @@ namespace SeldaRel.Services
             var webRequest = state.Request as HttpWebRequest;
             var content = state.Content;
 
-            var requestStream = webRequest.EndGetRequestStream(asynchronousResult);
-            using (requestStream)
+            try
             {
-                // Write the contents to the stream of data being sent
-                requestStream.Write(content, 0, content.Length);
-            }
+                var requestStream = webRequest.EndGetRequestStream(asynchronousResult);
+                using (requestStream)
+                {
+                    // Write the contents to the stream of data being sent
+                    requestStream.Write(content, 0, content.Length);
+                }
 
-            webRequest.BeginGetResponse(GetResponseCallback, state);
+                webRequest.BeginGetResponse(GetResponseCallback, state);
+            }
+            catch (Exception e)
+            {
+                // A failed connection or body write ends the request here. A timed-out request was
+                // aborted by OnTimer, which reports it.
+                state.StopTimeoutTimer();
+                if (!state.TimedOut)
+                {
+                    CallAction(state.HandleServiceErrorDelegate, e);
+                }
+            }
         }
 
         // Process the web repsonse.
