@@ -65,11 +65,13 @@ namespace SeldaRel.Helpers
             {
                 stream = webResponse.GetResponseStream();
 
-                // A stream that cannot report its length throws here, and the catch turns that
-                // into a null result.
-                if (stream.Length > 0)
+                // The body is copied first, so a stream that cannot seek or report its length is
+                // read as well.
+                var body = new MemoryStream();
+                stream.CopyTo(body);
+                if (body.Length > 0)
                 {
-                    var jsonToken = CreateJsonObject(stream);
+                    var jsonToken = CreateJsonObject(body);
                     value = jsonToken.Value<string>(responseKey);
                 }
             }
