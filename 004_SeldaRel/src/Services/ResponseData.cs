@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace SeldaRel.Services
@@ -27,7 +28,7 @@ namespace SeldaRel.Services
         {
             double value;
             // Failed parses give 0, for example for "abc" or null.
-            double.TryParse(stringValue, out value);
+            double.TryParse(stringValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             return value;
         }
 

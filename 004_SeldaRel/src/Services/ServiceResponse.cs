@@ -29,7 +29,7 @@ namespace SeldaRel.Services
         public static double ParseDouble(string stringValue)
         {
             double value;
-            Double.TryParse(stringValue, out value);
+            Double.TryParse(stringValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             return value;
         }
 
