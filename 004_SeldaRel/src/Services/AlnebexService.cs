@@ -572,7 +572,7 @@ namespace SeldaRel.Services
         /// <typeparam name="T">the type of ResponseData that is stored in the cache</typeparam>
         /// <param name="url">the URI for the web service we have invoked</param>
         /// <param name="data">reference to the last accessed CachedResponseData information for this web service or null</param>
-        /// <returns>true if data of the requested type was found in the cache, else false</returns>
+        /// <returns>true if data of the requested type was found in the cache within its time limit, else false</returns>
         protected bool TryGetCachedResponseData<T>(string url, out T data) where T : ResponseData
         {
             // get the current time
@@ -595,6 +595,11 @@ namespace SeldaRel.Services
                     {
                         // update the last time this item has been accessed
                         cachedData.LastAccess = now;
+                    }
+                    else
+                    {
+                        // an item past the CacheTimeLimit is a miss, so it is downloaded again
+                        cachedData = null;
                     }
                 }
             }
