@@ -63,6 +63,10 @@ namespace SeldaRel.Services
             // BeginGetResponse.
             requestState.Request = webRequest;
 
+            // Gives the request RequestTimeout. OnTimer aborts only if no response has arrived by
+            // then. Set before the request starts, so a callback that runs at once stops it.
+            requestState.SetTimeout(RequestTimeout);
+
             // Check if we also have content
             if (null == requestState.Content)
             {
@@ -74,10 +78,6 @@ namespace SeldaRel.Services
                 webRequest.ContentType = "application/x-www-form-urlencoded";
                 webRequest.BeginGetRequestStream(GetRequestStreamCallback, requestState);
             }
-
-            // Gives the request RequestTimeout. OnTimer aborts only if no response has arrived by
-            // then.
-            requestState.SetTimeout(RequestTimeout);
         }
 
         protected void InvokeRequest(string url, RequestMethod method, string requestContent, string contentType, NetworkCredential credentials, Action<Stream> onResponse, Action<Exception> onError, bool debugRequest = false)
@@ -125,6 +125,10 @@ namespace SeldaRel.Services
             }
             requestState.Request = webRequest;
 
+            // Tell state to cancel the request if it times out; set before the request starts, so a
+            // callback that runs at once stops it.
+            requestState.SetTimeout(RequestTimeout);
+
             // Check if the request has content to send with it, if not we don't need
             // to go through the additional step of asking for the stream
             if (requestState.Content == null)
@@ -138,9 +142,6 @@ namespace SeldaRel.Services
                 webRequest.ContentType = String.IsNullOrEmpty(contentType) ? "application/x-www-form-urlencoded" : contentType;
                 webRequest.BeginGetRequestStream(GetRequestStreamCallback, requestState);
             }
-
-            // Tell state to cancel the request if it times out
-            requestState.SetTimeout(RequestTimeout);
         }
 
         // Begins the asynchronous stream to write parameters to the post request being sent to the service 
