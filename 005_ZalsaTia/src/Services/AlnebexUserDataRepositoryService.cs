@@ -469,7 +469,7 @@ namespace ZalsaTia.Services
             Action<AlnebexUserModel> genericOnModelLoaded = (loadedUserModel) =>
                                           {
                                               // We need to dispatch this call ourselves, since the modelUserLoader assumes that this will happen
-                                              DispatcherHelper.BeginInvoke(new Action<string, AlnebexUserModel>(OnUserRetrieved), userProperties.GamerTag, loadedUserModel);
+                                              DispatcherHelper.BeginInvoke(onModelLoaded, loadedUserModel);
                                           };
 
             var gamer = SignedInGamersProvider.GetSignedInGamer(userProperties.GamerTag);
