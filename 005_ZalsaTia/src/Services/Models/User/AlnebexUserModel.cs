@@ -97,8 +97,8 @@ namespace ZalsaTia.Services.Models.User
         }
 
         /// <summary>
-        /// Copies settings and identity only; bookmarks, progress, completed and search history
-        /// lists are left unchanged.
+        /// Copies settings and identity, and takes over the bookmarks, progress, completed and
+        /// search history lists.
         /// </summary>
         public virtual void UpdateFrom(AlnebexUserModel userModel)
         {
@@ -109,6 +109,11 @@ namespace ZalsaTia.Services.Models.User
             this.SendUsageData = userModel.SendUsageData;
             this.PromptedUserForUsageData = userModel.PromptedUserForUsageData;
             this.NotifiedPresenceSharing = userModel.NotifiedPresenceSharing;
+            this.ProgramBookmarks = userModel.ProgramBookmarks;
+            this.HistoryBookmarks = userModel.HistoryBookmarks;
+            this.ProgressList = userModel.ProgressList;
+            this.CompletedList = userModel.CompletedList;
+            this.SearchHistoryList = userModel.SearchHistoryList;
         }
 
         public virtual string Serialize()
@@ -117,8 +122,7 @@ namespace ZalsaTia.Services.Models.User
         }
  
         /// <summary>
-        /// Loading from JSON therefore refreshes only the fields copied by UpdateFrom, not the
-        /// lists.
+        /// Loading from JSON therefore refreshes the fields and lists copied by UpdateFrom.
         /// </summary>
         public virtual void Deserialize(string content)
         {
