@@ -127,7 +127,12 @@ namespace ZalsaTia.Services
                     state.StorageContainerOpenCallback(state, container);
                 }
             }
-            catch { }
+            catch
+            {
+                // A container that cannot be opened or read still answers the caller; a load keeps
+                // the default model.
+                state.ServiceDoneCallback(state);
+            }
 
             this.ExecuteNextService(state);
         }
