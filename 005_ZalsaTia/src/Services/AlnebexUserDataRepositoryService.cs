@@ -210,8 +210,8 @@ namespace ZalsaTia.Services
             UserModels.Remove(alnebexUserModel);
 
             // Only the departing owner triggers a new owner choice. Other users leaving keep the
-            // current owner.
-            if (ApplicationOwnerUserModel.Xuid == xuid)
+            // current owner, or none.
+            if (ApplicationOwnerUserModel != null && ApplicationOwnerUserModel.Xuid == xuid)
             {
                 HandleAppOwnerChange();
             }
