@@ -84,5 +84,27 @@ namespace Tests.UI
             Assert.Equal(new[] { "Pilot" }, watchlist.ProgramItemViewModels.Cast<AlnebexItemViewModel>().Select(i => i.Title));
             repository.RemoveBookmark(episode);
         }
+
+        [Fact]
+        public void AWatchlistAddAfterTheOwnerSignedOutIsDroppedAndTheStartLoadsTheOwnerAgain()
+        {
+            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is VodLandingPageView, TimeSpan.FromSeconds(20)));
+            var repository = IoC.Get<IAlnebexBookmarkDataRepository>();
+            var episode = AppFixture.Episode("tp-1102");
+            var owner = IoC.Get<ISignedInGamersProvider>().ApplicationOwnerUser;
+
+            Messenger.Default.Send(new XboxLiveUserSignedOutMessage(owner.Gamertag));
+            var error = Record.Exception(() => repository.AddBookmark(episode));
+            bool bookmarked = repository.IsBookmarked(episode);
+            bool reopened = false;
+            Messenger.Default.Register<NavigateToMessage>(this, m => reopened = true);
+            app.App.Start();
+            Assert.True(Dispatcher.Current.RunUntil(() => reopened && Frame.Content is VodLandingPageView, TimeSpan.FromSeconds(20)));
+            Messenger.Default.Unregister<NavigateToMessage>(this);
+
+            Assert.Null(error);
+            Assert.False(bookmarked);
+            Assert.NotNull(((IUserModelDataRepository)repository).ApplicationOwnerUserModel);
+        }
     }
 }

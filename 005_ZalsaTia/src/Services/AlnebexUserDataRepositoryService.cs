@@ -521,7 +521,7 @@ namespace ZalsaTia.Services
 
         #region Bookmark
 
-        protected Dictionary<string, string> _bookmarkDictionary;
+        protected Dictionary<string, string> _bookmarkDictionary = new Dictionary<string, string>();
 
         public void InitBookmarkDictionary()
         {
@@ -538,7 +538,8 @@ namespace ZalsaTia.Services
 
         public void AddBookmark(Microsoft.Xbox.Samples.Video.Models.MediaContentModel contentModel)
         {
-            if (IsBookmarked(contentModel))
+            // Without a current user there is no list to add the bookmark to.
+            if (IsBookmarked(contentModel) || CurrentUser == null)
                 return;
 
             var bookmark = MediaContentModelToAlnebexBookmarkModel(contentModel);
