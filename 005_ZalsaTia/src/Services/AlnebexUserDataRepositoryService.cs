@@ -897,7 +897,11 @@ namespace ZalsaTia.Services
         public void PersistUserData()
         {
             var userModel = CurrentUser;
-            SaveUserModel(userModel);
+            // Without a current user there is nothing to save.
+            if (userModel != null)
+            {
+                SaveUserModel(userModel);
+            }
         }
 
         #endregion        
