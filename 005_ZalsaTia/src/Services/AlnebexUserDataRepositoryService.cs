@@ -674,6 +674,7 @@ namespace ZalsaTia.Services
             // Get current user preferences then clear our History list
             var userModel = CurrentUser;
             userModel.HistoryBookmarks.Clear();
+            this.SaveUserModel(userModel);
         }
         
         public void GetBookmarkedContentForAppOwner(Action<List<Microsoft.Xbox.Samples.Video.Models.MediaContentModel>> bookmarkAction)
