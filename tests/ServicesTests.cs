@@ -125,6 +125,23 @@ namespace Tests
         }
 
         [Fact]
+        public void APagedListSavedBackUnderItsKeyKeepsItsItems()
+        {
+            var pagedLists = IoC.Get<IPagedListDataService>();
+            var key = new object();
+            var episode = AppFixture.Episode("tp-1101");
+            pagedLists.SavePagedListData(key, new PagedListDataItem { pagedListDataItems = new List<MediaContentModel> { episode } });
+
+            var data = pagedLists.RetrievePagedListData(key);
+            data.indexSelected = 1;
+            pagedLists.SavePagedListData(key, data);
+            var kept = (List<MediaContentModel>)pagedLists.RetrievePagedListData(key).pagedListDataItems;
+            pagedLists.RemovePagedListData(key);
+
+            Assert.Equal(new[] { episode }, kept);
+        }
+
+        [Fact]
         public void SearchHistoryIsAddedListedAndClearedWithItsMessage()
         {
             var searches = IoC.Get<IAlnebexSearchHistoryDataRepository>();

@@ -45,8 +45,8 @@ namespace ZalsaTia.Services.PagedListData
         }
 
         /// <summary>
-        /// On replace, the old item's list is always cleared; the new item's list is dropped too
-        /// when its filter or sort differs from the old one.
+        /// On replace, the old item's list is cleared unless the new item holds the same list; the
+        /// new item's list is dropped too when its filter or sort differs from the old one.
         /// </summary>
         public void SavePagedListData(object key, PagedListDataItem data)
         {
@@ -71,8 +71,8 @@ namespace ZalsaTia.Services.PagedListData
                     }
                 }
 
-                //Clean the list in the old data for memory releasing
-                if (oldItem.pagedListDataItems is IList)  // Implement IList
+                //Clean the list in the old data for memory releasing, unless it is saved again
+                if (oldItem.pagedListDataItems is IList && oldItem.pagedListDataItems != data.pagedListDataItems)  // Implement IList
                 {
                     (oldItem.pagedListDataItems as IList).Clear();
                 }
