@@ -125,6 +125,17 @@ namespace Tests
         }
 
         [Fact]
+        public void SavingTheUserModelToTitleStorageAnswersWithTheSavedModel()
+        {
+            var owner = IoC.Get<ISignedInGamersProvider>().ApplicationOwnerUser;
+            var model = IoC.Get<IUserModelDataRepository>().ApplicationOwnerUserModel;
+
+            var saved = AppFixture.Call<AlnebexUserModel>((ok, err) => new AEUserModelService().SaveUserModel(owner, model, ok));
+
+            Assert.Same(model, saved);
+        }
+
+        [Fact]
         public void APagedListSavedBackUnderItsKeyKeepsItsItems()
         {
             var pagedLists = IoC.Get<IPagedListDataService>();

@@ -79,8 +79,8 @@ namespace ZalsaTia.Services
         /// <see cref="IAlnebexUserModelService.SaveUserModel" />
         public override void SaveUserModel(ISignedInGamer gamer, AlnebexUserModel userModel, Action<AlnebexUserModel> callback)
         {
-            // Failures here are swallowed and the callback is never invoked, so callers cannot
-            // wait on it to learn that a save finished.
+            // The callback, when given, gets the saved model once the service has taken it, or null
+            // when the save failed.
             try
             {
                 HttpWebRequest request = CreateHttpRequest(gamer, METHOD_PUT);
@@ -98,24 +98,29 @@ namespace ZalsaTia.Services
                        requestWriter.Close();
                        
                        // get response
-                       request.BeginGetResponse(GetResponseCallback, request);
+                       request.BeginGetResponse(result => GetResponseCallback(result, userModel, callback), request);
                    }
                    catch
                    {
+                       if (callback != null)
+                           callback(null);
                    }
                }, request);
             }
             catch 
             {
+                if (callback != null)
+                    callback(null);
             }
         }
 
         /// <summary>
-        /// Only completes the PUT and closes the response; the body is not read and the outcome is
-        /// not reported.
+        /// Completes the PUT and closes the response; the body is not read. The callback, when
+        /// given, gets the model when the service took it, else null.
         /// </summary>
-        private void GetResponseCallback(IAsyncResult asynchronousResult)
+        private void GetResponseCallback(IAsyncResult asynchronousResult, AlnebexUserModel userModel, Action<AlnebexUserModel> callback)
         {
+            AlnebexUserModel savedUserModel = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
@@ -123,10 +128,14 @@ namespace ZalsaTia.Services
                 Stream streamResponse = response.GetResponseStream();
                 streamResponse.Close();
                 response.Close();
+                savedUserModel = userModel;
             }
             catch 
             {
             }
+
+            if (callback != null)
+                callback(savedUserModel);
         }
 
         private HttpWebRequest CreateHttpRequest(ISignedInGamer gamer, string method)
