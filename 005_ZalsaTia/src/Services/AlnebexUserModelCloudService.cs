@@ -91,11 +91,12 @@ namespace ZalsaTia.Services
                    {
                        // write serialized data
                        Stream streamWrite = request.EndGetRequestStream(acb);
-                       StreamWriter requestWriter = new StreamWriter(streamWrite);
-                       requestWriter.Write(userModel.Serialize());
-                       // Closing the writer flushes it and closes the request stream, which must
-                       // happen before BeginGetResponse sends the body.
-                       requestWriter.Close();
+                       // Disposing the writer flushes it and closes the request stream, which must
+                       // happen before BeginGetResponse sends the body, also when writing fails.
+                       using (StreamWriter requestWriter = new StreamWriter(streamWrite))
+                       {
+                           requestWriter.Write(userModel.Serialize());
+                       }
                        
                        // get response
                        request.BeginGetResponse(result => GetResponseCallback(result, userModel, callback), request);
