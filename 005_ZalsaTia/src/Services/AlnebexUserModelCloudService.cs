@@ -52,6 +52,8 @@ namespace ZalsaTia.Services
                         Stream streamResponse = serviceResponse.GetResponseStream();
                         StreamReader streamRead = new StreamReader(streamResponse);
                         string request_output = streamRead.ReadToEnd();
+                        streamRead.Close();
+                        serviceResponse.Close();
                         
                         // create user model
                         var userModel = AlnebexUserModel;
