@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -1159,7 +1159,8 @@ namespace Alnebex.Video.PlayerUI.Player
         /// </summary>
         private void GotoErrorPage(String errorMessage, String errorTitle)
         {
-            Messenger.Default.Send<NavigateToErrorMessage>(new NavigateToErrorMessage(
+            // Called from the caption and token responses, which run off the UI thread.
+            Deployment.Current.Dispatcher.BeginInvoke(() => Messenger.Default.Send<NavigateToErrorMessage>(new NavigateToErrorMessage(
                     new ErrorData()
                     {
                         Title = String.IsNullOrEmpty(errorTitle) ? Localization.GetByLocalizationKey("ErrorPromptServerErrorTitle") : errorTitle,
@@ -1169,7 +1170,7 @@ namespace Alnebex.Video.PlayerUI.Player
                         {
                             Messenger.Default.Send<NavigateBackMessage>(new NavigateBackMessage() { Steps = 2 });
                         }
-                    }));
+                    })));
         }
 
 
