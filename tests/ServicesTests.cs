@@ -206,9 +206,12 @@ namespace Tests
             Assert.Equal(AuthorizationResultsStatus.NotAuthenticated, associate().Status);
             Assert.Null(shortMediaToken());
 
-            AccessEnabler.Instance.SignInForTest("ProviderA", "AE", "HIS");
+            // Signed in with a provider whose package holds none of the app's networks: refused.
+            AccessEnabler.Instance.SignInForTest("ProviderA", "LIFETIME");
             try
             {
+                Assert.Equal(AuthorizationResultsStatus.NotAuthorized, associate().Status);
+                AccessEnabler.Instance.SignInForTest("ProviderA", "AE", "HIS");
                 Assert.Equal(AuthorizationResultsStatus.Success, associate().Status);
                 Assert.False(string.IsNullOrEmpty(shortMediaToken()));
                 AppFixture.Call<bool>((ok, err) => provider.SignOut(() => ok(true), err));

@@ -70,13 +70,17 @@ namespace ZalsaTia.Services
                         Action<AuthorizationResults> checkIfAll = (authResult) =>
                         {
                             // Any one successful network marks the combined result a success and
-                            // merges that network's token into result.Networks. Failed networks
-                            // are ignored.
+                            // merges that network's token into result.Networks. Until one succeeds,
+                            // the combined result takes the status of each refused network.
                             if (authResult.Status == AuthorizationResultsStatus.Success)
                             {
                                 result.Status = authResult.Status;
                                 result.Token = authResult.Token;
                                 DictionaryHelper.CopyDictionary(result.Networks, authResult.Networks);
+                            }
+                            else if (result.Status != AuthorizationResultsStatus.Success)
+                            {
+                                result.Status = authResult.Status;
                             }
 
                             authZtotal--;
@@ -88,10 +92,9 @@ namespace ZalsaTia.Services
                             }
                         };
 
-                        // Set before the loop so the combined result holds a success status and
-                        // FAKE_APP_TOKEN until a network reply overwrites them.
-                        result.Status = AuthorizationResultsStatus.Success;
-                        result.Token = FAKE_APP_TOKEN;
+                        // Set before the loop so the combined result is refused, with no token,
+                        // unless a network reply is a success.
+                        result.Status = AuthorizationResultsStatus.NotAuthorized;
 
                         foreach (var networkId in ServerSettings.Networks)
                         {
