@@ -19,6 +19,7 @@ using Microsoft.Xbox.Samples.Video.Services.DeepLinking;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.UI;
 using Microsoft.Xna.Framework.GamerServices;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalsaTia.Models.Video;
 using ZalsaTia.UI.ContentCompleteHolder;
@@ -155,6 +156,16 @@ namespace Tests.UI
             Press((FrameworkElement)page.FindName("ProgramOverviewView"), "Broadcast");
             Until(() => SocialNetworkLinkPost.Posts.Count == posts + 1);
             Assert.Contains("Pilot", SocialNetworkLinkPost.Posts.Last().Title + SocialNetworkLinkPost.Posts.Last().Caption);
+            Home();
+
+            // An episode whose feed item has no description is posted with an empty one.
+            var video = new SeldaRel.Models.VideoData();
+            video.ReadFromJsonToken(JObject.Parse("{ title: 'Untold', thePlatformId: 'tp-1101', seriesName: 'Harbor Watch', mrssLengthType: 'Episode', season: 1, episode: 1 }"));
+            page = Open<ProgramPivotView>(Pages.ProgramPivotPage, new AlnebexVideoModel(video));
+            Overview(page);
+            Press((FrameworkElement)page.FindName("ProgramOverviewView"), "Broadcast");
+            Until(() => SocialNetworkLinkPost.Posts.Count == posts + 2);
+            Assert.Equal("", SocialNetworkLinkPost.Posts.Last().Description);
             Home();
         }
 

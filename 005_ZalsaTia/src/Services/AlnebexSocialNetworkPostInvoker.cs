@@ -137,9 +137,8 @@ namespace ZalsaTia.Services
 
                     OverridePostData(model, ref uri, ref title, ref pictureCaption);
 
-                    // model.Description is not checked for null here, so a null description fails
-                    // on Count().
-                    string description = model.Description;
+                    // A null description is posted as an empty one.
+                    string description = model.Description ?? string.Empty;
                     if (description.Count() > MAX_NUM_DESCRIPTION_CHARS)
                     {
                         description = StringHelper.BoundedString(description, MAX_NUM_DESCRIPTION_CHARS);
