@@ -67,6 +67,35 @@ namespace Tests
             Assert.Equal(new[] { "tp-1201", "tp-1202" }, sameSeason.Cast<AlnebexVideoModel>().Select(v => v.PlatformId));
         }
 
+        /// <summary>
+        /// The catalog with its show feeds at a path the feed server does not serve.
+        /// </summary>
+        class MissingShowFeeds : AEMediaDataProvider
+        {
+            public override string GetEpisodeFeedUrl(string showName) { return base.GetEpisodeFeedUrl(showName).Replace("/title/", "/missing/"); }
+
+            public override string GetClipFeedUrl(string showName) { return base.GetClipFeedUrl(showName).Replace("/title/", "/missing/"); }
+        }
+
+        static bool Fails(Action<Action<MediaModelCollection>, Action<Exception>> call)
+        {
+            var failed = new TaskCompletionSource<bool>();
+            call(m => failed.TrySetResult(false), e => failed.TrySetResult(true));
+            return AppFixture.Wait(failed.Task);
+        }
+
+        [Fact]
+        public void CatalogFeedThatFailsReachesTheErrorCallback()
+        {
+            var missing = new MissingShowFeeds();
+            string nowhere = app.Server.BaseUrl + "missing/episode/ae?show_name=Harbor+Watch";
+
+            Assert.True(Fails((ok, err) => missing.GetVideoListForProgram(AppFixture.Episode("tp-1202"), ok, err)));
+            Assert.True(Fails((ok, err) => missing.GetVideoListForProgram(AppFixture.Episode("tp-1191"), ok, err)));
+            Assert.True(Fails((ok, err) => catalog.GetPagedEpisodesForShow(0, 2, false, null, nowhere, ok, err)));
+            Assert.True(Fails((ok, err) => catalog.GetPagedClipsForShow(0, 2, null, nowhere, ok, err)));
+        }
+
         [Fact]
         public void SearchAndDeepLinksGiveModels()
         {

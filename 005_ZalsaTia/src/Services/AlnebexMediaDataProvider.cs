@@ -74,7 +74,7 @@ namespace ZalsaTia.Services
                     {
                         Filter = new LabelValueItem("Filter", EFilterType.Season, program.SeasonNumber)
                     };
-                    GetAllEpisodesByShowName(episodeOpts, program.SeriesName, onSuccessCallback);
+                    GetAllEpisodesByShowName(episodeOpts, program.SeriesName, onSuccessCallback, onExceptionCallback);
                     break;
                 case VideoType.Clip:
                 case VideoType.DigitalShort:
@@ -88,7 +88,7 @@ namespace ZalsaTia.Services
                     {
                         Filter = new LabelValueItem("Filter", EFilterType.Season, program.SeasonNumber)
                     };
-                    GetAllClipsByShowName(clipOpts, program.SeriesName, onSuccessCallback);
+                    GetAllClipsByShowName(clipOpts, program.SeriesName, onSuccessCallback, onExceptionCallback);
                     break;
                 case VideoType.Topic:
                     // Passing 0 loads every topic, so the parent topic can be matched by title
@@ -104,7 +104,7 @@ namespace ZalsaTia.Services
                         {
                             onSuccessCallback(x2);
                         });
-                    });
+                    }, onExceptionCallback);
 
                     break;
                 default:
@@ -264,7 +264,7 @@ namespace ZalsaTia.Services
                 };
 
                 AlnebexService.Instance.GetEpisodesForShow(episodeFeedUrl, successCallback, onExceptionCallback);
-            });
+            }, onExceptionCallback);
         }
 
         public virtual void GetPagedEpisodesByShowName(int startIndex, int size, bool freeEpisodesOnly, LoadOptions options, string showName, Action<MediaModelCollection> onSuccessCallback, Action<Exception> onExceptionCallback = null)
@@ -379,7 +379,7 @@ namespace ZalsaTia.Services
                 };
 
                 AlnebexService.Instance.GetClipsForShow(clipFeedUrl, successCallback, onExceptionCallback);
-            });
+            }, onExceptionCallback);
         }
 
         public virtual void GetPagedClipsByShowName(int startIndex, int size, LoadOptions options, string showName, Action<MediaModelCollection> onSuccessCallback, Action<Exception> onExceptionCallback = null)
