@@ -241,12 +241,14 @@ namespace Tests.UI
         }
 
         [Fact]
-        public void DeepLinksOpenTheShowTheEpisodeAndForAnUnknownIdTheErrorWhoseHomeButtonGoesHome()
+        public void DeepLinksOpenTheShowTheEpisodeTheMovieAndForAnUnknownIdTheErrorWhoseHomeButtonGoesHome()
         {
             Assert.NotNull(Landing);
             Assert.Equal("Harbor Watch", ((ShowPivotViewModel)DeepLink<ShowPivotView>("aetvplus://show/Harbor Watch").ViewModel).ShowModel.Title);
             Home();
             Assert.Equal("Pilot", Overview(DeepLink<ProgramPivotView>("aetvplus://feature/select/tpid/tp-1101")).Program.Title);
+            Home();
+            Assert.Equal("The Lighthouse Keeper", Overview(DeepLink<ProgramPivotView>("aetvplus://feature/select/tpid/tp-9001")).Program.Title);
             Home();
             var error = DeepLink<ErrorPromptView>("aetvplus://show/Nope");
             Press(error, "GoHomeButton");

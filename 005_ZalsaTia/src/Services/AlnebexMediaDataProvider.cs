@@ -107,8 +107,12 @@ namespace ZalsaTia.Services
                     }, onExceptionCallback);
 
                     break;
+                case VideoType.Film:
+                    // A movie belongs to no series, so it completes with an empty collection.
+                    onSuccessCallback(new MediaModelCollection(0));
+                    break;
                 default:
-                    // Any video type other than the five handled above, including None, throws.
+                    // Any video type other than the six handled above, including None, throws.
                     throw new NotSupportedException();
             }
         }
