@@ -306,14 +306,15 @@ namespace ZalsaTia.Services
         private string CurrentMvpdId;
 
         /// <summary>
-        /// Only Success counts as authenticated here. The first call always sends a state-changed
+        /// A result with the MVPD, set only once authentication succeeded, counts as authenticated
+        /// here, though a network refused it. The first call always sends a state-changed
         /// message. Later calls send a success message only on an unauthenticated-to-authenticated
         /// change, and a logout message only on the reverse. The state is then stored and the
         /// callback runs.
         /// </summary>
         protected virtual void PerformAnalyticsOnAuth(AuthorizationResults authResult, Action<AuthorizationResults> callback)
         {
-            bool isAuthenticated = authResult.Status == AuthorizationResultsStatus.Success;
+            bool isAuthenticated = !string.IsNullOrEmpty(authResult.MvpdId);
 
             if (FirstTimeAuth)
             {
