@@ -148,6 +148,28 @@ namespace Tests.UI
         }
 
         [Fact]
+        public void PlayBeforeTheEpisodeListHasComeOpensThePlayerWithTheEpisode()
+        {
+            NavigateToMessage played = null;
+            Messenger.Default.Register<NavigateToMessage>(this, m => played = m);
+            try
+            {
+                // Setting the data asks for the season's episodes; play is pressed before they come.
+                var overview = IoC.Get<ProgramOverviewViewModel>();
+                overview.Data = AppFixture.Episode("tp-4201");
+                overview.PlayVideoCommand.Execute(null);
+                Assert.Equal(Pages.PlayerPage, played.PageUri);
+                Assert.Equal(new[] { "Stone and Timber" }, ((AlnebexMediaContentCollectionModel)played.Data).MediaContentModels.Select(m => m.Title));
+            }
+            finally
+            {
+                Messenger.Default.Unregister<NavigateToMessage>(this);
+            }
+
+            Home();
+        }
+
+        [Fact]
         public void ShareFromTheEpisodePageRecordsAPost()
         {
             int posts = SocialNetworkLinkPost.Posts.Count;

@@ -183,8 +183,9 @@ namespace ZalsaTia.UI.ProgramOverview
                     }
 
                     // The whole sorted list goes to the player with this episode as current, so
-                    // playback can move on through the list.
-                    MessengerInstance.Send(new NavigateToMessage(Pages.PlayerPage, new AlnebexMediaContentCollectionModel { MediaContentModels = _mediaModelCollection.MediaModels, CurrentMediaContentModel = Program}));
+                    // playback can move on through the list; until the list has come, the episode
+                    // goes alone.
+                    MessengerInstance.Send(new NavigateToMessage(Pages.PlayerPage, new AlnebexMediaContentCollectionModel { MediaContentModels = _mediaModelCollection != null ? _mediaModelCollection.MediaModels : new List<MediaContentModel> { Program }, CurrentMediaContentModel = Program}));
                 });
             }
         }
