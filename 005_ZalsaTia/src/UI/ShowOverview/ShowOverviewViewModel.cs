@@ -105,9 +105,14 @@ namespace ZalsaTia.UI.ShowOverview
 
         protected void OnGetShowOverviewComplete(IEnumerable<Microsoft.Xbox.Samples.Video.Models.MediaContentModel> result)
         {
-            // Restricted items are filtered before the first item is taken; if filtering leaves
-            // the sequence empty, First() throws.
-            ParentalControlService.FilterRestricted(result);
+            // Restricted items are filtered before the first item is taken; if none is left, the
+            // show stays as the page data set it.
+            result = ParentalControlService.FilterRestricted(result);
+            if (!result.Any())
+            {
+                return;
+            }
+
             // Show and the watchlist label are updated through BeginInvoke so the bound properties
             // change on the dispatcher.
             base.BeginInvoke(
