@@ -46,6 +46,9 @@ namespace ZalsaTia.UI.ShowPivot
                     }
 
                     ObservableCollection<PivotItem> pivotItems = new ObservableCollection<PivotItem>();
+                    // The pivot follows the collection as the tabs are added, so the unlocked tab
+                    // exists when it is selected below.
+                    this.PivotControl.ItemsSource = pivotItems;
                     // The "about" tab is always first, so full episodes is index 1 and unlocked
                     // episodes index 2 when present.
                     pivotItems.Add(CreatePivotItem("about", new ZalsaTia.UI.ShowOverview.ShowOverviewView { Data = viewModel.ShowModel}));
@@ -69,8 +72,6 @@ namespace ZalsaTia.UI.ShowPivot
                     {
                         pivotItems.Add(CreatePivotItem("Clips", new ZalsaTia.UI.ShowClips.ShowClipsView { Data = viewModel.ClipsMediaModelCollection }));
                     }
-
-                    this.PivotControl.ItemsSource = pivotItems;
 
                     // RestoreFocus runs here instead of on Loaded because the items exist only
                     // after this point.
