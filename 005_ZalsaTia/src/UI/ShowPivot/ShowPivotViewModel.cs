@@ -73,21 +73,21 @@ namespace ZalsaTia.UI.ShowPivot
         public void OnGetEpisodesCompleted(MediaModelCollection result)
         {
             EpisodeMediaModelCollection = result;
-            numCallsComplete++;
+            System.Threading.Interlocked.Increment(ref numCallsComplete);
             BroadcastDataRetrieved();
         }
 
         public void OnGetFreeEpisodesCompleted(MediaModelCollection result)
         {
             FreeEpisodeMediaModelCollection = result;
-            numCallsComplete++;
+            System.Threading.Interlocked.Increment(ref numCallsComplete);
             BroadcastDataRetrieved();
         }
 
         public void GetClipsCompleted(MediaModelCollection result)
         {
             ClipsMediaModelCollection = result;
-            numCallsComplete++;
+            System.Threading.Interlocked.Increment(ref numCallsComplete);
             BroadcastDataRetrieved();
         }
 
