@@ -144,9 +144,8 @@ namespace ZalsaTia.UI.ProgramOverview
         private void UpdateProgress()
         {
             PlaybackProgress = PlaybackProgressDataRepository.GetProgressPercentage(Program);
-            // Any progress above zero, including a finished episode, shows the in-progress state;
-            // the ended state is never chosen here.
-            CurrentVisualStateName = PlaybackProgress == 0 ? NotWatchedState : InProgressState;
+            // The progress is a fraction capped at 1, so 1 is an episode watched to the end.
+            CurrentVisualStateName = PlaybackProgress == 0 ? NotWatchedState : PlaybackProgress >= 1 ? EndedState : InProgressState;
         }
 
         /// <summary>
