@@ -150,20 +150,25 @@ namespace Tests.UI
         [Fact]
         public void PlayBeforeTheEpisodeListHasComeOpensThePlayerWithTheEpisode()
         {
-            NavigateToMessage played = null;
-            Messenger.Default.Register<NavigateToMessage>(this, m => played = m);
+            AlnebexMediaContentCollectionModel played = null;
+            Messenger.Default.Register<NavigateToMessage>(this, m => played = (AlnebexMediaContentCollectionModel)m.Data);
+            Messenger.Default.Register<NavigateBackThenToMessage>(this, m => played = (AlnebexMediaContentCollectionModel)m.Data);
             try
             {
-                // Setting the data asks for the season's episodes; play is pressed before they come.
+                // Setting the data asks for the season's episodes; play is pressed before they come,
+                // on the episode page and on the content-complete page (of another season).
                 var overview = IoC.Get<ProgramOverviewViewModel>();
-                overview.Data = AppFixture.Episode("tp-4201");
+                overview.Data = AppFixture.Episode("tp-4101");
                 overview.PlayVideoCommand.Execute(null);
-                Assert.Equal(Pages.PlayerPage, played.PageUri);
-                Assert.Equal(new[] { "Stone and Timber" }, ((AlnebexMediaContentCollectionModel)played.Data).MediaContentModels.Select(m => m.Title));
+                Assert.Equal(new[] { "Palisade" }, played.MediaContentModels.Select(m => m.Title));
+                var complete = IoC.Get<ContentCompleteHolderViewModel>();
+                complete.Data = AppFixture.Episode("tp-4201");
+                complete.PlayVideoCommand.Execute(null);
+                Assert.Equal(new[] { "Stone and Timber" }, played.MediaContentModels.Select(m => m.Title));
             }
             finally
             {
-                Messenger.Default.Unregister<NavigateToMessage>(this);
+                Messenger.Default.Unregister(this);
             }
 
             Home();

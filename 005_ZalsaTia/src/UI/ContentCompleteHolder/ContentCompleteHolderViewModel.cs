@@ -282,14 +282,15 @@ namespace ZalsaTia.UI.ContentCompleteHolder
 
         /// <summary>
         /// Stops the countdown first so it cannot fire a second navigation, then opens the player
-        /// with the whole list so playback can continue through it.
+        /// with the whole list so playback can continue through it; until the list has come, the
+        /// program goes alone.
         /// </summary>
         private void Play(ProgramModel program)
         {
             SmashTimer();
             AlnebexMediaContentCollectionModel collectionModel = new AlnebexMediaContentCollectionModel();
             collectionModel.CurrentMediaContentModel = program; 
-            collectionModel.MediaContentModels = programList;
+            collectionModel.MediaContentModels = programList ?? new List<MediaContentModel> { program };
             // The trailing 1 is passed to NavigateBackThenToMessage together with the player page
             // and the collection.
             MessengerInstance.Send<NavigateBackThenToMessage>(new NavigateBackThenToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.PlayerPage, collectionModel, 1));
