@@ -158,13 +158,18 @@ namespace Tests.UI
                 // Setting the data asks for the season's episodes; play is pressed before they come,
                 // on the episode page and on the content-complete page (of another season).
                 var overview = IoC.Get<ProgramOverviewViewModel>();
-                overview.Data = AppFixture.Episode("tp-4101");
+                overview.Data = AppFixture.Episode("tp-4201");
                 overview.PlayVideoCommand.Execute(null);
-                Assert.Equal(new[] { "Palisade" }, played.MediaContentModels.Select(m => m.Title));
-                var complete = IoC.Get<ContentCompleteHolderViewModel>();
-                complete.Data = AppFixture.Episode("tp-4201");
-                complete.PlayVideoCommand.Execute(null);
                 Assert.Equal(new[] { "Stone and Timber" }, played.MediaContentModels.Select(m => m.Title));
+                var complete = IoC.Get<ContentCompleteHolderViewModel>();
+                complete.Data = AppFixture.Episode("tp-4101");
+                complete.PlayVideoCommand.Execute(null);
+                Assert.Equal(new[] { "Palisade" }, played.MediaContentModels.Select(m => m.Title));
+
+                // Its next episode, known once the list comes, starts no countdown on the dropped timer.
+                Until(() => complete.NextProgram != null);
+                Dispatcher.Current.Run(TimeSpan.FromSeconds(1));
+                Assert.False(Frame.Content is ErrorPromptView);
             }
             finally
             {

@@ -102,8 +102,9 @@ namespace ZalsaTia.UI.ContentCompleteHolder
                 // The visual state must follow the new value; it is queued on the UI dispatcher,
                 // so it applies after the current work finishes.
                 UpdateNextProgramVisualState();
-                // Without a next program no countdown starts and nothing autoplays.
-                if(nextProgram != null) {
+                // Without a next program, or once the timer is dropped (the program is played or
+                // the page left before the list came), no countdown starts and nothing autoplays.
+                if(nextProgram != null && AutoPlayTimer != null) {
                     CreateTimer();
                 }
             }
