@@ -13,6 +13,7 @@ using ALTEVEL.Xbox.UI.VodLandingPage;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Xbox.Controls;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
+using Microsoft.Xbox.Samples.Video.Models;
 using Microsoft.Xbox.Samples.Video.Services.Messages;
 using Microsoft.Xbox.Samples.Video.Services.ParentalControl;
 using Microsoft.Xbox.Samples.Video.UI;
@@ -156,6 +157,32 @@ namespace Tests.Pages
 
             Messenger.Default.Send(new NavigateBackMessage());
             Landing();
+        }
+
+        /// <summary>View all left before its items arrive (a slow feed) drops them when they do.</summary>
+        [Fact]
+        public void ViewAllLeftBeforeItsItemsArriveDropsThem()
+        {
+            var justAdded = (AEJustAddedViewModel)Tab<AEJustAddedView>(Landing()).ViewModel;
+            Action<List<MediaContentModel>> all = null;
+            Action<MediaModelCollection> page = null;
+            Action<List<LabelValueItem>> filters = null;
+            Leave(new LongListPageData { LoadAllDataProvider = ok => all = ok }, () => all != null);
+            all(AppFixture.Call<List<MediaContentModel>>((ok, err) => justAdded.LoadAllItems(ok)));
+
+            Leave(new LongListPageData { LoadPagedDataProvider = (start, size, options, ok) => page = ok, FilterOptionProvider = ok => filters = ok }, () => page != null);
+            page(AppFixture.Call<MediaModelCollection>((ok, err) => IoC.Get<IAlnebexMediaDataProvider>().GetJustAddedVideos(4, ok, err)));
+            filters(new List<LabelValueItem> { new LabelValueItem("Season 1", EFilterType.Season) });
+            Dispatcher.Current.RunPending();
+            Landing();
+        }
+
+        private static void Leave(LongListPageData data, Func<bool> requested)
+        {
+            Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.MoreOverflowPage, data));
+            Until(() => Frame.Content is MoreOverflowView && requested());
+            Messenger.Default.Send(new NavigateBackMessage());
+            Until(() => Frame.Content is VodLandingPageView);
         }
 
         [Fact]

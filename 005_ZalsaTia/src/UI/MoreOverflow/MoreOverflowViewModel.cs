@@ -169,6 +169,13 @@ namespace ZalsaTia.UI.MoreOverflow
                 // and then filtered and sorted locally.
                 this._longListPageData.LoadAllDataProvider((result) =>
                 {
+                    // A page disposed while the list was loading has no page data; the result is
+                    // dropped.
+                    if (this._longListPageData == null)
+                    {
+                        return;
+                    }
+
                     var viewModels = result.Select(ZalsaTia.UI.SharedItemViews.SharedItemViewModelHelper.GetContentItemViewModel).ToList();
 
                     this.ProcessItemViewModelsBeforeRender(viewModels);
@@ -222,6 +229,12 @@ namespace ZalsaTia.UI.MoreOverflow
             // are marshalled to the dispatcher.
             Microsoft.Xbox.Samples.Video.Common.Helpers.DispatcherHelper.BeginInvoke(() =>
             {
+                // A page disposed while the page of items was loading drops it.
+                if (this._longListPageData == null)
+                {
+                    return;
+                }
+
                 this.ProcessItemViewModelsBeforeRender(viewModels);
 
                 // Assumes every converted item is a AlnebexItemViewModel; any other type makes the
@@ -375,6 +388,12 @@ namespace ZalsaTia.UI.MoreOverflow
         {
             BeginInvoke(() =>
             {
+                // A page disposed while the options were loading drops them.
+                if (this._longListPageData == null)
+                {
+                    return;
+                }
+
                 // Fetched options are cached on the page data, so FilterCommand and later visits
                 // can use them without the provider.
                 this._longListPageData.FilterOptions = filterOptions;
@@ -404,6 +423,11 @@ namespace ZalsaTia.UI.MoreOverflow
         {
             BeginInvoke(() =>
             {
+                if (this._longListPageData == null)
+                {
+                    return;
+                }
+
                 this._longListPageData.SortOptions = sortOptions;
                 this._SetFirstSortOptionAsSelected(sortOptions);
             });
