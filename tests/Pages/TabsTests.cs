@@ -135,6 +135,7 @@ namespace Tests.Pages
             Until(() => featured.RestFeaturedItems != null && shows.ProgramItemViewModels != null
                 && ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null && watchlist.CurrentVisualStateName != null);
             Assert.Equal(9, shows.ProgramItemViewModels.Count);
+            Assert.False(shows.IsLoading || justAdded.ViewModel.IsLoading || watchlist.IsLoading);
             Assert.NotEmpty(featured.RestFeaturedItems.Concat(featured.RotatorContent));
             Assert.Equal(10, ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels.Count);
 

@@ -235,6 +235,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                         vm.AnalyticsInfo = "Hero:1";
                         SingleFeaturedItem = vm;
                         CurrentVisualStateName = _singleFeaturedItemState;
+                        IsLoading = false;
                     }
                     else
                     {

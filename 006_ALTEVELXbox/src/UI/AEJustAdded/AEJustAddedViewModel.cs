@@ -58,8 +58,7 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
             // don't want to send multiple requests for data
             if (loadAlways)
             {
-                // IsLoading is raised before the request; no reset to false appears in the
-                // completion handler.
+                // IsLoading is raised before the request and cleared when it completes.
                 this.IsLoading = true;
 
                 // number of Carousel items to get from server
@@ -80,6 +79,8 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
             // set.
             this.BeginInvoke(() =>
             {
+                this.IsLoading = false;
+
                 // A null or zero-size collection leaves the previous items, list data and caption
                 // unchanged, so the section never clears when a result is empty.
                 if (collection != null && collection.MaxSize > 0)

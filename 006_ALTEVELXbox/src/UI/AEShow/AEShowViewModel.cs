@@ -89,6 +89,7 @@ namespace ALTEVEL.Xbox.UI.AEShow
             var filteredResults = ParentalControlService.FilterRestricted(unfilteredResults);
             BeginInvoke(() =>
             {
+                IsLoading = false;
                 ProgramItemViewModels = filteredResults.Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
                 // The caption uses the source's MaxSize, not the filtered count, so it can exceed
                 // the number of items shown.

@@ -95,6 +95,8 @@ namespace ALTEVEL.Xbox.UI.AEWatchlist
             // set through BeginInvoke.
             BeginInvoke(() =>
             {
+                IsLoading = false;
+
                 // Both a null result and an empty result lead to the empty state, with the list
                 // cleared to null.
                 if (watchlist != null && watchlist.Count() > 0)
