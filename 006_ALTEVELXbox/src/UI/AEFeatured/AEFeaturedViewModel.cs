@@ -161,9 +161,9 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
 
         public void LoadAllFeaturedItems(Action<List<MediaContentModel>> onSuccessCallback)
         {
-            // Unwraps the collection so the overflow page receives a plain list; a null collection
-            // would throw here.
-            Action<MediaModelCollection> onSuccess = (mediaList) => onSuccessCallback.Invoke(mediaList.MediaModels);
+            // Unwraps the collection so the overflow page receives a plain list, filtered by
+            // parental controls like the page's own; a null collection would throw here.
+            Action<MediaModelCollection> onSuccess = (mediaList) => onSuccessCallback.Invoke(ParentalControlService.FilterRestricted(mediaList.MediaModels).ToList());
             // A count of 0 is passed to fetch the full featured list, unlike the bounded request
             // in LoadData.
             MediaDataProvider.GetFeaturedItems(0, onSuccess);

@@ -101,9 +101,8 @@ namespace ALTEVEL.Xbox.UI.AEShow
         {
             System.Action<MediaModelCollection> taskList = (MediaModelCollection mediaList) =>
             {
-                // The full list passes through unfiltered by parental controls, unlike the preview
-                // list.
-                onSuccessCallback.Invoke(mediaList.MediaModels);
+                // The full list is filtered by parental controls, like the preview list.
+                onSuccessCallback.Invoke(ParentalControlService.FilterRestricted(mediaList.MediaModels).ToList());
             };
 
             MediaDataProvider.GetShowsForNetwork("A & E", 0, taskList, null);
