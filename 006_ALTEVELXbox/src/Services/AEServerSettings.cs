@@ -75,9 +75,6 @@ namespace ALTEVEL.Xbox.Services
 
                     AlnebexService.Instance.GetConfiguration((AlnebexConfigData c) =>
                     {
-                        // Set before the provider list arrives, so a caller coming in between runs
-                        // its callback immediately even though MvpdDataList is still empty.
-                        configData = (AlnebexConfigData)c;
                         AlnebexService.Instance.GetMvpdList((mvpdList) =>
                         {
                             foreach (var item in mvpdList)
@@ -88,6 +85,9 @@ namespace ALTEVEL.Xbox.Services
                                 mvpdLogoUrls.Add(item.MvpdId, item.LoggedInImage);
                             }                                                       
                             
+                            // Set once the provider list is in, so a caller coming in before then
+                            // is queued and called back with it.
+                            configData = (AlnebexConfigData)c;
                             foreach (var itm in callbacksToBeCalled)
                             {
                                 itm();
