@@ -224,11 +224,8 @@ namespace ZalsaTia.UI.SharedItemViews.Video
 		{
 			unchecked
 			{
-				// Mixes in the model's own hash and Title as well as Id, so items equal by Id can
-				// still hash differently.
+				// Hashes the Id alone, which is all that Equals compares.
 				var result = VideoModel != null && VideoModel.Id != null ? VideoModel.Id.GetHashCode() : 0;
-				result = (result * 397) ^ (VideoModel != null ? VideoModel.GetHashCode() : 0);
-				result = (result * 397) ^ (VideoModel != null && VideoModel.Title != null ? VideoModel.Title.GetHashCode() : 0);
 				return result;
 			}
 		}
