@@ -237,10 +237,8 @@ namespace ZalsaTia.UI.SharedItemViews.Bookmark
     {
       unchecked
       {
-        // The hash mixes Id and the model's own hash as well as ContentId, which are more fields
-        // than Equals compares.
-        int hashCode = this.BookmarkModel != null ? this.BookmarkModel.Id.GetHashCode() : 0;
-        hashCode = (hashCode * 397) ^ (this.BookmarkModel != null ? this.BookmarkModel.GetHashCode() : 0);
+        // The hash mixes MediaType and ContentId, the fields Equals compares.
+        int hashCode = this.BookmarkModel != null ? this.BookmarkModel.MediaType.GetHashCode() : 0;
         hashCode = (hashCode * 397) ^ (this.BookmarkModel != null && this.BookmarkModel.ContentId != null ? this.BookmarkModel.ContentId.GetHashCode() : 0);
         return hashCode;
       }
