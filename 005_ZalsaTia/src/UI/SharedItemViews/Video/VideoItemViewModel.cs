@@ -62,12 +62,16 @@ namespace ZalsaTia.UI.SharedItemViews.Video
                 this.ShowName = value.SeriesName;
                 this.UpdateAirDateAndDuration();
 
-                // SeasonEpisodeNo is set only when both numbers are positive, and it is never
-                // cleared, so a reused view model can keep the previous episode's text.
+                // SeasonEpisodeNo is set only when both numbers are positive, and cleared
+                // otherwise, so a reused view model does not keep the previous episode's text.
                 var videoModel = VideoModel as AlnebexVideoModel;
                 if (videoModel != null && videoModel.SeasonNumber > 0 && videoModel.Number > 0)
                 {
                     SeasonEpisodeNo = Localization.Format("SeasonEpisodeNo", videoModel.SeasonNumber, videoModel.Number);
+                }
+                else
+                {
+                    SeasonEpisodeNo = null;
                 }
             }
         }
