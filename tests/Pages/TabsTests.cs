@@ -132,10 +132,11 @@ namespace Tests.Pages
             var shows = (AEShowViewModel)Tab<AEShowView>(landing).ViewModel;
             var justAdded = Tab<AEJustAddedView>(landing);
             var watchlist = (AEWatchlistViewModel)Tab<AEWatchlistView>(landing).ViewModel;
+            // Each tab ends its loading once its list has come.
             Until(() => featured.RestFeaturedItems != null && shows.ProgramItemViewModels != null
-                && ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null && watchlist.CurrentVisualStateName != null);
+                && ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels != null && watchlist.CurrentVisualStateName != null
+                && !shows.IsLoading && !justAdded.ViewModel.IsLoading && !watchlist.IsLoading);
             Assert.Equal(9, shows.ProgramItemViewModels.Count);
-            Assert.False(shows.IsLoading || justAdded.ViewModel.IsLoading || watchlist.IsLoading);
             Assert.NotEmpty(featured.RestFeaturedItems.Concat(featured.RotatorContent));
             Assert.Equal(10, ((AEJustAddedViewModel)justAdded.ViewModel).ProgramItemViewModels.Count);
 
