@@ -22,6 +22,7 @@ using Xunit;
 using ZalsaTia.Controls.Parental;
 using ZalsaTia.Models;
 using ZalsaTia.UI.MoreOverflow;
+using ZalsaTia.UI.Search;
 using ZalsaTia.UI.ShowEpisodes;
 using ZalsaTia.UI.ShowPivot;
 using ZalsaTia.Services.Interfaces;
@@ -239,6 +240,42 @@ namespace Tests.Pages
             Assert.All(Items(more), e => Assert.Equal(int.Parse((string)season.Tag), e.VideoModel.SeasonNumber));
 
             Messenger.Default.Send(new NavigateBackMessage { Steps = 2 });
+            Landing();
+        }
+
+        /// <summary>The list, two items in view, is scrolled to its last item until it loads no more.</summary>
+        private static List<string> ScrollToEnd(ZalsaTia.UI.PagedListView page)
+        {
+            var list = page.GetPagedList();
+            list.ViewSize = 2;
+            for (int count = -1; count != list.Items.Count; )
+            {
+                count = list.Items.Count;
+                list.ScrollIntoView(list.Items[count - 1]);
+                Until(() => !((MoreOverflowViewModel)page.ViewModel).IsRequestDataInProgress);
+            }
+
+            return list.Items.Cast<AlnebexItemViewModel>().Select(i => i.Title).ToList();
+        }
+
+        [Fact]
+        public void SearchResultsShownAgainAfterAnItemLoadOnWithoutRepeatingOne()
+        {
+            // "the" has 16 hits; the list shows 15 of them, so its last page came back short.
+            Landing();
+            Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.SearchPage, new SearchData("the")));
+            Until(() => Frame.Content is SearchView && ((SearchView)Frame.Content).GetPagedList().Items.Count > 0);
+            var search = (SearchView)Frame.Content;
+            var titles = ScrollToEnd(search);
+            Assert.Equal(titles.Distinct(), titles);
+
+            search.GetPagedList().Items.Cast<AlnebexItemViewModel>().First().ItemCommand.Execute(null);
+            Until(() => !(Frame.Content is SearchView));
+            Messenger.Default.Send(new NavigateBackMessage());
+            Until(() => Frame.Content is SearchView && Frame.Content != search && ((SearchView)Frame.Content).GetPagedList().Items.Count > 0);
+            Assert.Equal(titles, ScrollToEnd((SearchView)Frame.Content));
+
+            Messenger.Default.Send(new NavigateBackMessage());
             Landing();
         }
 

@@ -97,9 +97,9 @@ namespace ZalsaTia.Controls.List
         }
 
         /// <summary>
-        /// Puts back items loaded elsewhere. With 120 items and 50 per request, numberOfLoads
-        /// becomes 2, so the next request starts at offset 100. An empty list is treated as fully
-        /// loaded.
+        /// Puts back items loaded elsewhere. numberOfLoads is rounded up, so a page that came back
+        /// short still counts: with 15 items and 4 per request it becomes 4, and the next request
+        /// starts at offset 16. An empty list is treated as fully loaded.
         /// </summary>
         public void RestorePagedList(IList newDataItems, int maxSize)
         {
@@ -108,7 +108,7 @@ namespace ZalsaTia.Controls.List
             loadLater = false;
 
             allItemsLoaded = newDataItems.Count >= maxSize || newDataItems.Count == 0;
-            numberOfLoads = newDataItems.Count / GetLongListItemsToLoadPerRequest();
+            numberOfLoads = (int)Math.Ceiling((double)newDataItems.Count / GetLongListItemsToLoadPerRequest());
         }
 
         protected void OnLoaded(object sender, RoutedEventArgs e)
@@ -175,27 +175,28 @@ namespace ZalsaTia.Controls.List
         {
             // Use view model or datacontext, provided as the handler is not set
             int itemsPerRequest = GetLongListItemsToLoadPerRequest();
+            // The offset is numberOfLoads times the page size, e.g. the third load of 50 starts at
+            // item 100, but never below the items held after an oversized first page.
+            int offset = Math.Max(numberOfLoads * itemsPerRequest, DataItems.Count);
             if (ItemsLoadingNeeded != null)
             {
                 loading = true;
-                // The offset is numberOfLoads times the page size, e.g. the third load of 50
-                // starts at item 100.
-                ItemsLoadingEventArgs args = new ItemsLoadingEventArgs(numberOfLoads * itemsPerRequest, itemsPerRequest,
+                ItemsLoadingEventArgs args = new ItemsLoadingEventArgs(offset, itemsPerRequest,
                                                                        OnResult, OnError);
                 ItemsLoadingNeeded(this, args);
             }
             else if (DataContext is ILoadItems)
             {
                 loading = true;
-                (DataContext as ILoadItems).LoadItems(numberOfLoads * itemsPerRequest, itemsPerRequest, OnResult,
+                (DataContext as ILoadItems).LoadItems(offset, itemsPerRequest, OnResult,
                                                       OnError);
             }            
         }
 
         /// <summary>
         /// If the first response returns more than one page, the counter is recalculated from the
-        /// total. With 50 per request, 120 returned items on an empty list give 120/50 = 2, so the
-        /// next offset is 100.
+        /// total. With 50 per request, 120 returned items on an empty list give 120/50 = 2; the
+        /// next offset is still 120, the items then held (see LoadItems).
         /// </summary>
         void updateNumberOfLoads(object result)
         {
@@ -266,7 +267,7 @@ namespace ZalsaTia.Controls.List
             if (ItemsLoadingFailed != null)
             {
                 int itemsPerRequest = GetLongListItemsToLoadPerRequest();
-                ItemsLoadingErrorEventArgs args = new ItemsLoadingErrorEventArgs(numberOfLoads * itemsPerRequest,
+                ItemsLoadingErrorEventArgs args = new ItemsLoadingErrorEventArgs(Math.Max(numberOfLoads * itemsPerRequest, DataItems.Count),
                                                                                  itemsPerRequest,
                                                                                  error);
                 ItemsLoadingFailed(this, args);
