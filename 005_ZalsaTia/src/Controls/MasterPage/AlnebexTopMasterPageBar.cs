@@ -251,27 +251,27 @@ namespace ZalsaTia.Controls.MasterPage
                 {
                     GamerProfile gamerProfile = gamer.EndGetProfile(ar);
 
-                    try
-                    {
-                        Stream stream = gamerProfile.GetGamerPicture();
-                        this.Dispatcher.BeginInvoke(
-                            () =>
+                    // The picture is read on the UI thread, so the profile is disposed there, once
+                    // the bitmap has read its stream.
+                    this.Dispatcher.BeginInvoke(
+                        () =>
+                        {
+                            try
                             {
+                                Stream stream = gamerProfile.GetGamerPicture();
                                 var bitmapImage = new BitmapImage();
                                 bitmapImage.CreateOptions = BitmapCreateOptions.BackgroundCreation;
-                                // The stream is read later on the UI thread, after the finally
-                                // block below has already disposed the profile.
                                 bitmapImage.SetSource(stream);
                                 this.SetGamerImage(gamerAsynState.Index, bitmapImage);
-                            });
-                    }
-                    finally
-                    {
-                        if (gamerProfile != null)
-                        {
-                            gamerProfile.Dispose();
-                        }
-                    }
+                            }
+                            finally
+                            {
+                                if (gamerProfile != null)
+                                {
+                                    gamerProfile.Dispose();
+                                }
+                            }
+                        });
                 }
             }
         }
