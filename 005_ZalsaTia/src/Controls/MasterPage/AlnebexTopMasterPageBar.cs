@@ -325,6 +325,14 @@ namespace ZalsaTia.Controls.MasterPage
         private void OnUserAuthenticated(UserAuthenticatedMessage msg)
         {
             GamerUpdateHelper();
+            // The provider logo is read again, as in OnApplyTemplate, for the user who has just
+            // authenticated.
+            var authenticatedUserRepository = IoC.Get<IAuthenticatedUserRepository>();
+            if (authenticatedUserRepository != null && authenticatedUserRepository.AuthenticatedUser != null &&
+                authenticatedUserRepository.AuthenticatedUser.MvpdLogoUrl != null)
+            {
+                UpdateMVPDLogo(authenticatedUserRepository.AuthenticatedUser.MvpdLogoUrl);
+            }
         }
 
         /// <summary>
