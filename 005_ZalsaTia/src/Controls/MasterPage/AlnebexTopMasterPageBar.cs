@@ -67,20 +67,20 @@ namespace ZalsaTia.Controls.MasterPage
             "GamerImage3", typeof(BitmapImage), typeof(AlnebexTopMasterPageBar), new PropertyMetadata(null));
 
         /// <summary>
-        /// Visibility properties are registered with a null default, so their getters depend on a
-        /// value having been set before they are read.
+        /// Visibility properties of the empty slots 1 to 3 start collapsed, as SetGamerImage leaves
+        /// a slot with no picture.
         /// </summary>
         public static readonly DependencyProperty GamerImage2VisibilityProperty = DependencyProperty.Register(
             "GamerImage2Visibility", typeof (Visibility), typeof (AlnebexTopMasterPageBar),
-            new PropertyMetadata(null));
+            new PropertyMetadata(Visibility.Collapsed));
 
         public static readonly DependencyProperty GamerImage3VisibilityProperty = DependencyProperty.Register(
             "GamerImage3Visibility", typeof(Visibility), typeof(AlnebexTopMasterPageBar),
-            new PropertyMetadata(null));
+            new PropertyMetadata(Visibility.Collapsed));
 
         public static readonly DependencyProperty GamerImage1VisibilityProperty = DependencyProperty.Register(
             "GamerImage1Visibility", typeof(Visibility), typeof(AlnebexTopMasterPageBar),
-            new PropertyMetadata(null));
+            new PropertyMetadata(Visibility.Collapsed));
 
         public static readonly DependencyProperty GamertagVisibilityProperty = DependencyProperty.Register(
             "GamertagVisibility", typeof(Visibility), typeof(AlnebexTopMasterPageBar),
