@@ -267,6 +267,9 @@ namespace ZalsaTia.Controls.Parental
             HookupOffthreadImageListeners(image, true);
 
             BitmapImage oldImage = this.ThumbnailSource as BitmapImage;
+            // A previous bitmap still loading is released first, so its late result cannot retry
+            // or replace the new image.
+            HookupOffthreadImageListeners(oldImage, false);
             // The previous bitmap's source is dropped so its decoded bits can be collected before
             // the new one is set.
             if (oldImage != null && oldImage.UriSource != null)
