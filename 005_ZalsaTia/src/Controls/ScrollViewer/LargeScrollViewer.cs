@@ -37,20 +37,20 @@ namespace ZalsaTia.Controls.ScrollViewer
         }
 
         /// <summary>
-        /// Rebuilds every block when the list is replaced; a null list leaves the old blocks in
-        /// place.
+        /// Rebuilds every block when the list is replaced, and again when the template is applied;
+        /// a null list leaves the old blocks in place.
         /// </summary>
         public static void TextBlocksPropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             var largeScrollViewer = sender as LargeScrollViewer;
             if (largeScrollViewer != null)
             {
-                if ((List<string>)e.NewValue != null)
+                // The container comes from OnApplyTemplate; a list set before that is shown once
+                // the template is applied.
+                if (largeScrollViewer.TextBlocks != null && largeScrollViewer.textBlockContainer != null)
                 {
-                    // The container comes from OnApplyTemplate, so this setter relies on the
-                    // template having been applied.
                     largeScrollViewer.textBlockContainer.Children.Clear();
-                    foreach (string blockText in (List<string>)e.NewValue)
+                    foreach (string blockText in largeScrollViewer.TextBlocks)
                     {
                         var tb = new TextBlock { Text = blockText };
                         tb.TextWrapping = TextWrapping.Wrap;
@@ -75,6 +75,7 @@ namespace ZalsaTia.Controls.ScrollViewer
         {
             this.textBlockContainer = this.GetTemplateChild("TextBlockContainer") as StackPanel;
             this.nuiScrollViewer = this.GetTemplateChild("NuiScrollViewer") as NuiScrollViewer;
+            TextBlocksPropertyChanged(this, new DependencyPropertyChangedEventArgs());
             base.OnApplyTemplate();
         }
     }
