@@ -62,8 +62,8 @@ namespace ZalsaTia.Models
                 }
             }
             
-            // Here a null Tag on a means both Tags are null, since a mismatch already returned.
-            return String.Equals(a.Value.ToString(), b.Value.ToString()) && ((a.Tag == null) || String.Equals(a.Tag.ToString(), b.Tag.ToString()));
+            // Here a null Value or Tag on a means both are null, since a mismatch already returned.
+            return ((a.Value == null) || String.Equals(a.Value.ToString(), b.Value.ToString())) && ((a.Tag == null) || String.Equals(a.Tag.ToString(), b.Tag.ToString()));
         }
 
         public static bool operator !=(LabelValueItem a, LabelValueItem b)
