@@ -130,8 +130,11 @@ namespace ZalsaTia.Controls.List
 
         #region IDisposable methods
 
-        public void Dispose()
+        public override void Dispose()
         {
+            // The base cleanup comes first, while the view model is still the data context.
+            base.Dispose();
+
             if (null != this.DataItems)
             {
                 this.DataItems.Clear();
