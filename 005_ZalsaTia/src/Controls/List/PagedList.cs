@@ -246,9 +246,8 @@ namespace ZalsaTia.Controls.List
                 // resultCount > 0 means the function is still loading
                 this.allItemsLoaded = (resultCount == 0) || allItemsLoaded;
 
-                // This reads the callback parameter, not the field, so an empty page ends loading
-                // without raising AllItemsLoaded.
-                if (allItemsLoaded && AllItemsLoaded != null)
+                // The field is read, so an empty page that ends loading raises AllItemsLoaded too.
+                if (this.allItemsLoaded && AllItemsLoaded != null)
                 {
                     AllItemsLoaded(this, new EventArgs());
                 }
