@@ -415,11 +415,11 @@ namespace ZalsaTia.Controls.Grid
                 customButton.Visibility = customButtonVisible;
                 }
 
-            // A handler is added on every rebuild and never removed, so FirstButton_Loaded can run
-            // once for each earlier call.
+            // The handler is removed before it is added, so a rebuild never attaches it twice.
             Control firstButton0 = GetTemplateChild("btn0") as Control;
             if (firstButton0 != null)
                 {
+                firstButton0.Loaded -= FirstButton_Loaded;
                 firstButton0.Loaded += FirstButton_Loaded;
                 }
             }
