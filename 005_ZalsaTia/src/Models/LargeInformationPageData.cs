@@ -60,9 +60,8 @@ namespace ZalsaTia.Models
                 int line = 0;
                 while (true)
                 {
-                    // A remaining length of one character or less ends the split, so a final
-                    // single character is dropped.
-                    if (start + 1 >= strlen)
+                    // Nothing left of the text ends the split.
+                    if (start >= strlen)
                     {
                         end = -1;
                         break;
@@ -96,7 +95,7 @@ namespace ZalsaTia.Models
 
                 runs.Add(sb.ToString());
             }
-            while (end > start);
+            while (end >= start);
 
             return runs;
         }
