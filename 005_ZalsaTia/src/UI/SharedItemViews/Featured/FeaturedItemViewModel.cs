@@ -198,11 +198,8 @@ namespace ZalsaTia.UI.SharedItemViews.Featured
 		{
 			unchecked
 			{
-				// Hash mixes Title, the model's own hash and Subtitle, though equality compares
-				// only Id.
-				var result = FeaturedModel != null && FeaturedModel.Title != null ? FeaturedModel.Title.GetHashCode() : 0;
-				result = (result * 397) ^ (FeaturedModel != null ? FeaturedModel.GetHashCode() : 0);
-				result = (result * 397) ^ (FeaturedModel != null && FeaturedModel.Subtitle != null ? FeaturedModel.Subtitle.GetHashCode() : 0);
+				// Hashes the Id alone, which is all that Equals compares.
+				var result = FeaturedModel != null && FeaturedModel.Id != null ? FeaturedModel.Id.GetHashCode() : 0;
 				return result;
 			}
 		}
