@@ -259,15 +259,16 @@ namespace Tests.Pages
         }
 
         [Fact]
-        public void SearchResultsShownAgainAfterAnItemLoadOnWithoutRepeatingOne()
+        public void SearchListsEveryHitAndShowsThemAgainAfterAnItemWithoutRepeatingOne()
         {
-            // "the" has 16 hits; the list shows 15 of them, so its last page came back short.
+            // "the" has 16 hits, the film among them.
             Landing();
             Messenger.Default.Send(new NavigateToMessage(Microsoft.Xbox.Samples.Video.Services.Messages.Pages.SearchPage, new SearchData("the")));
             Until(() => Frame.Content is SearchView && ((SearchView)Frame.Content).GetPagedList().Items.Count > 0);
             var search = (SearchView)Frame.Content;
             var titles = ScrollToEnd(search);
-            Assert.Equal(titles.Distinct(), titles);
+            Assert.Equal(16, titles.Distinct().Count());
+            Assert.Contains("The Lighthouse Keeper", titles);
 
             search.GetPagedList().Items.Cast<AlnebexItemViewModel>().First().ItemCommand.Execute(null);
             Until(() => !(Frame.Content is SearchView));

@@ -160,10 +160,11 @@ namespace ZalsaTia.Services
                         SearchData data = searchItem as SearchData;
                         MediaContentModel model = null;
 
-                        // Five video types map to a video model; Show maps to a show model; any
+                        // Six video types map to a video model; Show maps to a show model; any
                         // other type is dropped.
                         if (data.VideoType == VideoType.Episode
                             || data.VideoType == VideoType.Clip
+                            || data.VideoType == VideoType.Film
                             || data.VideoType == VideoType.LinearEpisode
                             || data.VideoType == VideoType.LinearClip
                             || data.VideoType == VideoType.LinearPromo)
