@@ -19,8 +19,7 @@ namespace SeldaRel.Services
         // a dictionary of all the cached data that has been obtained over the service's interface
         private static readonly Dictionary<string, CachedResponseData> allCachedData = new Dictionary<string, CachedResponseData>();
         /// <summary>
-        /// Guards allCachedData only; requestingContent and the callback lists are not covered by
-        /// this lock.
+        /// Guards allCachedData only; requestingContent and the callback lists have their own.
         /// </summary>
         private static readonly object cacheLock = new object();
 
@@ -505,9 +504,15 @@ namespace SeldaRel.Services
             // to that reader's list before this call, so it is answered when that request completes.
             // The error handler of the request that started the download is the one used.
             string requestKey = onStreamReady.Method.Name + url;
-            if (requestingContent.ContainsKey(requestKey))
+            lock (requestingContent)
             {
-                return;
+                if (requestingContent.ContainsKey(requestKey))
+                {
+                    return;
+                }
+
+                // Marked under the same lock as the check, so two threads cannot both start it.
+                requestingContent.Add(requestKey, true);
             }
 
             if (onErrorResponse == null)
@@ -534,7 +539,10 @@ namespace SeldaRel.Services
                 {
                     // Always cleared, even when parsing fails, so the next call for this URL can
                     // start a new download.
-                    requestingContent.Remove(requestKey);
+                    lock (requestingContent)
+                    {
+                        requestingContent.Remove(requestKey);
+                    }
                 }
             };
 
@@ -542,13 +550,12 @@ namespace SeldaRel.Services
             {
                 // Cleared before the error callback runs, so a retry started from that callback is
                 // not swallowed as a duplicate.
-                requestingContent.Remove(requestKey);
+                lock (requestingContent)
+                {
+                    requestingContent.Remove(requestKey);
+                }
                 CallAction(onErrorResponse, exception);
             };           
-
-            // Marked only after the duplicate check and the wrapper setup, so the entry is added
-            // only when a real request is about to start.
-            requestingContent.Add(requestKey, true);
 
             // Always a GET with no body or extra parameters; the trailing false is passed to the
             // base InvokeRequest unchanged.

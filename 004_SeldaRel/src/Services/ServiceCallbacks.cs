@@ -13,32 +13,41 @@ namespace SeldaRel.Services
 
 		public void AddCallback(string key, Action<T> callback)
 		{
-			if (callbacks.ContainsKey(key))
+			// Loads add and answer from the UI thread and from response threads at once.
+			lock (callbacks)
 			{
-				callbacks[key].Add(callback);
-			}
-			else
-			{
-				List<Action<T>> callbackList = new List<Action<T>>();
-				callbackList.Add(callback);
-				callbacks.Add(key, callbackList);
+				if (callbacks.ContainsKey(key))
+				{
+					callbacks[key].Add(callback);
+				}
+				else
+				{
+					List<Action<T>> callbackList = new List<Action<T>>();
+					callbackList.Add(callback);
+					callbacks.Add(key, callbackList);
+				}
 			}
 		}
 
 		/// <summary>
-		/// Runs every callback for the key in registration order, then removes the key. A later
-		/// call for the same key does nothing. An exception in a callback leaves the key
-		/// registered.
+		/// Takes the key's callbacks out, then runs them in registration order outside the lock. A
+		/// later call for the same key does nothing.
 		/// </summary>
 		public void invokeCallbacks(string key, T o)
 		{
-			if (callbacks.ContainsKey(key))
+			IList<Action<T>> keyCallbacks;
+			lock (callbacks)
 			{
-				foreach (var callback in callbacks[key])
+				if (!callbacks.TryGetValue(key, out keyCallbacks))
 				{
-					callback(o);
+					return;
 				}
 				callbacks.Remove(key);
+			}
+
+			foreach (var callback in keyCallbacks)
+			{
+				callback(o);
 			}
 		}
 	}
