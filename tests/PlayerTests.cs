@@ -56,18 +56,19 @@ namespace Tests
         }
 
         /// <summary>
-        /// Opens the player page over the landing page, so that leaving it goes back there.
+        /// Opens the player page over the landing page, so that leaving it goes back there; the
+        /// episode's list is the episode alone unless one is given.
         /// </summary>
-        static void Open(AlnebexVideoModel episode)
+        static void Open(AlnebexVideoModel episode, params MediaContentModel[] list)
         {
             Send(new NavigateToMessage(AppPages.VodLandingPage));
             Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
-            Send(new NavigateToMessage(AppPages.PlayerPage, new AlnebexMediaContentCollectionModel { CurrentMediaContentModel = episode, MediaContentModels = new System.Collections.Generic.List<MediaContentModel> { episode } }));
+            Send(new NavigateToMessage(AppPages.PlayerPage, new AlnebexMediaContentCollectionModel { CurrentMediaContentModel = episode, MediaContentModels = new System.Collections.Generic.List<MediaContentModel>(list.Length > 0 ? list : new MediaContentModel[] { episode }) }));
         }
 
-        static PlaylistItem PlayUntilPlaying(AlnebexVideoModel episode)
+        static PlaylistItem PlayUntilPlaying(AlnebexVideoModel episode, params MediaContentModel[] list)
         {
-            Open(episode);
+            Open(episode, list);
             Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is PlayerView && Player.PlayState == MediaPluginState.Playing, TimeSpan.FromSeconds(20)));
             return Player.Playlist[0];
         }
@@ -205,10 +206,7 @@ namespace Tests
         {
             var playing = AppFixture.Episode("tp-3102");
             var rated = AppFixture.Episode("tp-3101");
-            Send(new NavigateToMessage(AppPages.VodLandingPage));
-            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is ALTEVEL.Xbox.UI.VodLandingPage.VodLandingPageView, TimeSpan.FromSeconds(20)));
-            Send(new NavigateToMessage(AppPages.PlayerPage, new AlnebexMediaContentCollectionModel { CurrentMediaContentModel = playing, MediaContentModels = new System.Collections.Generic.List<MediaContentModel> { rated, playing } }));
-            Assert.True(Dispatcher.Current.RunUntil(() => Frame.Content is PlayerView && Player.PlayState == MediaPluginState.Playing, TimeSpan.FromSeconds(20)));
+            PlayUntilPlaying(playing, rated, playing);
             var model = (PlayerViewModel)((PlayerView)Frame.Content).ViewModel;
             Assert.True(Dispatcher.Current.RunUntil(() => model.IsNextVideoEnabled, TimeSpan.FromSeconds(20)));
             int asked = NuiGuide.PasscodePromptsShown;
