@@ -204,7 +204,8 @@ namespace SeldaRel.Services
             }
             catch (Exception e)
             {
-                // A timed-out request was aborted by OnTimer, which reports it to the error delegate, when there is one.
+                // A timed-out request was aborted by OnTimer, which reports it to the error delegate,
+                // when there is one.
                 if (state.TimedOut)
                 {
                     return;
