@@ -471,7 +471,7 @@ namespace Alnebex.Video.PlayerUI.Player
                         {
                             Title = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("ErrorPromptServerErrorTitle"),
                             Message = Microsoft.Xbox.Samples.Video.Common.Resources.Localization.GetByLocalizationKey("ErrorPromptServerErrorMessage"),
-                            ErrorOptionsProvided = ErrorOptions.RetrySkip,
+                            ErrorOptionsProvided = ErrorOptions.RetryOrExitApplication,
                             ActionOnRetry = () =>
                             {
                                 // Retry goes back two navigation steps instead of one.

@@ -1165,7 +1165,7 @@ namespace Alnebex.Video.PlayerUI.Player
                     {
                         Title = String.IsNullOrEmpty(errorTitle) ? Localization.GetByLocalizationKey("ErrorPromptServerErrorTitle") : errorTitle,
                         Message = String.IsNullOrEmpty(errorMessage) ? Localization.GetByLocalizationKey("ErrorPromptServerErrorMessage") : errorMessage,
-                        ErrorOptionsProvided = ErrorOptions.ActionOnRetry,
+                        ErrorOptionsProvided = ErrorOptions.RetryOrExitApplication,
                         ActionOnRetry = () =>
                         {
                             Messenger.Default.Send<NavigateBackMessage>(new NavigateBackMessage() { Steps = 2 });

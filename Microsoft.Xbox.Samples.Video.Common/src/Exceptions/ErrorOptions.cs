@@ -12,14 +12,6 @@ namespace Microsoft.Xbox.Samples.Video.Common.Exceptions
         /// <summary>
         /// No button set is chosen; the error view shows its default buttons.
         /// </summary>
-        None,
-        /// <summary>
-        /// The names callers use for the sets above.
-        /// </summary>
-        ExitAppOnly = ExitApplication,
-        ExitAndGoHome = ApplicationHomeOrExitApplication,
-        RetryAndExit = RetryOrExitApplication,
-        ActionOnRetry = RetryOrExitApplication,
-        RetrySkip = RetryOrExitApplication
+        None
     }
 }

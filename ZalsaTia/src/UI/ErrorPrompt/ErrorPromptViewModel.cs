@@ -74,16 +74,16 @@ namespace ZalsaTia.UI.ErrorPrompt
         {
             switch (availableOptions)
             {
-                case ErrorOptions.ExitAppOnly:
+                case ErrorOptions.ExitApplication:
                     // The view shows only the buttons that belong to the chosen state name.
                     base.CurrentVisualStateName = ExitButtonOnlyStateName;
                     break;
 
-                case ErrorOptions.ExitAndGoHome:
+                case ErrorOptions.ApplicationHomeOrExitApplication:
                     base.CurrentVisualStateName = ExitOrGoHomeStateName;
                     break;
 
-                case ErrorOptions.RetryAndExit:
+                case ErrorOptions.RetryOrExitApplication:
                 // Unknown options fall back to retry-or-exit.
                 default:
                     base.CurrentVisualStateName = RetryOrExitStateName;
