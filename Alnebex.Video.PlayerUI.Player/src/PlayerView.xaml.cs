@@ -195,13 +195,13 @@ namespace Alnebex.Video.PlayerUI.Player
 
             this.Player.MediaCommand += this.Player_MediaCommand;
 
-            if (Settings.AdType != AdType.NoAds)
+            if (Settings.AdType != AdType.Off)
             {
                 this.Player.GlobalConfigMetadata.Add("Microsoft.Advertising.ApplicationID", "YOUR_AD_APPLICATION_ID");
                 // The smooth-streaming and schedule-clip flags are turned on only for
-                // VPAIDWithSmooth ads.
-                this.Player.GlobalConfigMetadata.Add("Microsoft.Advertising.IsSmoothEnabled", Settings.AdType == AdType.VPAIDWithSmooth ? "True" : "False");
-                this.Player.GlobalConfigMetadata.Add("Microsoft.Advertising.Vpaid.IsScheduleClipEnabled", Settings.AdType == AdType.VPAIDWithSmooth ? "True" : "False");
+                // Smooth ads.
+                this.Player.GlobalConfigMetadata.Add("Microsoft.Advertising.IsSmoothEnabled", Settings.AdType == AdType.Smooth ? "True" : "False");
+                this.Player.GlobalConfigMetadata.Add("Microsoft.Advertising.Vpaid.IsScheduleClipEnabled", Settings.AdType == AdType.Smooth ? "True" : "False");
             }
 
             this.PlayerViewModel.RootElement = LayoutRoot;

@@ -10,11 +10,6 @@ namespace Microsoft.Xbox.Samples.Video.Common
         /// </summary>
         Off,
         Progressive,
-        Smooth,
-        /// <summary>
-        /// The names callers use for the types above.
-        /// </summary>
-        NoAds = Off,
-        VPAIDWithSmooth = Smooth
+        Smooth
     }
 }
