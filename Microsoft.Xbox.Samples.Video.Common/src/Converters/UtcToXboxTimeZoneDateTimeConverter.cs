@@ -14,8 +14,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.Converters
             var offset = DateTime.Now - DateTime.UtcNow;
             if (value is DateTime)
             {
-                var toTzDateTime = (DateTime)value + offset;
-                return toTzDateTime;
+                return (DateTime)value + offset;
             }
 
             return value;

@@ -149,8 +149,7 @@ namespace Microsoft.Xbox.Samples.Video.Common.InversionOfControl
         public static T Get<T>() where T : class
         {
             CheckAccess();
-            T t = container.Get<T>();
-            return t;
+            return container.Get<T>();
         }
 
         /// <summary>
