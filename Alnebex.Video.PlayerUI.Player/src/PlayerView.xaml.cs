@@ -434,7 +434,7 @@ namespace Alnebex.Video.PlayerUI.Player
                 currentPlaybackPosition = _lastSkippedToPosition;        
             }
               
-            TimeSpan duration = ((ProgramModel)this.PlayerViewModel.Program).Duration;
+            TimeSpan duration = this.PlayerViewModel.Program.Duration;
             // The preroll test runs first, so for a program of 10 s or less, positions that fall
             // in both windows are labelled preroll.
             if (currentPlaybackPosition >= TimeSpan.Zero && currentPlaybackPosition <= adPositionOffset)
@@ -678,7 +678,7 @@ namespace Alnebex.Video.PlayerUI.Player
             _lastTimelineMarkerPassed = "";
             // Whole seconds of playback that count as the episode being completed. For example,
             // 1800 s × 0.98 = 1764.
-            AnalyticsVideoCompletedSeconds = (int)Math.Floor(((ProgramModel)this.PlayerViewModel.Program).Duration.TotalSeconds * ANALYTICS_VIDEO_CONCLUDED_PERCENTAGE);
+            AnalyticsVideoCompletedSeconds = (int)Math.Floor(this.PlayerViewModel.Program.Duration.TotalSeconds * ANALYTICS_VIDEO_CONCLUDED_PERCENTAGE);
 
             // enable the captions media button only when the program has captions
             TransportBarButton button = this.Player.MediaTransport.TransportBarButtons.FirstOrDefault(w => w.StatusText == "Closed Captions");
@@ -746,9 +746,6 @@ namespace Alnebex.Video.PlayerUI.Player
 
         private void OnGamePadButtonDown(object sender, GamePadButtonEventArgs e)
         {
-            // Cast the sender back to a button.
-            var button = (TransportBarButton)sender;
-
             if (e.Button == GamePadButton.A)
             {
                 // The press counts as handled only if the overlay actually took focus.
@@ -763,8 +760,6 @@ namespace Alnebex.Video.PlayerUI.Player
             {
                 return;
             }
-          
-            var button = (TransportBarButton)sender;
 
             // Only a strong upward tilt moves focus to the video info overlay.
             if (e.YPosition > 0.92)
@@ -811,7 +806,7 @@ namespace Alnebex.Video.PlayerUI.Player
                 }
 
                 // Positions past the program duration are ignored for tracking.
-                if (lastPosition > ((ProgramModel)this.PlayerViewModel.Program).Duration)
+                if (lastPosition > this.PlayerViewModel.Program.Duration)
                 {
                     return;
                 }
