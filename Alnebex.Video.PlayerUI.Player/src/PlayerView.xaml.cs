@@ -530,15 +530,15 @@ namespace Alnebex.Video.PlayerUI.Player
             if (this.Player != null && this.Player.MediaTransport != null && _videoInfoOverlay != null)
             {
                 // Retain the visibility state information for future use and reevaluation
-                bool srfPlayerOverlayIsVisible = this.Player.MediaTransport.IsOverlayVisible;
+                bool smfPlayerOverlayIsVisible = this.Player.MediaTransport.IsOverlayVisible;
 
                 // If the SMF Panel is not visible, then focus should be returned to this class to enable Game Pad
-                if (!srfPlayerOverlayIsVisible && !(FocusManager.GetFocusedElement() is TransportBarButton))
+                if (!smfPlayerOverlayIsVisible && !(FocusManager.GetFocusedElement() is TransportBarButton))
                 {
                     this.Player.Focus();
                 }
 
-                _videoInfoOverlay.Visibility = srfPlayerOverlayIsVisible ? Visibility.Visible : Visibility.Collapsed;
+                _videoInfoOverlay.Visibility = smfPlayerOverlayIsVisible ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
