@@ -312,7 +312,7 @@ namespace Alnebex.Video.PlayerUI.Player
 
                 TransportBarButton bookmarkBtn = new TransportBarButton();
                 bookmarkBtn.SetBinding(TransportBarButton.ContentProperty, new Binding("PlayerWatchlistBtnCaption"));
-                bookmarkBtn.SetBinding(TransportBarButton.StatusTextProperty, new Binding("PlayeWatchlistBtnStatusText"));
+                bookmarkBtn.SetBinding(TransportBarButton.StatusTextProperty, new Binding("PlayerWatchlistBtnStatusText"));
                 bookmarkBtn.SetBinding(TransportBarButton.CommandProperty, new Binding("BookmarkCommand"));
                 bookmarkBtn.Style = tbbStyle;
                 this.Player.MediaTransport.TransportBarButtons.Add(bookmarkBtn);

@@ -655,7 +655,7 @@ namespace Alnebex.Video.PlayerUI.Player
             }
         }
 
-        public string PlayeWatchlistBtnStatusText
+        public string PlayerWatchlistBtnStatusText
         {
             get
             {
@@ -673,7 +673,7 @@ namespace Alnebex.Video.PlayerUI.Player
         private void UpdateWatchlistUi()
         {
             this.RaisePropertyChanged("PlayerWatchlistBtnCaption");
-            this.RaisePropertyChanged("PlayeWatchlistBtnStatusText");
+            this.RaisePropertyChanged("PlayerWatchlistBtnStatusText");
 
         }
 
