@@ -526,7 +526,7 @@ namespace Alnebex.Video.PlayerUI.Player
         private IEnumerable<TimelineMediaMarker> CreateMarkers(AlnebexEpisodeModel program)
         {
             var cuepoints = this.GetCuePoints(program);
-            int markerBits = 1;
+            int markerOffsetSeconds = 1;
 
             cuepoints.Insert(0, TimeSpan.Zero);
 
@@ -537,10 +537,10 @@ namespace Alnebex.Video.PlayerUI.Player
                 // Short-form ids are just ".begin" and ".end", with no chapter number.
                 string id = program.IsLongForm ? String.Format("Chapter {0}", i+1) : "";
 
-                yield return new TimelineMediaMarker() { Begin = cuepoint.Add(TimeSpan.FromSeconds(markerBits)), 
-                    End = cuepoint.Add(TimeSpan.FromSeconds(markerBits)), Id = id+".begin" };
-                yield return new TimelineMediaMarker() { Begin = end.Subtract(TimeSpan.FromSeconds(markerBits)), 
-                    End = end.Subtract(TimeSpan.FromSeconds(markerBits)), Id = id+".end" };
+                yield return new TimelineMediaMarker() { Begin = cuepoint.Add(TimeSpan.FromSeconds(markerOffsetSeconds)), 
+                    End = cuepoint.Add(TimeSpan.FromSeconds(markerOffsetSeconds)), Id = id+".begin" };
+                yield return new TimelineMediaMarker() { Begin = end.Subtract(TimeSpan.FromSeconds(markerOffsetSeconds)), 
+                    End = end.Subtract(TimeSpan.FromSeconds(markerOffsetSeconds)), Id = id+".end" };
             }
         }
 
