@@ -1059,8 +1059,7 @@ namespace Alnebex.Video.PlayerUI.Player
             get
             {
                 var airDate = string.Empty;
-                var minValue = new DateTime(1, 1, 1);
-                if (!this.Program.AirDate.Equals(minValue))
+                if (!this.Program.AirDate.Equals(DateTime.MinValue))
                 {
                     airDate = Localization.Format(
                         "DateAired",
@@ -1087,8 +1086,7 @@ namespace Alnebex.Video.PlayerUI.Player
             get
             {
                 var expirationDate = string.Empty;
-                var minValue = new DateTime(1, 1, 1);
-                if (!this.Program.ExpirationDate.Equals(minValue))
+                if (!this.Program.ExpirationDate.Equals(DateTime.MinValue))
                 {
                     expirationDate = Localization.Format(
                         "AvailableUntil",
