@@ -440,7 +440,7 @@ namespace SeldaRel.Helpers
 					if (char.IsWhiteSpace(c) || char.IsControl(c))
 					{
 						sb.Append(@"\x");
-						sb.Append(ToHexString((int)c, 2));
+						sb.Append(ToHexString(c, 2));
 					}
 					else
 					{
@@ -454,7 +454,7 @@ namespace SeldaRel.Helpers
 
 		public static string HexCodeOf(char c)
 		{
-			return "0x" + ToHexString((int)c, 2);
+			return "0x" + ToHexString(c, 2);
 		}
 
 		/// <summary>

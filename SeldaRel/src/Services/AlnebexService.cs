@@ -495,7 +495,7 @@ namespace SeldaRel.Services
         /// </summary>
         protected void InvokeRequest(string url, Action<Stream> onStreamReady, Action<Exception> onErrorResponse)
         {
-            InvokeRequest(url, (NetworkCredential)null, onStreamReady, onErrorResponse);
+            InvokeRequest(url, null, onStreamReady, onErrorResponse);
         }
 
         protected void InvokeRequest(string url, NetworkCredential credentials, Action<Stream> onStreamReady, Action<Exception> onErrorResponse)

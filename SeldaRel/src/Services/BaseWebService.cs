@@ -150,7 +150,7 @@ namespace SeldaRel.Services
             // Writes the whole body and then reads the response with the same state, so the timer
             // and delegates carry over.
             var state = (ServiceRequestState)asynchronousResult.AsyncState;
-            var webRequest = state.Request as HttpWebRequest;
+            var webRequest = state.Request;
             var content = state.Content;
 
             try
