@@ -353,7 +353,7 @@ namespace SeldaRel.Helpers
 		/// The invariant culture keeps '.' as the decimal point, which the zero-stripping loop
 		/// below relies on.
 		/// </summary>
-		private static CultureInfo US_ENGLISH = CultureInfo.InvariantCulture;
+		private static CultureInfo INVARIANT_CULTURE = CultureInfo.InvariantCulture;
 
 		/// <summary>
 		/// Formats the value and then strips trailing zeros and a bare trailing point. For example,
@@ -363,7 +363,7 @@ namespace SeldaRel.Helpers
 		public static string ToString(double value, int maxDecimalDigits)
 		{
 			string formatSpec = (maxDecimalDigits > 0) ? ("F" + maxDecimalDigits) : "F";
-			string str = value.ToString(formatSpec, US_ENGLISH);
+			string str = value.ToString(formatSpec, INVARIANT_CULTURE);
 			for (int i = str.Length - 1; i >= 0; i--)
 			{
 				char c = str[i];
