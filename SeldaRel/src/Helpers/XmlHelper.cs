@@ -7,8 +7,7 @@ namespace SeldaRel.Helpers
     {
         public static XmlReader CreateXmlReader(Stream stream)
         {
-            var xml = XmlReader.Create(stream);
-            return xml;
+            return XmlReader.Create(stream);
         }
 
         /// <summary>

@@ -263,8 +263,7 @@ namespace SeldaRel.Services
         public void SetTimeout(TimeSpan timeSpan)
         {
             // A negative period turns off repeats, so the timer fires once.
-            var newTimer = new Timer(OnTimer, null, timeSpan, TimeSpan.FromTicks(-1));
-            timeoutTimer = newTimer;
+            timeoutTimer = new Timer(OnTimer, null, timeSpan, TimeSpan.FromTicks(-1));
         }
 
         public void StopTimeoutTimer()
