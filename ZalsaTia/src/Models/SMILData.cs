@@ -273,15 +273,15 @@ namespace ZalsaTia.Models
                 string[] lstTimes = time.Split(new[] { ':' });
                 if (lstTimes.Length == 3)
                 {
-                    ts = new TimeSpan((int)Convert.ToInt16(lstTimes[0]), (int)Convert.ToInt16(lstTimes[1]), (int)Convert.ToInt16(lstTimes[2]));
+                    ts = new TimeSpan(Convert.ToInt16(lstTimes[0]), Convert.ToInt16(lstTimes[1]), Convert.ToInt16(lstTimes[2]));
                 }
                 else if (lstTimes.Length == 2)
                 {
-                    ts = new TimeSpan(0, (int)Convert.ToInt16(lstTimes[0]), (int)Convert.ToInt16(lstTimes[1]));
+                    ts = new TimeSpan(0, Convert.ToInt16(lstTimes[0]), Convert.ToInt16(lstTimes[1]));
                 }
                 else if (lstTimes.Length == 1)
                 {
-                    ts = new TimeSpan(0, 0, (int)Convert.ToInt16(lstTimes[0]));
+                    ts = new TimeSpan(0, 0, Convert.ToInt16(lstTimes[0]));
                 }
             }
             return ts;
