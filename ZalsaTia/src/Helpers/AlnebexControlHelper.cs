@@ -14,7 +14,7 @@ namespace ZalsaTia.Helpers
         {
             double width = control.ActualWidth;
             double currentHeight = control.ActualHeight;
-            double newHeight = (double)width * 9 / 16;
+            double newHeight = width * 9 / 16;
 
             const double backTolerance = 2;
 
