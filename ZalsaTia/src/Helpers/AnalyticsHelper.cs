@@ -15,7 +15,7 @@ namespace ZalsaTia.Helpers
             }
             else if (hour > 12)
             {
-                hourString = ((int)(hour - 12)).ToString() + "pm";
+                hourString = (hour - 12).ToString() + "pm";
             }
             else if (hour == 12)
             {
