@@ -306,8 +306,8 @@ namespace ZalsaTia.Controls.List
             {
                 if (ItemsInView.Count > 0)
                 {
-                    double itemsPerPageAsDouble = (double)itemsPerPage;
-                    double dataItemsCountAsDouble = (double)DataItems.Count;
+                    double itemsPerPageAsDouble = itemsPerPage;
+                    double dataItemsCountAsDouble = DataItems.Count;
                     // The list holds fewer than two pages below the first visible item, so a load
                     // starts. With 20 per page, 100 items and the first visible item at 65 give 5
                     // - 3.25 = 1.75.
