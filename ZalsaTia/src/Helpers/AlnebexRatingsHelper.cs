@@ -16,7 +16,7 @@ namespace ZalsaTia.Helpers
                 var gamer = signedInGamer.RealSubject;
                 // Any failure, such as no rating or an unknown system, yields an empty string
                 // rather than an exception.
-                var contentRating = gamer.GetRating(2);
+                var contentRating = gamer.GetRating((int)Microsoft.Xbox.Services.RatingType.Television);
                 ratingValue =
                     Microsoft.Xbox.Samples.Video.Common.Helpers.ContentRatingHelper.GetSematicRatingValue(
                         contentRating.RatingType, contentRating.RatingSystem, contentRating.RatingLevel);
