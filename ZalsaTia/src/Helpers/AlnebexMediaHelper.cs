@@ -56,8 +56,8 @@ namespace ZalsaTia.Helpers
         {
             string theDuration;
             // Whole minutes only, so 59 seconds gives 0 and uses the seconds-only format.
-            int test = (int)duration.TotalMinutes;
-            if (test > 0)
+            int minutes = (int)duration.TotalMinutes;
+            if (minutes > 0)
             {
                 // Minutes are not capped at an hour: 1:05:30 gives 65 minutes and 30 seconds.
                 theDuration = Localization.Format("DurationMinutesAndSeconds", (int)duration.TotalMinutes, duration.Seconds);
