@@ -42,11 +42,6 @@ namespace ZalsaTia.Controls.Rotator
 
             SetBorderVisibility(Visibility.Visible);
 
-            if (transitioningContentControl != null)
-            {
-                ContentPresenter cp = transitioningContentControl.GetSelectedContent();
-            }
-
             _ScaleRotatorSize(_focusSizeMultiplier);
         }
 
