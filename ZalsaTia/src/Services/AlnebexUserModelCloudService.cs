@@ -145,19 +145,19 @@ namespace ZalsaTia.Services
         {
             // get server settings
             IServerSettings settings = IoC.Get<IServerSettings>();
-            String pinstryRemoveGuidance_Url = settings.XBoxServiceUrn.AbsoluteUri;
+            String xboxServiceUrl = settings.XBoxServiceUrn.AbsoluteUri;
 
             // get token
-            XAuthTokenRequest xAuthTokenUserModel = new XAuthTokenRequest();
+            XAuthTokenRequest xAuthTokenRequest = new XAuthTokenRequest();
             // The token is requested for the service URN, and its UserId fills the xuid segment of
             // the path.
-            var token = xAuthTokenUserModel.GetToken(gamer.PlayerIndex, settings.XBoxServiceUrn);
+            var token = xAuthTokenRequest.GetToken(gamer.PlayerIndex, settings.XBoxServiceUrn);
 
             // build url
-            string serviceHTTPPostURL = pinstryRemoveGuidance_Url + string.Format(StorageUrl, (long)token.UserId, TitleGroupId, StorageName);
+            string requestUrl = xboxServiceUrl + string.Format(StorageUrl, (long)token.UserId, TitleGroupId, StorageName);
 
             // create request
-            var request = (HttpWebRequest)WebRequestCreator.ClientHttp.Create(new Uri(serviceHTTPPostURL));
+            var request = (HttpWebRequest)WebRequestCreator.ClientHttp.Create(new Uri(requestUrl));
             request.Method = method;
 
             // headers
