@@ -32,7 +32,7 @@ namespace ZalsaTia.Services
         public abstract string StorageName { get; }
         public virtual string ContentType { get { return "application/json"; } }
 
-        /// <see cref="IAlnebexUserModelService.LoadUserModel" />
+        /// <see cref="AlnebexUserModelService.LoadUserModel" />
         public override void LoadUserModel(ISignedInGamer gamer, AlnebexUserModel defaultUserModel, Action<AlnebexUserModel> callback)
         {
             // Every failure path still invokes the callback, so the caller always receives a
@@ -78,7 +78,7 @@ namespace ZalsaTia.Services
             }
         }
 
-        /// <see cref="IAlnebexUserModelService.SaveUserModel" />
+        /// <see cref="AlnebexUserModelService.SaveUserModel" />
         public override void SaveUserModel(ISignedInGamer gamer, AlnebexUserModel userModel, Action<AlnebexUserModel> callback)
         {
             // The callback, when given, gets the saved model once the service has taken it, or null

@@ -18,9 +18,9 @@ namespace ZalsaTia.Services
         public abstract string UserModelName { get; }
         public abstract AlnebexUserModel AlnebexUserModel { get; }
 
-        #region IAlnebexUserModelService Members
+        #region AlnebexUserModelService Members
 
-        /// <see cref="IAlnebexUserModelService.LoadUserModel" />
+        /// <see cref="AlnebexUserModelService.LoadUserModel" />
         public override void LoadUserModel(ISignedInGamer gamer, AlnebexUserModel defaultUserModel, Action<AlnebexUserModel> callback)
         {
             // The device is bound to the gamer's controller index, so each player reads and writes
@@ -40,7 +40,7 @@ namespace ZalsaTia.Services
             this.ExecuteService(state);
         }
 
-        /// <see cref="IAlnebexUserModelService.SaveUserModel" />
+        /// <see cref="AlnebexUserModelService.SaveUserModel" />
         public override void SaveUserModel(ISignedInGamer gamer, AlnebexUserModel userModel, Action<AlnebexUserModel> callback)
         {
             StorageDevice device = new StorageDevice(((PlayerIndex)(gamer.PlayerIndex)));
