@@ -168,8 +168,8 @@ namespace ZalsaTia.Services
                 // read the model
                 using (Stream stream = container.OpenFile(this.UserModelName, FileMode.Open))
                 {
-                    StreamReader request = new StreamReader(stream);
-                    string json = request.ReadToEnd();
+                    StreamReader reader = new StreamReader(stream);
+                    string json = reader.ReadToEnd();
 
                     // create user model
                     var userModel = AlnebexUserModel;
@@ -195,10 +195,10 @@ namespace ZalsaTia.Services
             // bytes behind.
             using (Stream stream = container.OpenFile(this.UserModelName, FileMode.Create))
             {
-                StreamWriter request = new StreamWriter(stream);
-                request.Write(state.UserModel.Serialize());
-                request.Flush();
-                request.Close();
+                StreamWriter writer = new StreamWriter(stream);
+                writer.Write(state.UserModel.Serialize());
+                writer.Flush();
+                writer.Close();
             }
 
             // dispose because synchronous
