@@ -73,9 +73,9 @@ namespace ZalsaTia.Services
             // Keeps only the landing entry; every other page's focus is lost.
             if (preserveLandingEntries && focusDictionary.ContainsKey(LANDING_PAGE_GUID))
             {
-                int alnebexLandindValue = focusDictionary[LANDING_PAGE_GUID];
+                int landingFocusIndex = focusDictionary[LANDING_PAGE_GUID];
                 focusDictionary.Clear();
-                focusDictionary.Add(LANDING_PAGE_GUID, alnebexLandindValue);
+                focusDictionary.Add(LANDING_PAGE_GUID, landingFocusIndex);
             }
             else
             {
