@@ -32,7 +32,7 @@ namespace ZalsaTia.Services
                 var vidList = new List<MediaContentModel>();
                 // A single video is wrapped in a one-item collection so callers handle it like any
                 // other list.
-                vidList.Add(this.Convert(video as BaseVideoData));
+                vidList.Add(this.Convert(video));
                 var collection = new MediaModelCollection(vidList, vidList.Count);
 
                 onSuccessCallback(collection);
@@ -165,9 +165,9 @@ namespace ZalsaTia.Services
             Action<IList<ShowData>> successCallback = (videoList) =>
             {
                 IEnumerable<ShowData> netGroup = videoList.Where(show => show.Network == network);
-                // Shows with DisplayIndex below 1000000 are ranked and sorted ascending; every
-                // other show is kept in feed order and placed after them.
-                IOrderedEnumerable<ShowData> rank = netGroup.Where(w => w.DisplayIndex < 1000000).OrderBy(o => o.DisplayIndex);
+                // Shows with DisplayIndex below DefaultDisplayIndex are ranked and sorted ascending;
+                // every other show is kept in feed order and placed after them.
+                IOrderedEnumerable<ShowData> rank = netGroup.Where(w => w.DisplayIndex < ShowData.DefaultDisplayIndex).OrderBy(o => o.DisplayIndex);
 
                 // Except removes the ranked shows from the network group, so each show appears
                 // once in the combined list.
