@@ -56,7 +56,7 @@ namespace ZalsaTia.Services.Models.User
             get
             {
                 var bookmarks = new List<AlnebexBookmarkModel>();
-                bookmarks.AddRange(this.programBookmarks.Cast<AlnebexBookmarkModel>().ToList());
+                bookmarks.AddRange(this.programBookmarks);
                 return bookmarks;
             }
 
