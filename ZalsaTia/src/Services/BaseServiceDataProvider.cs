@@ -157,30 +157,29 @@ namespace ZalsaTia.Services
                 {
                     if (searchItem != null)
                     {
-                        SearchData data = searchItem as SearchData;
                         MediaContentModel model = null;
 
                         // Six video types map to a video model; Show maps to a show model; any
                         // other type is dropped.
-                        if (data.VideoType == VideoType.Episode
-                            || data.VideoType == VideoType.Clip
-                            || data.VideoType == VideoType.Film
-                            || data.VideoType == VideoType.LinearEpisode
-                            || data.VideoType == VideoType.LinearClip
-                            || data.VideoType == VideoType.LinearPromo)
+                        if (searchItem.VideoType == VideoType.Episode
+                            || searchItem.VideoType == VideoType.Clip
+                            || searchItem.VideoType == VideoType.Film
+                            || searchItem.VideoType == VideoType.LinearEpisode
+                            || searchItem.VideoType == VideoType.LinearClip
+                            || searchItem.VideoType == VideoType.LinearPromo)
                         {
                             // Search hits are first copied into a fresh VideoData so the shared
                             // Convert overload builds the model.
                             VideoData newVideoData = new VideoData();
-                            newVideoData.ReadFromSearchData(data);
+                            newVideoData.ReadFromSearchData(searchItem);
 
                             model = this.Convert(newVideoData);
                         }
 
-                        if (data.VideoType == VideoType.Show)
+                        if (searchItem.VideoType == VideoType.Show)
                         {
                             ShowData newShowData = new ShowData();
-                            newShowData.ReadFromSearchData(data);
+                            newShowData.ReadFromSearchData(searchItem);
 
                             model = this.Convert(newShowData);
                         }
