@@ -723,10 +723,10 @@ namespace ZalsaTia.Services
                 // removal this is null even if the owner field is briefly stale.
                 if (this.ApplicationOwnerUserModel != null)
                 {
-                    var users = FindAlnebexUserFromXuid(this.ApplicationOwnerUserModel.Xuid);
-                    if (users != null)
+                    var user = FindAlnebexUserFromXuid(this.ApplicationOwnerUserModel.Xuid);
+                    if (user != null)
                     {
-                        return users;
+                        return user;
                     }
                 }
 
