@@ -203,8 +203,8 @@ namespace ZalsaTia.UI.ContentCompleteHolder
         {
             AutoPlayTimer.Stop();
             AutoPlayTimer.Interval = TimeSpan.FromMilliseconds(1000);
-            AutoPlayTimer.Tick -= Each_Tick;
-            AutoPlayTimer.Tick += Each_Tick;
+            AutoPlayTimer.Tick -= AutoPlayTimer_Tick;
+            AutoPlayTimer.Tick += AutoPlayTimer_Tick;
             ResetTimer();
             AutoPlayTimer.Start();
         }
@@ -213,7 +213,7 @@ namespace ZalsaTia.UI.ContentCompleteHolder
         /// Fires once a second. The count is lowered before the check, so with a setting of 10 the
         /// notice reads 9 on the first tick and playback starts on the tenth tick, when it reads 0.
         /// </summary>
-        private void Each_Tick(object o, EventArgs sender)
+        private void AutoPlayTimer_Tick(object sender, EventArgs e)
         {
             UpdateCountDownNotice();
             // Equality, not less-or-equal: once the count passes zero without a next program it
@@ -238,7 +238,7 @@ namespace ZalsaTia.UI.ContentCompleteHolder
             if (AutoPlayTimer != null)
             {
                 AutoPlayTimer.Stop();
-                AutoPlayTimer.Tick -= Each_Tick;
+                AutoPlayTimer.Tick -= AutoPlayTimer_Tick;
                 AutoPlayTimer = null;
             }
             ResetTimer();
