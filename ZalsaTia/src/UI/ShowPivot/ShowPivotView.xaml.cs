@@ -24,7 +24,7 @@ namespace ZalsaTia.UI.ShowPivot
 
             if (viewModel != null)
             {
-                viewModel.DataRetrieved += viewModel_DataRetrieveCompleted;
+                viewModel.DataRetrieved += viewModel_DataRetrieved;
             }
 
             base.SetViewModel();
@@ -34,7 +34,7 @@ namespace ZalsaTia.UI.ShowPivot
         /// Raised when show data arrives, possibly off the UI thread, so the tabs are built on the
         /// dispatcher.
         /// </summary>
-        private void viewModel_DataRetrieveCompleted(object sender, EventArgs e)
+        private void viewModel_DataRetrieved(object sender, EventArgs e)
         {
             this.Dispatcher.BeginInvoke(() =>
                 {
@@ -129,13 +129,13 @@ namespace ZalsaTia.UI.ShowPivot
             }
         }
 
-        private void AlnebexPivotCoreView_Unloaded(object sender, RoutedEventArgs e)
+        private void ShowPivotView_Unloaded(object sender, RoutedEventArgs e)
         {
             var viewModel = ViewModel as ShowPivotViewModel;
 
             if (viewModel != null)
             {
-                viewModel.DataRetrieved -= viewModel_DataRetrieveCompleted;
+                viewModel.DataRetrieved -= viewModel_DataRetrieved;
             }
         }
 
