@@ -52,7 +52,7 @@ namespace ZalsaTia.UI.ShowPivot
             // callbacks may finish in any order.
             MediaDataProvider.GetPagedEpisodesForShow(0, 10, false, null, ShowModel.EpisodeFeedUrl, OnGetEpisodesCompleted);
             MediaDataProvider.GetPagedEpisodesForShow(0, 10, true, null, ShowModel.EpisodeFeedUrl, OnGetFreeEpisodesCompleted);
-            MediaDataProvider.GetPagedClipsForShow(0, 10, null, ShowModel.ClipFeedUrl, GetClipsCompleted);
+            MediaDataProvider.GetPagedClipsForShow(0, 10, null, ShowModel.ClipFeedUrl, OnGetClipsCompleted);
         }
 
         private void SetupBackgroundImage()
@@ -84,7 +84,7 @@ namespace ZalsaTia.UI.ShowPivot
             BroadcastDataRetrieved();
         }
 
-        public void GetClipsCompleted(MediaModelCollection result)
+        public void OnGetClipsCompleted(MediaModelCollection result)
         {
             ClipsMediaModelCollection = result;
             System.Threading.Interlocked.Increment(ref numCallsComplete);
