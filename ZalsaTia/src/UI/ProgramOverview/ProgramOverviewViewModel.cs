@@ -121,10 +121,10 @@ namespace ZalsaTia.UI.ProgramOverview
 
             // Loads the sibling episodes; previous and next stay null, and loading stays on, until
             // this returns.
-            MediaDataProvider.GetVideoListForProgram(Program, OnGetVideoCompleted, null);
+            MediaDataProvider.GetVideoListForProgram(Program, OnGetVideoListCompleted, null);
         }
 
-        private void OnGetVideoCompleted(MediaModelCollection result)
+        private void OnGetVideoListCompleted(MediaModelCollection result)
         {
             // Sorted by episode number descending, for example numbers 1, 3, 2 become 3, 2, 1; the
             // previous and next lookups work on this order.
@@ -271,9 +271,7 @@ namespace ZalsaTia.UI.ProgramOverview
             {
                 // Anything other than Allowed counts as blocked, including any intermediate rating
                 // result.
-                var contentBlocked = ParentalControlService.CheckContentAccessibility(Program) != Microsoft.Xbox.Samples.Video.Services.ParentalControl.ContentRatingFilterType.Allow;
-
-                return contentBlocked;
+                return ParentalControlService.CheckContentAccessibility(Program) != Microsoft.Xbox.Samples.Video.Services.ParentalControl.ContentRatingFilterType.Allow;
             }
         }
 
@@ -342,13 +340,12 @@ namespace ZalsaTia.UI.ProgramOverview
                 // dictionary contains this episode's network.
                 if (Program.IsBehindWall)
                 {                  
-                    object ctx;
-                    if (IoC.Get<Microsoft.Xbox.Samples.Video.Services.Authentication.IAuthenticatedUserRepository>().AuthenticatedUser.Properties.TryGetValue("Networks", out ctx))
+                    object networksEntry;
+                    if (IoC.Get<Microsoft.Xbox.Samples.Video.Services.Authentication.IAuthenticatedUserRepository>().AuthenticatedUser.Properties.TryGetValue("Networks", out networksEntry))
                     {
-                        Dictionary<string, object> networks = null;
                         // A "Networks" value of any other type is treated as no networks, leaving
                         // the content locked.
-                        networks = ctx as Dictionary<string, object>;
+                        Dictionary<string, object> networks = networksEntry as Dictionary<string, object>;
 
                         if (networks != null && networks.ContainsKey(Program.Network))
                         {
