@@ -30,7 +30,7 @@ namespace ZalsaTia.UI.SignInAssociate
         /// Poll period for the linking check. Over the five minute timeout this gives roughly
         /// eleven checks: one at start, then one every 30 seconds.
         /// </summary>
-        private const double RETY_INTERVAL_SECONDS = 30;
+        private const double RETRY_INTERVAL_SECONDS = 30;
 
 		private const string defaultMVPDNameString = "TV Provider";
         
@@ -145,7 +145,7 @@ namespace ZalsaTia.UI.SignInAssociate
 			this.timeoutTime = DateTime.Now + TimeSpan.FromMinutes(TIMEOUT_IN_MINUTES);
 
 			//Initiate the timer
-			this.registrationTimer = new Timer((timerArg) => CheckRegistration(), null, TimeSpan.FromSeconds(0), TimeSpan.FromSeconds(RETY_INTERVAL_SECONDS));
+			this.registrationTimer = new Timer((timerArg) => CheckRegistration(), null, TimeSpan.FromSeconds(0), TimeSpan.FromSeconds(RETRY_INTERVAL_SECONDS));
 		}
 
 
@@ -301,10 +301,10 @@ namespace ZalsaTia.UI.SignInAssociate
 		/// </summary>
 		public void OnGamerSignedOut(string signedOutGamer)
 		{
-			var gamerTag = this.AuthenticatedUserRepository.AuthenticatedUser;
+			var authenticatedUser = this.AuthenticatedUserRepository.AuthenticatedUser;
 
 			//kill the registration code process if the current user is being signed out
-			if (gamerTag != null && signedOutGamer.Equals(gamerTag.GamerTag))
+			if (authenticatedUser != null && signedOutGamer.Equals(authenticatedUser.GamerTag))
 			{
 				SuspendRegistrationChecking();
 			}
