@@ -5,7 +5,7 @@ namespace ZalsaTia.UI.ConfirmPrompt
         /// <summary>
         /// Null when the view model is not a ConfirmPromptViewModel.
         /// </summary>
-        private ConfirmPromptViewModel ConfirmPromptModel
+        private ConfirmPromptViewModel ConfirmPromptViewModel
         {
             get { return this.ViewModel as ConfirmPromptViewModel; }
         }
@@ -16,8 +16,8 @@ namespace ZalsaTia.UI.ConfirmPrompt
 
             // The view model gets the buttons directly, so it needs the view model available
             // during construction.
-            this.ConfirmPromptModel.NavigationButton = this.NavigationButton;
-            this.ConfirmPromptModel.ContinueButton = this.ContinueButton;
+            this.ConfirmPromptViewModel.NavigationButton = this.NavigationButton;
+            this.ConfirmPromptViewModel.ContinueButton = this.ContinueButton;
         }
     }
 }
