@@ -52,12 +52,12 @@ namespace ZalsaTia.UI.SharedItemViews.Topic
                     {
                         List<CoreViewModel> longlistViewModels =
                             result.MediaModels.Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
-                        var alnebexData = new Models.LongListPageData()
+                        var longListPageData = new Models.LongListPageData()
                         {
                             MoreOverflowTitle = Title,
                             List = longlistViewModels
                         };
-                        this.MessengerInstance.Send(new NavigateToMessage(Pages.MoreOverflowPage, alnebexData));
+                        this.MessengerInstance.Send(new NavigateToMessage(Pages.MoreOverflowPage, longListPageData));
                     });
                 });
             }
