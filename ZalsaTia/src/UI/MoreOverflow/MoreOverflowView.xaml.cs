@@ -76,7 +76,7 @@ namespace ZalsaTia.UI.MoreOverflow
         {
             // Focus changes are deferred through the dispatcher so they run after the list has
             // laid out its items.
-            this.Dispatcher.BeginInvoke((Action)(()=>
+            this.Dispatcher.BeginInvoke(()=>
             {
                 PagedList pagedList = this.GetPagedList();
                 int itemCount = pagedList.Items.Count;
@@ -137,7 +137,7 @@ namespace ZalsaTia.UI.MoreOverflow
                         HiddenButton.IsEnabled = false;
                     }
                 }
-            }));
+            });
         }
 
         void MoreOverflowView_Unloaded(object sender, EventArgs e)

@@ -9,8 +9,8 @@ namespace ZalsaTia.UI.OptionSelector
         public OptionSelectorView()
         {
             InitializeComponent();
-            // The helper gets the option grid; the local variable is not used again.
-            GridFocusHelper focusHelper = new GridFocusHelper(OptionGrid);
+            // The helper gets the option grid; nothing here keeps it.
+            new GridFocusHelper(OptionGrid);
         }
     }
 }

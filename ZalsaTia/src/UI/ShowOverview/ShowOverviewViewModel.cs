@@ -137,7 +137,7 @@ namespace ZalsaTia.UI.ShowOverview
 				// A new command is built on every read, so each binding gets its own instance.
 				return new GalaSoft.MvvmLight.Command.RelayCommand<EventArgs>(e =>
 					{
-                        SocialNetworkPostInvoker.PostToFacebook(this.Show as Microsoft.Xbox.Samples.Video.Models.MediaContentModel, e);
+                        SocialNetworkPostInvoker.PostToFacebook(this.Show, e);
                     }
 				);
 			}

@@ -64,8 +64,7 @@ namespace ZalsaTia.UI.MoreOverflow.ViewModelListFilterAndSortActions
       // sorted result.
       Dictionary<MediaContentModel, CoreViewModel> coreViewModelDictionary = GetCoreViewModelDictionary(allVms);
 
-      var epochTime = default(DateTime);
-      epochTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+      var epochTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
       var orderedCoreViewModels = coreViewModelDictionary.Keys.OrderBy(key =>
       {
         AlnebexVideoModel videoModel = (key as AlnebexVideoModel);

@@ -176,8 +176,7 @@ namespace ZalsaTia.UI.SharedItemViews.Video
                     // leaves the item locked.
                     if (IoC.Get<Microsoft.Xbox.Samples.Video.Services.Authentication.IAuthenticatedUserRepository>().AuthenticatedUser.Properties.TryGetValue("Networks", out networks))
                     {
-                        Dictionary<string, Object> networkEntitlements = null;
-                        networkEntitlements = networks as Dictionary<string, Object>;
+                        Dictionary<string, Object> networkEntitlements = networks as Dictionary<string, Object>;
                         if (networkEntitlements != null && networkEntitlements.ContainsKey(_videoModel.Network))
                         {
                             return false;
