@@ -38,12 +38,12 @@ namespace ZalsaTia.UI.ShowClips
             this.ClipItemViewModels = dataModels.MediaModels.Select(model => model.GetContentItemViewModel()).ToList();
 
             // Without a first ClipItemViewModel the caption and paging data stay unset.
-            var clipModel = this.ClipItemViewModels.FirstOrDefault() as ClipItemViewModel;
-            if (clipModel == null) return;
+            var clipViewModel = this.ClipItemViewModels.FirstOrDefault() as ClipItemViewModel;
+            if (clipViewModel == null) return;
 
             // The count check is always true here, since a first item was found.
             if (string.IsNullOrEmpty(ShowName) && this.ClipItemViewModels.Count > 0)
-                ShowName = clipModel.VideoModel.SeriesName;
+                ShowName = clipViewModel.VideoModel.SeriesName;
 
             ViewAllBtnCaption = Localization.Format("ViewAllNum", dataModels.MaxSize);
 

@@ -50,11 +50,11 @@ namespace ZalsaTia.UI.ShowEpisodes
 
             // The show name is taken from the first item; when it is not an EpisodeItemViewModel
             // the caption and paging data are never set.
-            var episodeModel = EpisodeItemViewModels.FirstOrDefault() as EpisodeItemViewModel;
-            if (episodeModel == null) return;
+            var episodeViewModel = EpisodeItemViewModels.FirstOrDefault() as EpisodeItemViewModel;
+            if (episodeViewModel == null) return;
 
             if (string.IsNullOrEmpty(ShowName))
-                ShowName = episodeModel.VideoModel.SeriesName;
+                ShowName = episodeViewModel.VideoModel.SeriesName;
 
             ViewAllBtnCaption = Localization.Format("ViewAllNum", dataModels.MaxSize);
 
