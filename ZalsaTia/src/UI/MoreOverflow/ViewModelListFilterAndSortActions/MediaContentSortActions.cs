@@ -65,7 +65,7 @@ namespace ZalsaTia.UI.MoreOverflow.ViewModelListFilterAndSortActions
       Dictionary<MediaContentModel, CoreViewModel> coreViewModelDictionary = GetCoreViewModelDictionary(allVms);
 
       var epochTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-      var orderedCoreViewModels = coreViewModelDictionary.Keys.OrderBy(key =>
+      var orderedModels = coreViewModelDictionary.Keys.OrderBy(key =>
       {
         AlnebexVideoModel videoModel = (key as AlnebexVideoModel);
         if (videoModel != null)
@@ -82,7 +82,7 @@ namespace ZalsaTia.UI.MoreOverflow.ViewModelListFilterAndSortActions
         return DateTime.Today.AddYears(10);
       });
 
-      return orderedCoreViewModels.Select(mediaContentModel => coreViewModelDictionary[mediaContentModel]).ToList();
+      return orderedModels.Select(mediaContentModel => coreViewModelDictionary[mediaContentModel]).ToList();
     }
 
     /// <summary>
@@ -165,19 +165,19 @@ namespace ZalsaTia.UI.MoreOverflow.ViewModelListFilterAndSortActions
         return sortableString;
       };
 
-      IOrderedEnumerable<MediaContentModel> orderedCoreViewModels;
+      IOrderedEnumerable<MediaContentModel> orderedModels;
       //cause it to be sorted descending order
       if (descending)
       {
         // The default string comparer is culture-sensitive, and equal keys keep their input order.
-        orderedCoreViewModels = coreViewModelDictionary.Keys.OrderByDescending(key => keySelector(key));
+        orderedModels = coreViewModelDictionary.Keys.OrderByDescending(key => keySelector(key));
       }
       else
       {
-        orderedCoreViewModels = coreViewModelDictionary.Keys.OrderBy(key => keySelector(key));
+        orderedModels = coreViewModelDictionary.Keys.OrderBy(key => keySelector(key));
       }
 
-      return orderedCoreViewModels.Select(mediaContentModel => coreViewModelDictionary[mediaContentModel]).ToList();
+      return orderedModels.Select(mediaContentModel => coreViewModelDictionary[mediaContentModel]).ToList();
     }
 
     /// <summary>
