@@ -31,8 +31,7 @@ namespace ALTEVEL.Xbox.Services
         {
             if (SeldaRel.Settings.ServiceConfiguration == null)
             {
-                var config = new AE.Common.Services.ServiceConfiguration();
-                SeldaRel.Settings.ServiceConfiguration = config;
+                SeldaRel.Settings.ServiceConfiguration = new AE.Common.Services.ServiceConfiguration();
             }
         }
 
@@ -40,7 +39,7 @@ namespace ALTEVEL.Xbox.Services
         {
             get
             {
-                return configData as AlnebexConfigData;
+                return configData;
             }
         }
 
@@ -87,7 +86,7 @@ namespace ALTEVEL.Xbox.Services
                             
                             // Set once the provider list is in, so a caller coming in before then
                             // is queued and called back with it.
-                            configData = (AlnebexConfigData)c;
+                            configData = c;
                             foreach (var itm in callbacksToBeCalled)
                             {
                                 itm();
