@@ -50,7 +50,7 @@ namespace ALTEVEL.Xbox.Services
                 // If the gamer tag no longer matches a signed-in gamer, nothing is saved.
                 if (gamer != null)
                 {
-                    this.UserModelService.SaveUserModel(gamer, userModel as AEUserModel, null);
+                    this.UserModelService.SaveUserModel(gamer, userModel, null);
                 }
             }
         }

@@ -181,7 +181,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
 
             LongListData = new LongListPageData()
             {
-                LoadAllDataProvider = new LoadAllDataProvider(LoadAllFeaturedItems),
+                LoadAllDataProvider = LoadAllFeaturedItems,
                 SortOptions = new List<LabelValueItem>
                 {
                     new LabelValueItem(Localization.GetByLocalizationKey("SortOptionFeatured"), ESortType.Default),
