@@ -143,11 +143,9 @@ namespace ALTEVEL.Xbox.UI.AESearch
         /// </summary>
         private void UpdateSearchHistory()
         {
-            IAlnebexSearchHistoryDataRepository dataRepository = this.SearchHistoryDataRepository;
-
             // The repository returns its result through a callback, so the list is built inside it
             // and posted to the UI queue.
-            dataRepository.GetSearchHistory((result) =>
+            this.SearchHistoryDataRepository.GetSearchHistory((result) =>
             {
                 // The update is posted at the end of the dispatcher queue so that work already
                 // queued runs before the list is replaced.

@@ -101,8 +101,7 @@ namespace ALTEVEL.Xbox.UI.AEWatchlist
                 // cleared to null.
                 if (watchlist != null && watchlist.Count() > 0)
                 {
-                    var list = watchlist.Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
-                    ProgramItemViewModels = list;
+                    ProgramItemViewModels = watchlist.Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
                     // The caption counts only the returned items; for example, 5 bookmarks give
                     // the "ViewAllNum" text formatted with 5.
                     ViewAllBtnCaption = Localization.Format("ViewAllNum", ProgramItemViewModels.Count);

@@ -197,8 +197,7 @@ namespace ALTEVEL.Xbox.UI.VodSettings
                 {
                     // When the prompt was not cancelled, troubleshooting opens, but only after the
                     // guide has closed, since it cannot open while the guide is still visible.
-                    Action showTroubleshootingAction = NuiGuideHelper.ShowTroubleshooting;
-                    NuiGuideHelper.BeginInvokeWhenGuideNotVisible(showTroubleshootingAction);
+                    NuiGuideHelper.BeginInvokeWhenGuideNotVisible(NuiGuideHelper.ShowTroubleshooting);
                 }
             });
             // Detaching here means a later tuner launch adds a fresh handler instead of stacking
