@@ -99,13 +99,13 @@ namespace ALTEVEL.Xbox.UI.AEShow
 
         public void LoadShowItems(System.Action<List<MediaContentModel>> onSuccessCallback)
         {
-            System.Action<MediaModelCollection> taskList = (MediaModelCollection mediaList) =>
+            System.Action<MediaModelCollection> onSuccess = (MediaModelCollection mediaList) =>
             {
                 // The full list is filtered by parental controls, like the preview list.
                 onSuccessCallback.Invoke(ParentalControlService.FilterRestricted(mediaList.MediaModels).ToList());
             };
 
-            MediaDataProvider.GetShowsForNetwork("A & E", 0, taskList, null);
+            MediaDataProvider.GetShowsForNetwork("A & E", 0, onSuccess, null);
         }
     }
 }
