@@ -62,10 +62,10 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
                 this.IsLoading = true;
 
                 // number of Carousel items to get from server
-                int maxPage = 10;
+                int numOfVideos = 10;
                 // 10 limits the carousel to the first ten items, while LoadAllItems passes 0 for
                 // the full list.
-                this.MediaDataProvider.GetJustAddedVideos(maxPage, this.OnGetVideosCompleted, null);
+                this.MediaDataProvider.GetJustAddedVideos(numOfVideos, this.OnGetVideosCompleted, null);
             }
         }
 
