@@ -87,9 +87,9 @@ namespace ALTEVEL.Xbox.Services
                             // Set once the provider list is in, so a caller coming in before then
                             // is queued and called back with it.
                             configData = c;
-                            foreach (var itm in callbacksToBeCalled)
+                            foreach (var queuedCallback in callbacksToBeCalled)
                             {
-                                itm();
+                                queuedCallback();
                             }
                             // Cleared after running so a callback is never invoked twice.
                             callbacksToBeCalled.Clear();
