@@ -103,7 +103,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                 return new RelayCommand(() =>
                 {
                     // Go to more page with watchlist items
-                    LongListPageData numResultsViewData = new LongListPageData()
+                    LongListPageData watchlistPageData = new LongListPageData()
                     {
                         SortOptions = new List<LabelValueItem>
                         {                
@@ -118,7 +118,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                         IsDataVolatile = true
                     };
 
-                    Messenger.Default.Send(new NavigateToMessage(Pages.MoreOverflowPage, numResultsViewData));
+                    Messenger.Default.Send(new NavigateToMessage(Pages.MoreOverflowPage, watchlistPageData));
                 });
             }
         }
@@ -130,7 +130,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                 return new RelayCommand(() =>
                 {
                     // Go to more page with last viewed items
-                    LongListPageData numResultsViewData = new LongListPageData()
+                    LongListPageData lastPlayedPageData = new LongListPageData()
                     {
                         SortOptions = new List<LabelValueItem>
                         {  
@@ -144,7 +144,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                         IsDataVolatile = true
                     };
 
-                    Messenger.Default.Send(new NavigateToMessage(Pages.MoreOverflowPage, numResultsViewData));
+                    Messenger.Default.Send(new NavigateToMessage(Pages.MoreOverflowPage, lastPlayedPageData));
                 });
             }
         }
