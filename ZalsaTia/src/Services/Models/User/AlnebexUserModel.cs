@@ -1,7 +1,6 @@
 namespace ZalsaTia.Services.Models.User
 {
     using System.Collections.Generic;
-    using System.Linq;
     using System.Xml.Serialization;
 
     using ZalsaTia.Models.Bookmark;
