@@ -1,6 +1,5 @@
 namespace ALTEVEL.Xbox.UI.VodSettings
 {
-    using System;
     using System.Windows.Input;
     using SeldaRel.Services;
     using ZalsaTia.Models;
