@@ -26,12 +26,7 @@ namespace SeldaRel
     {
         FastFollow,
         Archive,
-        Shortform,
-        /// <summary>
-        /// The names the app's models and analytics use for the members above.
-        /// </summary>
-        Live = FastFollow,
-        No = Shortform
+        Shortform
     }
 
     /// <summary>
@@ -60,13 +55,6 @@ namespace SeldaRel
         LinearClip,
         LinearPromo,
         LiveEvent,
-        PromoClip,
-        /// <summary>
-        /// The names the app's data provider and bookmarks use for the members above.
-        /// </summary>
-        FullEpisode = Episode,
-        Topic = TopicVideo,
-        Portable = TopicVideo,
-        None = Undefined
+        PromoClip
     }
 }

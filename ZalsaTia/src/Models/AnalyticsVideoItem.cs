@@ -109,7 +109,7 @@ namespace ZalsaTia.Models {
         }
 
         /// <summary>
-        /// Any value other than Archive or Live is reported as "Shortform".
+        /// Any value other than Archive or FastFollow is reported as "Shortform".
         /// </summary>
         public string FastFollowName
         {
@@ -119,7 +119,7 @@ namespace ZalsaTia.Models {
                 {
                     case FastFollowType.Archive : 
                         return "Archive";
-                    case FastFollowType.Live : 
+                    case FastFollowType.FastFollow : 
                         return "FastFollow";
                     default : 
                         return "Shortform";

@@ -44,9 +44,9 @@ namespace ZalsaTia.Services
 
         public void GetVideoListForProgram(EpisodeModel program, Action<MediaModelCollection> onSuccessCallback, Action<Exception> onExceptionCallback = null)
         {
-            // The type stays None unless the program is one of the two video model types, and None
-            // reaches the default case and throws.
-            var videoType = VideoType.None;
+            // The type stays Undefined unless the program is one of the two video model types, and
+            // Undefined reaches the default case and throws.
+            var videoType = VideoType.Undefined;
             if (program is AlnebexVideoModel)
             {
                 videoType = (program as AlnebexVideoModel).VideoType;
@@ -58,7 +58,7 @@ namespace ZalsaTia.Services
 
             switch (videoType)
             {
-                case VideoType.FullEpisode:
+                case VideoType.Episode:
                 case VideoType.EpisodicShort:
                     // A program with no series name completes with an empty collection instead of
                     // requesting a feed.
@@ -90,7 +90,7 @@ namespace ZalsaTia.Services
                     };
                     GetAllClipsByShowName(clipOpts, program.SeriesName, onSuccessCallback, onExceptionCallback);
                     break;
-                case VideoType.Topic:
+                case VideoType.TopicVideo:
                     // Passing 0 loads every topic, so the parent topic can be matched by title
                     // against the full list.
                     this.GetTopics(0, x =>

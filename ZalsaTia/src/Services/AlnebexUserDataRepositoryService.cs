@@ -600,7 +600,7 @@ namespace ZalsaTia.Services
             {
                 bookmark = new AlnebexBookmarkModel()
                 {
-                    MediaType = VideoType.Portable,
+                    MediaType = VideoType.TopicVideo,
                     Id = topicVideoModel.Id,
                     ContentId = topicVideoModel.Id,
                     Title = topicVideoModel.Title,

@@ -258,7 +258,7 @@ namespace ZalsaTia.Models.Topic
         {
             get 
             {
-                return FastFollowType.No;
+                return FastFollowType.Shortform;
             }
         }
 
