@@ -12,13 +12,7 @@ namespace SeldaRel
         Clips,
         Movies,
         Season,
-        All,
-        /// <summary>
-        /// The names the app's pages use for the members above.
-        /// </summary>
-        all = All,
-        episodes = Episodes,
-        clips = Clips
+        All
     }
 
     /// <summary>
@@ -36,18 +30,9 @@ namespace SeldaRel
         Reverse,
         /// <summary>
         /// The list given, reversed (005's overflow sort reads it). The bookmark and history
-        /// lists come newest first already, so "most recently added" is DateAdded, their order.
+        /// lists come newest first already, so "most recently added" is Default, their order.
         /// </summary>
-        DateAddedDesc,
-        /// <summary>
-        /// The names the app's pages use for the members above.
-        /// </summary>
-        SourceDefault = Default,
-        Asc = AtoZ,
-        Desc = ZtoA,
-        AirDate = MostRecent,
-        ExpirationDate = ExpiresFirst,
-        DateAdded = Default
+        DateAddedDesc
     }
 
     /// <summary>

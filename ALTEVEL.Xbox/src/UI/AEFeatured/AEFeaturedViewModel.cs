@@ -109,7 +109,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                         {                
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAdded)
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.Default)
                         },
                         DefaultSortIndex = 2,
                         MoreOverflowTitle = Localization.GetByLocalizationKey("watchlist"),
@@ -134,7 +134,7 @@ namespace ALTEVEL.Xbox.UI.AEFeatured
                     {
                         SortOptions = new List<LabelValueItem>
                         {  
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAdded),        
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.Default),        
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
                             new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
                         },

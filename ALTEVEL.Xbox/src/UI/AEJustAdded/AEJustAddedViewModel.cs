@@ -102,14 +102,14 @@ namespace ALTEVEL.Xbox.UI.AEJustAdded
                     {
                         SortOptions = new List<LabelValueItem>()
                         {
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecent"), ESortType.AirDate),
-                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionExpirationDate"), ESortType.ExpirationDate)
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecent"), ESortType.MostRecent),
+                            new LabelValueItem(Localization.GetByLocalizationKey("SortOptionExpirationDate"), ESortType.ExpiresFirst)
                         },
                         FilterOptions = new List<LabelValueItem>()
                         {
-                            new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.all),
-                            new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionEpisodeOnly"), EFilterType.episodes),
-                            new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionClipsOnly"), EFilterType.clips)
+                            new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionAll"), EFilterType.All),
+                            new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionEpisodeOnly"), EFilterType.Episodes),
+                            new LabelValueItem(Localization.GetByLocalizationKey("FilterOptionClipsOnly"), EFilterType.Clips)
                         },
                         LoadAllDataProvider = this.LoadAllItems,
                         MoreOverflowTitle = Localization.GetByLocalizationKey("justadded"),

@@ -61,9 +61,9 @@ namespace ALTEVEL.Xbox.UI.AEShow
                 LoadAllDataProvider = LoadShowItems,
                 SortOptions = new List<LabelValueItem>()
                 {
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionDefault"), ESortType.SourceDefault),
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.Asc),
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.Desc)
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionDefault"), ESortType.Default),
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA)
                 },
                 MoreOverflowTitle = Localization.GetByLocalizationKey("aeshows")
             };

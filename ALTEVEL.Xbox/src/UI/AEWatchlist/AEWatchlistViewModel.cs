@@ -68,9 +68,9 @@ namespace ALTEVEL.Xbox.UI.AEWatchlist
             {
                 SortOptions = new List<LabelValueItem>()
                 {
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.Asc),
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.Desc),
-                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.DateAdded)
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionAtoZ"), ESortType.AtoZ),
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionZtoA"), ESortType.ZtoA),
+                    new LabelValueItem(Localization.GetByLocalizationKey("SortOptionMostRecentlyAdded"), ESortType.Default)
                 },
                 DefaultSortIndex = 2,
                 MoreOverflowTitle = Localization.GetByLocalizationKey("watchlist"),
